@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using MaterialDesignThemes.Wpf;
+using ZENTAVIO.BuyerInfo;
+using ZENTAVIO.CustomerMassageBox;
+using ZENTAVIO.Database;
+using ZENTAVIO.DataCollectFromJson.ViewModels;
+using ZENTAVIO.Helper;
+using ZENTAVIO.Improves.ViewModel;
+using ZENTAVIO.MultiwordReplacement;
+using ZENTAVIO.Notification.ViewModel;
+using ZENTAVIO.Properties;
+
+using ZENTAVIO.Utility;
+
+namespace ZENTAVIO.CommonViewModels
+{
+    /// <summary>
+    /// Unlike the company dialog, selection here is not driven by the items' IsSelected changes,
+    /// and the dialog closes through the MaterialDesign DialogHost.
+    /// </summary>
+    public class CustomeChoiceViewModel : ViewModelBase
+    {
+        public CustomeChoiceViewModel(ICustomerRepository customerRepository)
+        {
+            Customer = new System.Collections.ObjectModel.ObservableCollection<BaseModels.CustomerModel>(customerRepository.GetAll());
+
+            FilteredCompanies = System.Windows.Data.CollectionViewSource.GetDefaultView(Customer);
+            FilteredCompanies.Filter = FilterCompanies;
+
+            CancelCommand = new RelayCommand(Cancel);
+            OkCommand = new RelayCommand(Ok);
+           
+        }
+        #region نشانگر ها
+        public System.Collections.ObjectModel.ObservableCollection<BaseModels.CustomerModel> Customer { get; set; }
+        public System.ComponentModel.ICollectionView FilteredCompanies { get; set; }
+
+        private string _searchText;
+        public string SearchText
+        {
+            get => _searchText;
+            set
+            {
+                _searchText = value;
+                OnPropertyChanged(nameof(SearchText));
+                FilteredCompanies.Refresh();
+            }
+        }
+
+        private BaseModels.CustomerModel _selectedCustomer;
+        public BaseModels.CustomerModel SelectedCustomer
+        {
+            get => _selectedCustomer;
+            set
+            {
+                _selectedCustomer = value;
+                OnPropertyChanged(nameof(SelectedCustomer));
+                UpdateSelection();
+            }
+        }
+
+        private bool FilterCompanies(object obj)
+        {
+            if (obj is BaseModels.CustomerModel customer)
+            {
+                // Name.Contains throws on a null Name once a search text is entered. The Contains
+                // overload that takes a StringComparison is not part of .NET Framework 4.7.2
+                // strings, so it has to come from an extension in scope.
+                return string.IsNullOrEmpty(SearchText) ||
+                       customer.Name.Contains(SearchText, StringComparison.OrdinalIgnoreCase);
+            }
+            return false;
+        }
+        #endregion
+
+        public ICommand CancelCommand { get;}
+        public ICommand OkCommand { get;}
+
+        private void Cancel()
+        {
+            // Closes the nearest open DialogHost and passes false as its result parameter.
+            DialogHost.CloseDialogCommand.Execute(false ,null);
+        }
+        private void Ok()
+        {
+            // Closes with true even when SelectedCustomer is null, so the caller has to check it.
+            DialogHost.CloseDialogCommand.Execute(true, null);
+        }
+
+        /// <summary>
+        /// Unchecks every visible customer except the selected one; hidden customers are not
+        /// touched.
+        /// </summary>
+        private void UpdateSelection()
+        {
+            foreach (BaseModels.CustomerModel item in FilteredCompanies)
+            {
+                if (item != SelectedCustomer)
+                {
+                    item.IsSelected = false;
+                }
+            }
+        }
+
+
+    }
+
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
+{
+    public partial class AllItemsInvoiceItemView : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; whatever this view shows comes from its bindings.
+        /// </summary>
+        public AllItemsInvoiceItemView()
+        {
+            InitializeComponent();
+        }
+    }
+
+    
+}

@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.BelitHavapyma
+{
+    public partial class CompanyView : UserControl
+    {
+        
+        /// <summary>
+        /// Code-behind only loads the XAML; whatever this view shows comes from its bindings.
+        /// </summary>
+        public CompanyView()
+        {
+            InitializeComponent();
+        }
+
+        
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZENTAVIO.Helper
+{
+    public class IsModified
+    {
+
+    }
+}
