@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-using ZENTAVIO.DataAccess;
 using ZENTAVIO.Helper;
 using ZENTAVIO.Utility;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using TaxCollectData.Services.StatusService;
 using ZENTAVIO.CustomerMassageBox;
 using ZENTAVIO.Helper;
 using ZENTAVIO.Utility;

@@ -6,12 +6,7 @@ using MaterialDesignThemes.Wpf;
 using ZENTAVIO.BuyerInfo;
 using ZENTAVIO.CustomerMassageBox;
 using ZENTAVIO.Database;
-using ZENTAVIO.DataCollectFromJson.ViewModels;
 using ZENTAVIO.Helper;
-using ZENTAVIO.Improves.ViewModel;
-using ZENTAVIO.MultiwordReplacement;
-using ZENTAVIO.Notification.ViewModel;
-using ZENTAVIO.Properties;
 
 using ZENTAVIO.Utility;
 

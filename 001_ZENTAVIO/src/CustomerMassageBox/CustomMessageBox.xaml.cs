@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using PackIconKind = MaterialDesignThemes.Wpf.PackIconKind;
-using ZENTAVIO.Services;
 
 namespace ZENTAVIO.CustomerMassageBox
 {

@@ -128,7 +128,7 @@ namespace ZENTAVIO.Database
                 .ToList();
         }
 
-        public (int failed, int inProgress, int notFound, int success, int notSent) GetInvoiceStatusCounts(
+        public (int FailedCount, int InProgressCount, int Not_FoundCount, int SuccesCount, int NotSendCount) GetInvoiceStatusCounts(
             string _tins, long? fromDate = null, long? toDate = null)
         {
             // AsNoTracking is used because the counts only read data. Each Count below runs as its

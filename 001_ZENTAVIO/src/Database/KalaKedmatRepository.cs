@@ -5,10 +5,8 @@ using System.Data.Common;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using TaxCollectData.Library.Models;
 using ZENTAVIO.BaseModels;
 using ZENTAVIO.CustomerMassageBox;
-using ZENTAVIO.DataModels;
 using ZENTAVIO.Utility;
 
 namespace ZENTAVIO.Database

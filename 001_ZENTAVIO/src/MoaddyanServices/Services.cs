@@ -4,13 +4,10 @@ using ZENTAVIO.BaseModels;
 using ZENTAVIO.BuyerInfo;
 using ZENTAVIO.CommonViewModels;
 using ZENTAVIO.CommonViews;
-using ZENTAVIO.Converters;
 using ZENTAVIO.Database;
 using ZENTAVIO.CustomerMassageBox;
 using ZENTAVIO.Helper;
-using ZENTAVIO.MoaddyanServices.OldWebServer;
-using ZENTAVIO.MoaddyanServices.TGTaxIdWebService;
-using ZENTAVIO.MoaddyanServices.TGTaxPayerWebService;
+using ZENTAVIO.MoaddyanServices.NewWebServer;
 using ZENTAVIO.Utility;
 
 namespace ZENTAVIO.MoaddyanServices

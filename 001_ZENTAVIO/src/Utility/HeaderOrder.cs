@@ -1,4 +1,3 @@
-using Iran_Tax_Portal_Tools_Implementation.Model;
 using System;
 using System.Collections.Generic;
 

@@ -2,15 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using ZENTAVIO.BaseModels;
-using ZENTAVIO.BaseModels.Enum;
-using static ZENTAVIO.BaseModels.Enum.InvoiceEnum;
-using static ZENTAVIO.BaseModels.Enum.KalaHizmatType;
-using static ZENTAVIO.BaseModels.Enum.SanadEnum;
-using static ZENTAVIO.BaseModels.SetSourceKalaType;
-using static ZENTAVIO.BaseModels.SetSourceKalaType.TalaJavaher;
-using static ZENTAVIO.BaseModels.Enum.TaxRateCode;
-using static ZENTAVIO.BaseModels.Enum.TaxTypeEnum;
-using static ZENTAVIO.BaseModels.Enum.TaxUnitMeasurement;
 
 namespace ZENTAVIO.Utility
 {

@@ -1,10 +1,6 @@
 using System.Windows;
 using ZENTAVIO.CustomerMassageBox;
 using ZENTAVIO.Database;
-using ZENTAVIO.Printer;
-using ZENTAVIO.Report;
-using ZENTAVIO.SnakBar.Models;
-using ZENTAVIO.SnakBar.ViewModel;
 using ZENTAVIO.Utility;
 
 namespace ZENTAVIO.Forms.AstelamKalaKedmat

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ZENTAVIO.BaseModels;
 using ZENTAVIO.Database;
-using ZENTAVIO.Forms.CategoryItemsInvoice;
 
 
 namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice

@@ -2,16 +2,12 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using TaxCollectData.Library.Business;
-using TaxCollectData.Library.Dto.Content;
 
 using ZENTAVIO.BaseModels;
 using ZENTAVIO.Database;
-using ZENTAVIO.Enum;
 using ZENTAVIO.Forms.Home.Helper;
 using ZENTAVIO.Helper;
 using ZENTAVIO.MoaddyanServices;
-using ZENTAVIO.Services;
 
 namespace ZENTAVIO.Forms.Home
 {
@@ -267,16 +263,6 @@ namespace ZENTAVIO.Forms.Home
             return companyStatus;
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
-        {
-            var commpany = Utility.UtilityConstant.DefultCompany;
-            MoaddyanServices.Services.ConfigTaxApiServiceAndShowInfo(commpany);
-
-            SearchDto searchDto = new SearchDto(2, 10);
-            var result = TaxApiService.Instance.TaxApis.GetServiceStuffList(searchDto);
-
-            MessageBox.Show(result.ToString());
-        }
 
     }
 }

@@ -1,5 +1,4 @@
 using Microsoft.Extensions.DependencyInjection;
-using Smile.JalaliDatePicker;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using TaxCollectData.Helper;
 using ZENTAVIO.BaseModels;
 using ZENTAVIO.BuyerInfo;
 using ZENTAVIO.CustomerMassageBox;

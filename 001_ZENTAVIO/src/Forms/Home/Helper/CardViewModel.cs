@@ -1,4 +1,3 @@
-using ZENTAVIO.Base;
 using System.ComponentModel;
 using System.Globalization;
 

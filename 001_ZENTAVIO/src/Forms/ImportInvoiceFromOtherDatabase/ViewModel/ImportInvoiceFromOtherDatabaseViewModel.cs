@@ -11,7 +11,6 @@ using ZENTAVIO.Database;
 using ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.Model;
 using ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.View;
 using ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.Model;
-using ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel;
 using ZENTAVIO.Helper;
 using ZENTAVIO.Utility;
 
@@ -350,7 +349,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
 
             // Opens a new context on the chosen file for every invoice, so a save of n invoices
             // creates n contexts.
-            var context = new ImportMyCompanyFromotherDatabase.ViewModel.AppDbContextOld(excelFilePath);
+            var context = new AppDbContextOld(excelFilePath);
             var oldCompany = context.tbl_Companies.FirstOrDefault(c => c.Companies_Id == _company_Id);
             if (oldCompany != null)
             {

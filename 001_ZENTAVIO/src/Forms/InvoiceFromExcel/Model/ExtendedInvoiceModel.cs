@@ -14,7 +14,7 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Model
         /// The display name lets a mapping with the same DisplayName turn this property into a grid
         /// column.
         /// </summary>
-        [TgDisplayName(tgDisplayName: "اعتبار صورتحساب")]
+        [TgDisplayName(displayName: "اعتبار صورتحساب")]
         public string? IsValid
         {
             get => _isValid;

@@ -6,20 +6,15 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using TaxCollectData.HasadAPIModel;
 using ZENTAVIO;
 using ZENTAVIO.BaseModels;
-using ZENTAVIO.Config;
 using ZENTAVIO.CustomerMassageBox;
 using ZENTAVIO.Database;
 using ZENTAVIO.Forms.Helper;
 using ZENTAVIO.Forms.Invoices.View;
 using ZENTAVIO.Forms.InvoiceFromExcel;
-using ZENTAVIO.Forms.MainWindow;
 using ZENTAVIO.Helper;
-using ZENTAVIO.License;
 using ZENTAVIO.MoaddyanServices;
-using ZENTAVIO.Reference.PublicReferenceInfo;
 using ZENTAVIO.Utility;
 
 namespace ZENTAVIO.Forms.Invoices.ViewModel

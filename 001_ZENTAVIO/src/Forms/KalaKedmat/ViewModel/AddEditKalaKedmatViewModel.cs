@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Input;
 using ZENTAVIO.BaseModels;
 using ZENTAVIO.Database;
-using ZENTAVIO.Forms.Accounts.ViewModel;
 using ZENTAVIO.Helper;
 using ZENTAVIO.Utility;
 

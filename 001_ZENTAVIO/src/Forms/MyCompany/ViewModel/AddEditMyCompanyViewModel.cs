@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using System;
 using System.IO;
 using System.Windows.Input;
-using TaxCollectData.Helper;
 using ZENTAVIO.BaseModels;
 using ZENTAVIO.CustomerMassageBox;
 using ZENTAVIO.Database;
