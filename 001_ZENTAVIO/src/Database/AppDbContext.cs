@@ -113,6 +113,9 @@ namespace ZENTAVIO.Database
                 {
                     // Sg entries are owned by the invoice: they are stored and deleted with it and
                     // have no DbSet of their own.
+                    // A key of its own lets SQLite generate it; as part of the composite key
+                    // with the owner it would be inserted as NULL.
+                    sg.HasKey("Id");
                     sg.Property<string>("Sgid");
                     sg.Property<string>("Sgt");
                 });
