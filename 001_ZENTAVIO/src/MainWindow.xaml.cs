@@ -42,7 +42,7 @@ namespace ZENTAVIO
             => ModifyTheme(DarkModeToggleButton.IsChecked == true);
         private void MenuPopupButtonExit_OnClick(object sender, RoutedEventArgs e)
         {
-
+            Application.Current.Shutdown();
         }
 
         /// <summary>

@@ -1,0 +1,21 @@
+using Xunit;
+using ZENTAVIO.Helper;
+
+namespace ZENTAVIO.Tests
+{
+    public class ShellTests
+    {
+        [Fact]
+        public void UpdateIsOfferedOnlyForANewerParsableVersion()
+        {
+            var service = new UpdateService();
+            string current = service.GetCurrentVersion();
+
+            Assert.True(service.IsNewVersionAvailable(current, "4.01.08.14"));
+            Assert.True(service.IsNewVersionAvailable(current, "4.2"));
+            Assert.False(service.IsNewVersionAvailable(current, current));
+            Assert.False(service.IsNewVersionAvailable(current, "4.01.08.9"));
+            Assert.False(service.IsNewVersionAvailable(current, "ERROR: Timeout."));
+        }
+    }
+}
