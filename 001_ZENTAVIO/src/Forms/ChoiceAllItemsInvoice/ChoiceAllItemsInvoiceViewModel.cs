@@ -458,6 +458,9 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
                 // they are.
                 Invoice = new InvoiceModel();
                 InvoiceItems = new ObservableCollection<InvoiceItemModel>();
+                // Invoice raises no change notice, so the pattern's view is rebuilt to show the
+                // empty model.
+                UpdateInvoiceForm();
             }
 
         }

@@ -34,6 +34,6 @@ public partial class AllItemsInvoiceView : UserControl
         // last line in the dialog.
         var message = sb.ToString().TrimEnd('\r', '\n');
         var title = "راهنمایی از RC_IITP.IS _V7.3";
-        CustomMessageBox.ShowDialog(message, title, GlyphBox: " ", UtilityConstant.ParentWindow);
+        CustomMessageBox.ShowDialog(message, title, " ", UtilityConstant.ParentWindow);
     }
 }

@@ -21,8 +21,8 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
         /// Set by the caller before showing the window to prefill the edit fields; the result is
         /// read from NewShippingGood, not from these.
         /// </summary>
-        public string Sgid { get; set; }
-        public string Sgt { get; set; }
+        public string Sgid { get => Sgid_txb.Text; set => Sgid_txb.Text = value; }
+        public string Sgt { get => Sgt_txb.Text; set => Sgt_txb.Text = value; }
 
         /// <summary>
         /// The window is its own DataContext so the XAML can bind to TextofOkButton.

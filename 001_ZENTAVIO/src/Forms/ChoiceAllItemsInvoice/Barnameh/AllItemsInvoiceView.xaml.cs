@@ -51,7 +51,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
 
             string headline = "راهنمایی از RC_IITP.IS _V7.3";
             // The footer is a single space, passed in place of an empty footer text.
-            _ = CustomMessageBox.ShowDialog(str, headline,/*footertext:*/" ", Utility.UtilityConstant.ParentWindow);
+            CustomMessageBox.ShowDialog(str, headline,/*footertext:*/" ", Utility.UtilityConstant.ParentWindow);
             
         }
 
@@ -84,7 +84,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
 
             string str = sb.ToString().TrimEnd('\r', '\n');
             string headline = "راهنمایی از RC_IITP.IS _V7.3";
-            _ = CustomMessageBox.ShowDialog(str, headline,/*footertext:*/" ", Utility.UtilityConstant.ParentWindow);
+            CustomMessageBox.ShowDialog(str, headline,/*footertext:*/" ", Utility.UtilityConstant.ParentWindow);
         }
     }
 }

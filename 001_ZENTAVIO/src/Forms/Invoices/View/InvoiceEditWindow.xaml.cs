@@ -15,7 +15,7 @@ public partial class InvoiceEditWindow : Window
     public InvoiceEditWindow(int invoiceId)
     {
         InitializeComponent();
-        ChoiceAllItemsInvoice choiceAllItemsInvoice = new ChoiceAllItemsInvoice(invoiceId);
+        var choiceAllItemsInvoice = new ChoiceAllItemsInvoice.ChoiceAllItemsInvoice(invoiceId);
         contentControl.Content = choiceAllItemsInvoice;
     }
 
@@ -25,7 +25,7 @@ public partial class InvoiceEditWindow : Window
     public InvoiceEditWindow(InvoiceModel invoice)
     {
         InitializeComponent();
-        ChoiceAllItemsInvoice choiceAllItemsInvoice = new ChoiceAllItemsInvoice(invoice);
+        var choiceAllItemsInvoice = new ChoiceAllItemsInvoice.ChoiceAllItemsInvoice(invoice);
         contentControl.Content = choiceAllItemsInvoice;
     }
 }

@@ -1,4 +1,6 @@
 using Microsoft.Win32;
+using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using ZENTAVIO.BaseModels;

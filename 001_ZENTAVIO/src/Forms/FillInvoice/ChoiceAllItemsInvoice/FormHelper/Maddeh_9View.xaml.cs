@@ -40,7 +40,7 @@ public partial class Maddeh_9View : UserControl
 
         // TrimEnd drops the blank line added after the last paragraph.
         var combined = sb.ToString().TrimEnd();
-        CustomMessageBox.ShowDialog(combined, " راهنمای تکمیل اطلاعات صورتحساب موضوع ماده ۹", GlyphBox: " ", UtilityConstant.ParentWindow);
+        CustomMessageBox.ShowDialog(combined, " راهنمای تکمیل اطلاعات صورتحساب موضوع ماده ۹", " ", UtilityConstant.ParentWindow);
 
     }
 }
