@@ -101,7 +101,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Saderat
             // Drops the trailing line break that AppendLine leaves after the last entry.
             string message = sb.ToString().TrimEnd('\r', '\n');
             string title = "راهنمایی از RC_IITP.IS _V7.3";
-            _ = CustomMessageBox.ShowDialog(message, title, " ", parent: UtilityConstant.ParentWindow);
+            CustomMessageBox.ShowDialog(message, title, " ", parent: UtilityConstant.ParentWindow);
         }
     }
 }
