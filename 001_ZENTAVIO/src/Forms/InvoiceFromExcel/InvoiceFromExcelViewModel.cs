@@ -244,14 +244,14 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel
                         // 32, anything else 33.
                         if (SelectedSentence.Sentence == Sentence1)
                         {
-                            needProperties = Helper.Helper.GetPropertiesWantToShowInListView(templateId: 31);
+                            needProperties = Helper.Helper.GetPropertiesWantToShowInListView(createForm: 31);
                         }
                         else if (SelectedSentence.Sentence == Sentence2)
                         {
-                            needProperties = Helper.Helper.GetPropertiesWantToShowInListView(templateId: 32);
+                            needProperties = Helper.Helper.GetPropertiesWantToShowInListView(createForm: 32);
                         }
                         else
-                            needProperties = Helper.Helper.GetPropertiesWantToShowInListView(templateId: 33);
+                            needProperties = Helper.Helper.GetPropertiesWantToShowInListView(createForm: 33);
 
                         // A new mapping panel is built on every Next, so choices made on an
                         // earlier visit to page 2 are not carried over unless loaded again.
@@ -276,11 +276,11 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel
                 // Here the third sentence maps with template 31, unlike the 33 used for the field
                 // list on page 2.
                 if (SelectedSentence.Sentence == Sentence1)
-                    invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, templateId: 31);
+                    invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, createForm: 31);
                 else if (SelectedSentence.Sentence == Sentence2)
-                    invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, templateId: 32);
+                    invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, createForm: 32);
                 else
-                    invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, templateId: 31);
+                    invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, createForm: 31);
 
                 // The mapping list is copied with ToList so the review page keeps the choices as
                 // they were at load time.

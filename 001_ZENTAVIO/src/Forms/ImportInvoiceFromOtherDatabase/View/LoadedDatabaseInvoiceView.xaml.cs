@@ -33,7 +33,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.View
                 // no column.
                 if (prop.Name == nameof(OldInvoiceModel.Items)) continue;
 
-                var displayName = Helper.ModelsHelper.GetDisplayName(prop);
+                var displayName = ZENTAVIO.Helper.ModelsHelper.GetDisplayName(prop);
 
                 InvoiceDataGrid.Columns.Add(new DataGridTextColumn()
                 {

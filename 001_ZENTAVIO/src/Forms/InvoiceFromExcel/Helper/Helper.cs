@@ -240,8 +240,8 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
         nameof(ExtendedInvoiceModel.Bpc),
         nameof(ExtendedInvoiceModel.Bbc),
         nameof(ExtendedInvoiceModel.Setm),
-        nameof(ExtendedInvoiceModel.Sstid),
-        nameof(ExtendedInvoiceModel.Sstt),
+        nameof(InvoiceItemModel.Sstid),
+        nameof(InvoiceItemModel.Sstt),
         nameof(InvoiceItemModel.Am),
         nameof(InvoiceItemModel.Fee),
          nameof(InvoiceItemModel.Dis),
@@ -255,8 +255,8 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
             }
             else if (createForm == 33)
             {
-                propertyDisplayNames.Add(nameof(ExtendedInvoiceModel.Odr));
-                propertyDisplayNames.Add(nameof(ExtendedInvoiceModel.Odam));
+                propertyDisplayNames.Add(nameof(InvoiceItemModel.Odr));
+                propertyDisplayNames.Add(nameof(InvoiceItemModel.Odam));
 
             }
             return propertyDisplayNames;

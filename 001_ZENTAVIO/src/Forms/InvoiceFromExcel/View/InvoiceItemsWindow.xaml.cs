@@ -80,7 +80,6 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.View
             var binding = new Binding()
             {
                 RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(DataGridRow), 1),
-                Path = new PropertyPath("GetIndex"),
                 Converter = new IndexToRowNumberConverter()
             };
             textBlockFactory.SetBinding(TextBlock.TextProperty, binding);

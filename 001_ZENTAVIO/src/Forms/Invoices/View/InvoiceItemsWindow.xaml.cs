@@ -72,7 +72,6 @@ public partial class InvoiceItemsWindow : Window
         var binding = new Binding
         {
             RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(DataGridRow), 1),
-            Path = new PropertyPath("GetIndex"),
             Converter = new IndexToRowNumberConverter()
         };
         textBlockFactory.SetBinding(TextBlock.TextProperty, binding);

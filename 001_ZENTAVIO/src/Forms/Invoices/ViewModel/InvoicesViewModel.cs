@@ -373,9 +373,19 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
 
         void OnSendAllFailedInvoice()
         {
-
-
+            var company = UtilityConstant.DefultCompany;
+            if (Services.IsCompanyOkShowError(company))
+            {
+                var failedInvoices = _unitOfWork.Invoices.GetFailedInvoices(company.Tins).ToList();
+                Services.ConfigTaxApiServiceAndShowInfo(company);
+                foreach (var item in failedInvoices)
+                {
+                    Services.SendInvoice_ChechSendStatus(item, company, _unitOfWork.Invoices, false);
+                }
+                InvoiceStatus.FindInvoicesStatusAndShow(_unitOfWork.Invoices, "");
+            }
             IsPopupOpen = false;
+            LoadInvoices();
         }
 
         void OnSendAllNotSendInvoice()
@@ -395,7 +405,7 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
 
                 }
                 IsPopupOpen = false;
-                InvoiceStatus.FindInvoicesStatusAndShow(_unitOfWork.Invoices);
+                InvoiceStatus.FindInvoicesStatusAndShow(_unitOfWork.Invoices, "");
 
             }
             IsPopupOpen = false;
@@ -583,6 +593,9 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
         {
             try
             {
+                // Rows are loaded untracked; forgetting what earlier sends and inquiries attached
+                // lets the next one attach a fresh copy of the same invoice.
+                _unitOfWork.Context.ChangeTracker.Clear();
                 // 1. ایجاد کوئری پایه
                 var query = _unitOfWork.Invoices.GetAll();
 

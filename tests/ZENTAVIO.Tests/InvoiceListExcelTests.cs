@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using Xunit;
+using ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.Model;
+using ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel;
+using ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.Model;
+using ZENTAVIO.Utility;
+
+namespace ZENTAVIO.Tests
+{
+    public class InvoiceListExcelTests : IDisposable
+    {
+        private readonly string _dir = Directory.CreateTempSubdirectory("list-").FullName;
+
+        public void Dispose()
+        {
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            Directory.Delete(_dir, true);
+        }
+
+        [Fact]
+        public void OldDatabase_InvoicesWithItemsAndTheirSeller_AreRead_ItemsMapToTheCurrentModel()
+        {
+            var path = Path.Combine(_dir, "old.db");
+            using (var old = new AppDbContextOld(path))
+            {
+                old.Database.EnsureCreated();
+                old.tbl_Companies.Add(new OldCompanyModel { Companies_Id = "c-1", Company_Name = "old", Tins = "10101010101", BaseUlr = "https://tp.tax.gov.ir/req/api/" });
+                old.tbl_Invoices.Add(new OldInvoiceModel
+                {
+                    Inno = "00000000FF", Tins = "10101010101", Companies_Id = "c-1",
+                    Items = new List<OldInvoiceItemModel> { new() { Sstid = "2710000138624", Mu = "164", Am = 2, Fee = 500, Vam = 100, Odr = 3 } }
+                });
+                old.tbl_Invoices.Add(new OldInvoiceModel { Inno = "0000000100", Tins = "10101010101", Companies_Id = "c-2" });
+                old.SaveChanges();
+            }
+
+            using var read = new AppDbContextOld(path);
+            var invoices = read.tbl_Invoices.Include(i => i.Items).OrderBy(i => i.Inno).ToList();
+            var items = MappingUtility.MapListToInvoiceItemModel(invoices[0].Items);
+
+            var item = Assert.Single(items);
+            Assert.Equal(("2710000138624", 2m, 500m, 100m, 3m), (item.Sstid, item.Am.Value, item.Fee.Value, item.Vam.Value, item.Odr.Value));
+            Assert.Equal(UtilityConstant.GetUnits().First(u => u.Code == "164").Name, item.MuName);
+            Assert.Empty(invoices[1].Items);
+            // the seller lookup finds the old company by the invoice's Companies_Id, or nothing (then it matches Tins alone)
+            Assert.Equal("https://tp.tax.gov.ir/req/api/", read.tbl_Companies.FirstOrDefault(c => c.Companies_Id == invoices[0].Companies_Id)?.BaseUlr);
+            Assert.Null(read.tbl_Companies.FirstOrDefault(c => c.Companies_Id == invoices[1].Companies_Id));
+        }
+    }
+}
