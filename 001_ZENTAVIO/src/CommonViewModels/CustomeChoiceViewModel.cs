@@ -61,11 +61,9 @@ namespace ZENTAVIO.CommonViewModels
         {
             if (obj is BaseModels.CustomerModel customer)
             {
-                // Name.Contains throws on a null Name once a search text is entered. The Contains
-                // overload that takes a StringComparison is not part of .NET Framework 4.7.2
-                // strings, so it has to come from an extension in scope.
+                // A customer without a name (allowed when adding or importing) never matches.
                 return string.IsNullOrEmpty(SearchText) ||
-                       customer.Name.Contains(SearchText, StringComparison.OrdinalIgnoreCase);
+                       customer.Name?.Contains(SearchText, StringComparison.OrdinalIgnoreCase) == true;
             }
             return false;
         }

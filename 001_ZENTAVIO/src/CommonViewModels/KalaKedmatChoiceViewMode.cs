@@ -70,11 +70,11 @@ namespace ZENTAVIO.CommonViewModels
             if (obj is BaseModels.KalaKedmatModel item)
             {
                 // Matches the search text against either Sstid or Sstt. With empty text both flags
-                // are true; otherwise a null Sstid or Sstt throws.
+                // are true; a null Sstt (the description is optional) never matches.
                 bool result1 = string.IsNullOrEmpty(SearchText) ||
                    item.Sstid.Contains(SearchText, StringComparison.OrdinalIgnoreCase);
                 bool result2 = string.IsNullOrEmpty(SearchText) ||
-                   item.Sstt.Contains(SearchText, StringComparison.OrdinalIgnoreCase);
+                   item.Sstt?.Contains(SearchText, StringComparison.OrdinalIgnoreCase) == true;
                 return result1 || result2;
             }
             return false;

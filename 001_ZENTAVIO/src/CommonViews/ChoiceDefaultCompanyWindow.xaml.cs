@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -31,8 +32,9 @@ namespace ZENTAVIO.CommonViews {
             Initialize(companyRepository);
             DataContext = this;
 
-            // Assigning here uses the setter, so the default company's IsSelected is set to true.
-            SelectedCompany = UtilityConstant.DefultCompany;
+            // The default company was loaded by another context, so its row in this list is found
+            // by id; the setter then sets that row's IsSelected to true.
+            SelectedCompany = Companies.FirstOrDefault(c => c.CompanyId == UtilityConstant.DefultCompany?.CompanyId);
             // Makes every company except SelectedCompany unselected, since the setter only clears
             // the company that was selected before.
             UpdateSelection();
@@ -139,8 +141,6 @@ namespace ZENTAVIO.CommonViews {
             // Goes over the filtered view only, so companies hidden by the search keep their
             // current flag.
             foreach (CompanyModel company in FilteredCompanies) {
-                // Compares by reference, so the default company matches only if it is the same
-                // instance loaded from the repository.
                 if (company == SelectedCompany) {
                     company.IsSelected = true;
                 } else {

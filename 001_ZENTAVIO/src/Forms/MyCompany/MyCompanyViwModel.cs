@@ -172,11 +172,12 @@ namespace ZENTAVIO.Forms.MyCompany
             viewModel.RequestClose += addWindow.CloseCommand;
             if (UtilityConstant.ParentWindow != null)
                 UtilityConstant.ParentWindow.Opacity = 0.5;
-            // Only a true result adds the row; the add dialog stores the company itself before
-            // closing, so this line only updates the in-memory list.
+            // Only a true result adds the row; the add dialog stores the company through its own
+            // context, so the row is read back through this page's context, which later edits and
+            // deletes use.
             if (addWindow.ShowDialog() == true)
             {
-                Companies.Add(viewModel.Company);
+                Companies.Add(companyRepository.GetById(viewModel.Company.CompanyId));
                 FilteredCompanies.Refresh();
                 CustomMessageBox.ShowDialog("شرکت / شخص با موفقیت ذخیره شد", "ذخیره", "S", UtilityConstant.ParentWindow);
             }

@@ -31,7 +31,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.View
                     continue;
 
                 }
-                var headerName = Helper.ModelsHelper.GetDisplayName(prop);
+                var headerName = ZENTAVIO.Helper.ModelsHelper.GetDisplayName(prop);
                 InvoiceDataGrid.Columns.Add(new DataGridTextColumn
                 {
                     Header = headerName,

@@ -79,7 +79,7 @@ namespace ZENTAVIO.Forms.KalaKedmat.ViewModel
                               kalaKedmatModel.Sstid.Contains(SearchText, StringComparison.OrdinalIgnoreCase);
 
                 bool matchesSstt = string.IsNullOrEmpty(SearchText) ||
-                                  kalaKedmatModel.Sstt.Contains(SearchText, StringComparison.OrdinalIgnoreCase);
+                                  kalaKedmatModel.Sstt?.Contains(SearchText, StringComparison.OrdinalIgnoreCase) == true;
 
                 // An entry matches when the text appears in either the ID or the display name,
                 // ignoring case.

@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using TaxCollectData.Library.Factories;
+using Xunit;
+using ZENTAVIO.BaseModels;
+using ZENTAVIO.Database;
+using ZENTAVIO.Forms.GhovahiElectro;
+using ZENTAVIO.Forms.ImportCustomersFromOldDatabase.Helper;
+using ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase.Helper;
+using ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.Model;
+using ZENTAVIO.Utility;
+
+namespace ZENTAVIO.Tests
+{
+    public class CompanyGoodsCustomersTests : IDisposable
+    {
+        private readonly string dir = Directory.CreateTempSubdirectory("zentavio-comp-").FullName;
+
+        public void Dispose()
+        {
+            SqliteConnection.ClearAllPools();
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void OldRows_MapToCurrentModels()
+        {
+            var company = MappingUtility.MapToCompanyModel(new OldCompanyModel
+            { Companies_Id = "7", Company_Name = "آلفا", Tins = "10101010101", Sbc = "12", Scln = "s", Crn = "c", ClienId = "A1B2C3" });
+            Assert.Equal(("آلفا", "10101010101", "A1B2C3", "12", "s", "c"), (company.Name, company.Tins, company.CLIENT_ID, company.Sbc, company.Scln, company.Crn));
+            // Missing unique-index fields become "" so the import's duplicate lookup compares them.
+            Assert.Equal(("", ""), (company.BaseUlr, company.PrivatFilePath));
+
+            var goods = MappingUtility.MapToKalaKedmatModel(new OldKalaKedmatModel { Products_Id = "x", Sstid = "1234567890123", Sstt = "پیچ", Vra = 10m });
+            Assert.Equal(("1234567890123", "پیچ", 10m), (goods.Sstid, goods.Sstt, goods.Vra));
+
+            var customer = MappingUtility.MapToCustomerModel(new OldCustomerModel { Customer_Name = "رضا", Tinb = "12345678901", Bid = "0012345678", Bpc = "1234567890", Bbc = "0001" });
+            Assert.Equal(("رضا", "12345678901", "0012345678", "1234567890", "0001"), (customer.Name, customer.Tinb, customer.Bid, customer.Bpc, customer.Bbc));
+        }
+
+        [Fact]
+        public void GoodsAndCustomersImports_ReadOldDatabaseFile()
+        {
+            string path = Path.Combine(dir, "old.db");
+            using (var connection = new SqliteConnection("Data Source=" + path))
+            {
+                connection.Open();
+                using var command = connection.CreateCommand();
+                command.CommandText = @"
+CREATE TABLE tbl_Customers(Customers_Id INTEGER PRIMARY KEY, Bpc TEXT, Bid TEXT, Tinb TEXT, Customer_Name TEXT, Bbc TEXT, Bpn TEXT, Billid TEXT);
+CREATE TABLE tbl_Products(Products_Id TEXT PRIMARY KEY, Sstid TEXT, Sstt TEXT, Vra NUMERIC);
+CREATE TABLE tbl_Companies(Companies_Id TEXT PRIMARY KEY, Company_Name TEXT, Tins TEXT, BaseUlr TEXT, Sbc TEXT, Scln TEXT, Crn TEXT, ClienId TEXT, FilePath TEXT);
+INSERT INTO tbl_Customers VALUES (1, '1234567890', '0012345678', '12345678901', 'رضا', NULL, NULL, NULL), (2, NULL, NULL, NULL, 'بی نام', NULL, NULL, NULL);
+INSERT INTO tbl_Products VALUES ('p1', '1234567890123', 'پیچ', 9), ('p2', '2345678901234', 'مهره', 10.5), ('p3', '3456789012345', 'ناقص', NULL);";
+                command.ExecuteNonQuery();
+            }
+
+            using (var old = new OldKalaKedmatDatabaseService.AppDbContextOld(path))
+            {
+                var goods = old.tbl_Products.ToList().OrderBy(p => p.Products_Id).Select(MappingUtility.MapToKalaKedmatModel).ToList();
+                Assert.Equal(new decimal?[] { 9m, 10.5m, null }, goods.Select(g => g.Vra));
+                Assert.Equal("مهره", goods[1].Sstt);
+            }
+            using (var old = new OldCustomerDatabaseService.AppDbContextOld(path))
+            {
+                var customers = old.tbl_Customers.OrderBy(c => c.Customers_Id).ToList().Select(MappingUtility.MapToCustomerModel).ToList();
+                Assert.Equal(("رضا", "12345678901"), (customers[0].Name, customers[0].Tinb));
+                Assert.Null(customers[1].Tinb); // the import lists this one as incomplete
+            }
+        }
+
+        [Fact]
+        public void CompanyRepository_DeleteRuleAndImportLookup()
+        {
+            var options = new DbContextOptionsBuilder<AppDbContext>().UseSqlite("Data Source=" + Path.Combine(dir, "new.db")).Options;
+            using var unitOfWork = new UnitOfWork(new AppDbContext(options));
+            unitOfWork.Context.Database.EnsureCreated();
+            var withInvoice = new CompanyModel { Name = "a", Tins = "10101010101", CLIENT_ID = "A1B2C3", BaseUlr = "u", PrivatFilePath = "k1" };
+            var without = new CompanyModel { Name = "b", Tins = "10101010101", CLIENT_ID = "A1B2C3", BaseUlr = "u", PrivatFilePath = "k2" };
+            unitOfWork.Companies.AddAsync(withInvoice).Wait();
+            unitOfWork.Companies.AddAsync(without).Wait();
+            unitOfWork.Context.Invoices.Add(new InvoiceModel { CompanyId = withInvoice.CompanyId });
+            unitOfWork.SaveChanges();
+
+            // My companies refuses to delete a company that any invoice points at.
+            Assert.True(unitOfWork.Invoices.Any(i => i.CompanyId == withInvoice.CompanyId));
+            Assert.False(unitOfWork.Invoices.Any(i => i.CompanyId == without.CompanyId));
+
+            // The company import skips a row whose four unique-index fields are already stored.
+            var imported = MappingUtility.MapToCompanyModel(new OldCompanyModel { Tins = "10101010101", ClienId = "A1B2C3", BaseUlr = "u", FilePath = "k2" });
+            Assert.Same(without, unitOfWork.Companies.FindByCondition(i => i.Tins == imported.Tins && i.CLIENT_ID == imported.CLIENT_ID
+                                                                       && i.BaseUlr == imported.BaseUlr && i.PrivatFilePath == imported.PrivatFilePath).Single());
+        }
+
+        [Fact]
+        public void KeysAndCsrPage_WritesKeyPairAndRequestOfTypedApplicant()
+        {
+            string[] paths = KeyAndCsrFiles.Write(dir, "Alpha Trading Co", " 10101010101 ", "Non-Governmental");
+            Assert.Equal(new[] { "10101010101_PrivateKey.txt", "10101010101_PublicKey.txt", "10101010101.csr" }, paths.Select(Path.GetFileName));
+
+            string keyPem = File.ReadAllText(paths[0]);
+            Assert.StartsWith("-----BEGIN PRIVATE KEY-----", keyPem);
+            using var key = RSA.Create();
+            key.ImportFromPem(keyPem);
+            Assert.Equal(2048, key.KeySize);
+
+            var request = CertificateRequest.LoadSigningRequestPem(File.ReadAllText(paths[2]), HashAlgorithmName.SHA256);
+            string subject = request.SubjectName.Name;
+            Assert.Contains("CN=Alpha Trading Co", subject);
+            Assert.Contains("10101010101", subject);
+            Assert.Contains("O=Non-Governmental", subject);
+            Assert.Contains("C=IR", subject);
+            Assert.Equal(key.ExportSubjectPublicKeyInfo(), request.PublicKey.ExportSubjectPublicKeyInfo());
+            using (var publicKey = RSA.Create())
+            {
+                publicKey.ImportFromPem(File.ReadAllText(paths[1]));
+                Assert.Equal(key.ExportSubjectPublicKeyInfo(), publicKey.ExportSubjectPublicKeyInfo());
+            }
+
+            // A certificate issued for this request pairs with the key file as the signatory loader reads it.
+            using var certificate = new CertificateRequest(request.SubjectName, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+                .CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+            string certificatePath = Path.Combine(dir, "issued.crt");
+            File.WriteAllBytes(certificatePath, certificate.Export(X509ContentType.Cert));
+            Assert.NotNull(new Pkcs8SignatoryFactory().Create(paths[0], certificatePath));
+        }
+
+        [Fact]
+        public void KeysAndCsrPage_RefusesOverwriteAndBadInput()
+        {
+            string[] paths = KeyAndCsrFiles.Write(dir, "Alpha", "0012345678", null);
+            string firstKey = File.ReadAllText(paths[0]);
+            Assert.Throws<IOException>(() => KeyAndCsrFiles.Write(dir, "Alpha", "0012345678", null));
+            Assert.Equal(firstKey, File.ReadAllText(paths[0]));
+
+            Assert.Throws<ArgumentException>(() => KeyAndCsrFiles.Write(dir, "Alpha", "12-34", null));
+            Assert.Throws<ArgumentException>(() => KeyAndCsrFiles.Write(dir, " ", "1234", null));
+            Assert.False(File.Exists(Path.Combine(dir, "1234_PrivateKey.txt")));
+        }
+    }
+}
