@@ -118,7 +118,7 @@ public class InvoiceDocument
         var headerCell = new PdfPCell(new Phrase("مشخصات صورتحساب", headerFont))
         {
             Colspan = 4,
-            BackgroundColor = BaseColor.LIGHT_GRAY,
+            BackgroundColor = BaseColor.LightGray,
             HorizontalAlignment = Element.ALIGN_CENTER,
             Padding = 5f,
         };
@@ -167,7 +167,7 @@ public class InvoiceDocument
         var headerCell = new PdfPCell(new Phrase("اطلاعات فروشنده", headerFont))
         {
             Colspan = 3,
-            BackgroundColor = BaseColor.LIGHT_GRAY,
+            BackgroundColor = BaseColor.LightGray,
             HorizontalAlignment = Element.ALIGN_CENTER,
             Padding = 5f
         };
@@ -195,7 +195,7 @@ public class InvoiceDocument
         var headerCell = new PdfPCell(new Phrase("اطلاعات خریدار", headerFont))
         {
             Colspan = 4,
-            BackgroundColor = BaseColor.LIGHT_GRAY,
+            BackgroundColor = BaseColor.LightGray,
             HorizontalAlignment = Element.ALIGN_CENTER,
             Padding = 5f
         };
@@ -240,7 +240,7 @@ public class InvoiceDocument
 
         // The headers are added in reading order; under RTL the first one sits in the rightmost
         // column and takes the first width in SetWidths.
-        foreach (var header in headers) table.AddCell(CreateCell(header, headerFont, Element.ALIGN_CENTER, BaseColor.LIGHT_GRAY));
+        foreach (var header in headers) table.AddCell(CreateCell(header, headerFont, Element.ALIGN_CENTER, BaseColor.LightGray));
 
         // Data
         var rowNumber = 1;

@@ -161,6 +161,6 @@ public class Print
     {
         if (shippingGood == null) return "Shipping Good is null.";
 
-        return "GoodId:";
+        return $"Sgid: {shippingGood.sgid}, Sgt: {shippingGood.sgt}";
     }
 }

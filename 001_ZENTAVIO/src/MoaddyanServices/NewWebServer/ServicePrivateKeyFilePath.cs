@@ -34,9 +34,8 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
 
         /// <summary>
         /// This client is shared by InquiryByUid and InquiryByRefrencenumber, which never create
-        /// their own. It is set by InquiryInvoiceWithConfigTaxApiShowInfo and by TgSendInvoice, so
-        /// one of those must have run for the current company before any inquiry. Otherwise the
-        /// inquiry calls a null client or the client of a previously used company.
+        /// their own. It is set by ConfigTaxApiService, InquiryInvoiceWithConfigTaxApiShowInfo and
+        /// TgSendInvoice, so one of those must have run for the current company before any inquiry.
         /// </summary>
         static ITaxApi taxApi_UseInInquiry = null;
 
@@ -450,14 +449,14 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
             }
         }
         /// <summary>
-        /// Builds a client only to find out whether the company settings allow it. The client is
-        /// then discarded, and any failure comes back as exception text.
+        /// Builds the company's client and keeps it for the inquiries that follow. Any failure
+        /// comes back as exception text.
         /// </summary>
         public static (bool, string) ConfigTaxApiService(CompanyModel _company)
         {
             try
             {
-                var taxApi = ServicePrivateKeyFilePath.CreateTaxApi(_company);
+                taxApi_UseInInquiry = ServicePrivateKeyFilePath.CreateTaxApi(_company);
                 return (false, null);
 
             }
