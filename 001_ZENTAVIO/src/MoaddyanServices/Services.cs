@@ -202,6 +202,7 @@ namespace ZENTAVIO.MoaddyanServices
                 CompanyChoiceWindow window = new CompanyChoiceWindow();
                 var viewModel = new CompanyChoiceViewModel(unitOfWork.Companies);
                 viewModel.ThisWindow = window;
+                viewModel.RequestClose += window.CloseCommand;
                 viewModel.TitleText = "";
                 viewModel.SubTitleText = "این صورتحساب با نسخه قبلی یا نرم افزار های دیگر ارسال شده، لطفا ابتدا از لیست زیر  شرکت فروشنده را انتخاب کنید";
                 window.DataContext = viewModel;

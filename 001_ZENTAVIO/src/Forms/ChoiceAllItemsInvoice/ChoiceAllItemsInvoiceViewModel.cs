@@ -216,6 +216,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
             {
                 InvoiceItems.Remove(item);
             }
+            CalculateSumFieldOfInvoice?.Invoke(this);
         }
 
         private async void EditSelectedItem()

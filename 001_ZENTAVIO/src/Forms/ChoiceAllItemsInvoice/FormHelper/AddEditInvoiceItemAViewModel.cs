@@ -263,9 +263,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                             InvoiceItem.Nw = result;
                         }
                     }
-                    // This raises the change for AmString, not NwString, so a view bound to
-                    // NwString is not notified by this setter.
-                    OnPropertyChanged(nameof(AmString));
+                    OnPropertyChanged(nameof(NwString));
                 }
             }
         }
@@ -740,8 +738,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
         #region Helper for set textbox from-strings
         /// <summary>
         /// Loads model values into the string properties, which also runs each field's validation.
-        /// Nullable Am and Dis give a null string when empty; Nw, Ssrv, Sscv and Cui are not loaded
-        /// here.
+        /// Nullable Am and Dis give a null string when empty.
         /// </summary>
         private void FillTextBoxOfViewWhichNotDirctContectedModel()
         {
@@ -762,6 +759,10 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             BrosString = InvoiceItem.Bros.ToString();
             CopString = InvoiceItem.Cop.ToString();
             VopString = InvoiceItem.Vop.ToString();
+            NwString = InvoiceItem.Nw.ToString();
+            SsrvString = InvoiceItem.Ssrv.ToString();
+            SscvString = InvoiceItem.Sscv.ToString();
+            CuiString = InvoiceItem.Cui.ToString();
         }
         #endregion
         Dictionary<string, string> TypePattern;
