@@ -39,7 +39,7 @@ namespace MaterialDesignThemes.Wpf
         }
     }
 
-    public enum DrawerHostOpenMode { Default, Modal, Standard }
+    public enum DrawerHostOpenMode { Modal }
 
     /// <summary>Shows its content, and the left drawer content over it while IsLeftDrawerOpen.</summary>
     public class DrawerHost : ContentControl
@@ -94,7 +94,7 @@ namespace MaterialDesignThemes.Wpf
         }
     }
 
-    public enum ColorZoneMode { Standard, PrimaryLight, PrimaryMid, PrimaryDark }
+    public enum ColorZoneMode { PrimaryMid, PrimaryLight }
 
     public class ColorZone : ContentControl
     {
@@ -108,7 +108,7 @@ namespace MaterialDesignThemes.Wpf
         }
     }
 
-    public enum PopupBoxPlacementMode { BottomAndAlignLeftEdges, BottomAndAlignRightEdges }
+    public enum PopupBoxPlacementMode { BottomAndAlignRightEdges }
 
     /// <summary>A toggle button that opens its content in a popup.</summary>
     public class PopupBox : ContentControl

@@ -33,25 +33,17 @@ public class EntryFormTests
         }
     }
 
-    [Theory]
-    [InlineData("14", "Crn", "need")]      // contract number: pattern 4 only
-    [InlineData("11", "Crn", "optional")]
-    [InlineData("12", "Bpn", "conNeed")]   // passport number: currency sale
-    [InlineData("13", "Consfee", "need")]  // making fee: gold, both types
-    [InlineData("23", "Tcpbs", "need")]
-    [InlineData("11", "Consfee", "ignore")]
-    [InlineData("15", "Billid", "need")]   // bill id: utility bills and air tickets
-    [InlineData("16", "Billid", "need")]
-    [InlineData("17", "TobName", "ignore")] // export: no buyer, currency values instead of discounts
-    [InlineData("17", "Sscv", "need")]
-    [InlineData("17", "Prdis", "ignore")]
-    [InlineData("18", "Lno", "need")]      // waybill group
-    [InlineData("18", "Sgid", "need")]
-    [InlineData("11", "Sg", "ignore")]
-    [InlineData("21", "TobName", "optional")] // type 2: buyer and settlement not asked
-    [InlineData("21", "SetmName", "ignore")]
-    public void PatternTablesCarryTheirPatternsOwnFields(string table, string key, string status)
-        => Assert.Equal(status, Tables[table][key]);
+    [Fact]
+    public void PatternTablesCarryTheirPatternsOwnFields()
+    {
+        Assert.Equal(("need", "optional"), (Tables["14"]["Crn"], Tables["11"]["Crn"]));       // contract number: pattern 4 only
+        Assert.Equal("conNeed", Tables["12"]["Bpn"]);                                          // passport number: currency sale
+        Assert.Equal(("need", "need", "ignore"), (Tables["13"]["Consfee"], Tables["23"]["Tcpbs"], Tables["11"]["Consfee"])); // gold
+        Assert.Equal(("need", "need"), (Tables["15"]["Billid"], Tables["16"]["Billid"]));     // utility bills, air tickets
+        Assert.Equal(("ignore", "need", "ignore"), (Tables["17"]["TobName"], Tables["17"]["Sscv"], Tables["17"]["Prdis"])); // export
+        Assert.Equal(("need", "need", "ignore"), (Tables["18"]["Lno"], Tables["18"]["Sgid"], Tables["11"]["Sg"]));        // waybill
+        Assert.Equal(("optional", "ignore"), (Tables["21"]["TobName"], Tables["21"]["SetmName"])); // type 2
+    }
 
     [Fact]
     public void ChoosingTypePatternAndSubjectSetsTheCodesTheFormsSwitchOn()
