@@ -30,6 +30,7 @@ public class EntryFormTests
             foreach (var key in new[] { "Taxid", "Indatim_1", "Indatim_2", "InnoDecimal", "InpName", "InsName", "Tins", "Sstid", "Am", "Tsstam" })
                 Assert.True(table[key] == "need", $"{name}.{key}");
             Assert.Equal("conNeed", table["Irtaxid"]);
+            Assert.True(table.ContainsKey("CapString"), $"{name}: the cash amount is validated under CapString");
         }
     }
 

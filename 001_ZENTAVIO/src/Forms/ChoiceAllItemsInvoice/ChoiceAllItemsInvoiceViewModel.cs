@@ -1144,7 +1144,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
         private void ValidateCapString()
         {
             ClearErrors("CapString");
-            string errorMessage = _validationHelper.ValidateCapString(CapString, IsNeed("Cap"));
+            string errorMessage = _validationHelper.ValidateCapString(CapString, IsNeed("CapString"));
             if (errorMessage != null)
                 AddError("CapString", errorMessage);
         }
