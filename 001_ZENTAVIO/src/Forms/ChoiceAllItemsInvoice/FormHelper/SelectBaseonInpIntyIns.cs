@@ -498,11 +498,11 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
 
         }
         /// <summary>
-        /// This loader opens the Barnameh view with CreateForm 28, the same as LoadBarnameh.
+        /// This loader uses CreateForm 28, the same as LoadBarnameh.
         /// </summary>
         private static object LoadGhobozKadamati(string _selectedIns, MyCombo _selectedInty, string _selectedInp, ChoiceAllItemsInvoiceViewModel viewModel)
         {
-            var v = new ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh.AllItemsInvoiceView();
+            var v = new ZENTAVIO.Forms.ChoiceAllItemsInvoice.GhobozKadamati.AllItemsInvoiceView();
             viewModel.Invoice.IntyName = _selectedInty?.Name;
             viewModel.Invoice.InpName = _selectedInp;
             viewModel.Invoice.InsName = _selectedIns;
