@@ -635,6 +635,9 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
                 if (Filters.InnoDecimal.HasValue)
                     query = query.Where(i => i.InnoDecimal == Filters.InnoDecimal.Value);
 
+                if (!string.IsNullOrWhiteSpace(Filters.Tins))
+                    query = query.Where(i => i.Tins == Filters.Tins);
+
                 if (Filters.IndatimMin.HasValue)
                     query = query.Where(i => i.Indatim >= Filters.IndatimMin.Value);
 
