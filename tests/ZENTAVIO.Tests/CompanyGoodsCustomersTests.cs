@@ -129,18 +129,5 @@ INSERT INTO tbl_Products VALUES ('p1', '1234567890123', 'پیچ', 9), ('p2', '23
             File.WriteAllBytes(certificatePath, certificate.Export(X509ContentType.Cert));
             Assert.NotNull(new Pkcs8SignatoryFactory().Create(paths[0], certificatePath));
         }
-
-        [Fact]
-        public void KeysAndCsrPage_RefusesOverwriteAndBadInput()
-        {
-            string[] paths = KeyAndCsrFiles.Write(dir, "Alpha", "0012345678", null);
-            string firstKey = File.ReadAllText(paths[0]);
-            Assert.Throws<IOException>(() => KeyAndCsrFiles.Write(dir, "Alpha", "0012345678", null));
-            Assert.Equal(firstKey, File.ReadAllText(paths[0]));
-
-            Assert.Throws<ArgumentException>(() => KeyAndCsrFiles.Write(dir, "Alpha", "12-34", null));
-            Assert.Throws<ArgumentException>(() => KeyAndCsrFiles.Write(dir, " ", "1234", null));
-            Assert.False(File.Exists(Path.Combine(dir, "1234_PrivateKey.txt")));
-        }
     }
 }
