@@ -102,12 +102,13 @@ namespace ZENTAVIO.Tests
             AddInvoice(5, 5000, UtilityConstant.InvoiceNotSended, null);
             AddInvoice(6, 6000, UtilityConstant.InvoiceEditNotSended, UtilityConstant.FAILED);
             AddInvoice(7, 1000, UtilityConstant.InvoiceNotSended, null, tins: "222");
+            AddInvoice(8, 3000, null, null);
 
             var all = _repository.GetInvoiceStatusCounts("111");
-            Assert.Equal((1, 1, 1, 1, 2), all);
+            Assert.Equal((1, 1, 1, 1, 3), all);
 
             var range = _repository.GetInvoiceStatusCounts("111", 2000, 5000);
-            Assert.Equal((0, 1, 1, 1, 1), range);
+            Assert.Equal((0, 1, 1, 1, 2), range);
         }
 
         [Fact]
@@ -119,11 +120,12 @@ namespace ZENTAVIO.Tests
             AddInvoice(4, 4000, UtilityConstant.InvoiceNotSended, null);
             AddInvoice(5, 5000, UtilityConstant.InvoiceEditNotSended, null);
             AddInvoice(6, 6000, UtilityConstant.InvoiceSended, UtilityConstant.SUCCESS);
+            AddInvoice(7, 500, null, null);
 
             Assert.Equal(new long?[] { 1 }, _repository.GetFailedInvoices("111").Select(i => i.InnoDecimal));
             Assert.Equal(new long?[] { 2 }, _repository.GetInProgressInvoices("111").Select(i => i.InnoDecimal));
             Assert.Equal(new long?[] { 3 }, _repository.GetNotFoundInvoices("111").Select(i => i.InnoDecimal));
-            Assert.Equal(new long?[] { 4, 5 }, _repository.GetNotSendInvoices("111").Select(i => i.InnoDecimal).OrderBy(i => i));
+            Assert.Equal(new long?[] { 4, 5, 7 }, _repository.GetNotSendInvoices("111").Select(i => i.InnoDecimal).OrderBy(i => i));
             Assert.Equal(new long?[] { 6 }, _repository.FindByCondition(i => i.Indatim > 5500).Select(i => i.InnoDecimal));
             Assert.Empty(_repository.GetNotSendInvoices("222"));
         }

@@ -195,15 +195,23 @@ namespace ZENTAVIO.Tests
                     foreach (Match m in Regex.Matches(Encoding.ASCII.GetString(PdfReader.GetStreamBytes(s)), @"<([0-9a-fA-F]{4})> ?<([0-9a-fA-F]{4})> ?<([0-9a-fA-F]{4})>"))
                         for (int g = Convert.ToInt32(m.Groups[1].Value, 16), u = Convert.ToInt32(m.Groups[3].Value, 16); g <= Convert.ToInt32(m.Groups[2].Value, 16); g++, u++)
                             map[g] = (char)u;
-            var text = new StringBuilder();
-            var tokens = new PrTokeniser(reader.GetPageContent(1));
-            while (tokens.NextToken())
-                if (tokens.TokenType == PrTokeniser.TK_STRING)
-                    for (int k = 0; k + 1 < tokens.StringValue.Length; k += 2)
-                        text.Append(map.GetValueOrDefault(tokens.StringValue[k] << 8 | tokens.StringValue[k + 1], '?'));
+            string Text(byte[] content)
+            {
+                var text = new StringBuilder();
+                var tokens = new PrTokeniser(content);
+                while (tokens.NextToken())
+                    if (tokens.TokenType == PrTokeniser.TK_STRING)
+                        for (int k = 0; k + 1 < tokens.StringValue.Length; k += 2)
+                            text.Append(map.GetValueOrDefault(tokens.StringValue[k] << 8 | tokens.StringValue[k + 1], '?'));
+                return text.ToString();
+            }
+            var page = Text(reader.GetPageContent(1));
 
-            Assert.Single(Regex.Matches(text.ToString(), "ItemAlpha"));
-            Assert.Single(Regex.Matches(text.ToString(), "ItemBeta"));
+            Assert.Single(Regex.Matches(page, "ItemAlpha"));
+            Assert.Single(Regex.Matches(page, "ItemBeta"));
+            // The footer's "of N" total is the shared template, the page's only form XObject.
+            var xobjects = reader.GetPageN(1).GetAsDict(PdfName.Resources).GetAsDict(PdfName.Xobject);
+            Assert.Equal(reader.NumberOfPages.ToString(), Text(PdfReader.GetStreamBytes((PrStream)xobjects.GetAsStream(xobjects.Keys.Single()))));
         }
     }
 }

@@ -99,7 +99,7 @@ namespace ZENTAVIO.Database
             // against this same context.
             return _context.Invoices.Include(i => i.InvoiceItems).Where(i => i.Tins == _tins
                      && (
-                         i.SendStatus == UtilityConstant.InvoiceNotSended || i.SendStatus == UtilityConstant.InvoiceEditNotSended
+                         i.SendStatus == null || i.SendStatus == UtilityConstant.InvoiceNotSended || i.SendStatus == UtilityConstant.InvoiceEditNotSended
                      )).ToList();
         }
 
@@ -158,7 +158,7 @@ namespace ZENTAVIO.Database
 
             // Not-sent counts ignore SendResult, matching GetNotSendInvoices. The five counts need
             // not add up to the total, since other status/result pairs are counted nowhere.
-            int notSent = query.Count(i => i.SendStatus == UtilityConstant.InvoiceNotSended
+            int notSent = query.Count(i => i.SendStatus == null || i.SendStatus == UtilityConstant.InvoiceNotSended
                                            || i.SendStatus == UtilityConstant.InvoiceEditNotSended);
 
             return (failed, inProgress, notFound, success, notSent);

@@ -98,10 +98,12 @@ namespace ZENTAVIO.MoaddyanServices
             //else: (اگر آدرس و یوزرنیم و پسورد صحیح باشد)
             if (sendResponse != null)
             {
-                // The invoice is marked as sent and persisted before error details are examined.
+                // The invoice is marked as sent (in the processing queue until an inquiry) and
+                // persisted before error details are examined.
                 // Even a send that reports ErrorDetail keeps its Uid and ReferenceNumber, so it
                 // can be followed up later.
                 invoice.SendStatus = UtilityConstant.InvoiceSended;
+                invoice.SendResult = UtilityConstant.IN_PROGRESS;
                 invoice.Uid = sendResponse.Uid;
                 invoice.ReferenceNumber = sendResponse.ReferenceNumber;
                 invoice.ArsalDate = DateTimeHelper.NowDateTimeShamsi();

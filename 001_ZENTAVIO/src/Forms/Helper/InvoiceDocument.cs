@@ -438,15 +438,15 @@ public class InvoiceDocument
         }
 
         /// <summary>
-        /// At close, PageNumber is the count of finished pages. Each page references the same
-        /// template, so all of them show this number.
+        /// At close, PageNumber is one more than the count of finished pages. Each page references
+        /// the same template, so all of them show the count.
         /// </summary>
         public override void OnCloseDocument(PdfWriter writer, Document document)
         {
             // چاپ تعداد کل صفحات بعد از مستند شدن
             totalPageTemplate.BeginText();
             totalPageTemplate.SetFontAndSize(vazirFont, 7);
-            totalPageTemplate.ShowText(writer.PageNumber.ToString());
+            totalPageTemplate.ShowText((writer.PageNumber - 1).ToString());
             totalPageTemplate.EndText();
         }
     }
