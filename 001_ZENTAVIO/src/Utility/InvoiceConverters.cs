@@ -31,12 +31,13 @@ namespace ZENTAVIO.Utility
     }
 
     /// <summary>
-    /// Insr code shown as text in the invoice list; an empty value shows nothing.
+    /// Insr code shown as text in the invoice list: 1 (the entry form's article 9 checkbox) as its
+    /// name, an empty value or 0 as nothing, any other code as it is.
     /// </summary>
     public class InsrConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-            => value?.ToString() ?? string.Empty;
+            => value?.ToString() switch { null or "" or "0" => string.Empty, "1" => "موضوع ماده ۹", var code => code };
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
             => Binding.DoNothing;

@@ -142,6 +142,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
                 }
             }
             CalculateSumFieldOfInvoice?.Invoke(this);
+            Invoice.Insp = CalculateInspField?.Invoke(Invoice);
 
             _unitOfWork = unitOfWork;
             _invoiceRepository = _unitOfWork.Invoices;
@@ -204,6 +205,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
                     viewModel.InvoiceItem = CalculateOtherFieldOfInvoiceItem(viewModel.InvoiceItem);
                 InvoiceItems.Add(viewModel.InvoiceItem);
                 CalculateSumFieldOfInvoice?.Invoke(this);
+                Invoice.Insp = CalculateInspField?.Invoke(Invoice);
             }
         }
 
@@ -217,6 +219,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
                 InvoiceItems.Remove(item);
             }
             CalculateSumFieldOfInvoice?.Invoke(this);
+            Invoice.Insp = CalculateInspField?.Invoke(Invoice);
         }
 
         private async void EditSelectedItem()
@@ -243,6 +246,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
                     if (CalculateOtherFieldOfInvoiceItem != null)
                         invoiceItem = CalculateOtherFieldOfInvoiceItem(addEditInvoiceItemA.InvoiceItem);
                     CalculateSumFieldOfInvoice?.Invoke(this);
+                    Invoice.Insp = CalculateInspField?.Invoke(Invoice);
 
                 }
             }
@@ -455,10 +459,15 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
             string questionMassage = "می خواهید همه اطلاعات موجود در فیلد های فرم پاک شود";
             if (CustomMessageBoxWithButton.ShowDialog(questionMassage, "پاک کردن فیلدها", "W", UtilityConstant.ParentWindow))
             {
-                // Replaces the model with a new one. The mode flag and selected seller are left as
-                // they are.
+                // Replaces the model with a new one in add mode. The chosen seller is applied to it
+                // again; the customer and cash amount, which it doesn't hold, are cleared.
                 Invoice = new InvoiceModel();
                 InvoiceItems = new ObservableCollection<InvoiceItemModel>();
+                IsLoadToEdit = false;
+                if (SelectedCompany != null)
+                    SelectedCompany = SelectedCompany;
+                SelectedCustomer = null;
+                FillTextBoxOfViewWhichNotDirctContectedModel();
                 // Invoice raises no change notice, so the pattern's view is rebuilt to show the
                 // empty model.
                 UpdateInvoiceForm();

@@ -129,8 +129,8 @@ namespace ZENTAVIO.Forms.ExportToExcell
 
                 if (!string.IsNullOrEmpty(filePath))
                 {
-                    // Exports the current date range; SelectedCompany is not passed.
-                    await Services.ExportToExcelAsync(StartDateUnixMs, EndDateUnixMs, filePath, _unitOfWork);
+                    // Exports the current date range, of the chosen seller only when one is chosen.
+                    await Services.ExportToExcelAsync(StartDateUnixMs, EndDateUnixMs, filePath, _unitOfWork, SelectedCompany?.Tins);
                 }
             }
             catch (Exception ex)

@@ -51,13 +51,13 @@ namespace ZENTAVIO.Forms.ExportToExcell
 
         /// <summary>
         /// fromDate and toDate are compared inclusively against Indatim, so both must use the same
-        /// numeric encoding that Indatim is stored in.
+        /// numeric encoding that Indatim is stored in. A null tins exports every seller's invoices.
         /// </summary>
-        public static async Task ExportToExcelAsync(long fromDate, long toDate, string filePath, IUnitOfWork unitOfWork)
+        public static async Task ExportToExcelAsync(long fromDate, long toDate, string filePath, IUnitOfWork unitOfWork, string tins)
         {
             // The whole range is loaded into memory before the workbook is built; an empty range
             // still produces a file with only the header row.
-            var invoices = await unitOfWork.Invoices.GetAll().Where(i => i.Indatim >= fromDate && i.Indatim <= toDate).ToListAsync();
+            var invoices = await unitOfWork.Invoices.GetAll().Where(i => i.Indatim >= fromDate && i.Indatim <= toDate && (tins == null || i.Tins == tins)).ToListAsync();
 
             using (var workbook = new XLWorkbook())
             {
