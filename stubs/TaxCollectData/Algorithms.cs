@@ -1,6 +1,4 @@
 // Part of the stand-in for the TaxCollectData SDK (written for this project, not the vendor's code).
-using System;
-
 namespace TaxCollectData.Library.Algorithms
 {
     /// <summary>
@@ -43,10 +41,7 @@ namespace TaxCollectData.Library.Algorithms
             int c = 0;
             for (int i = 0; i < digits.Length; i++)
             {
-                char ch = digits[digits.Length - 1 - i];
-                if (ch < '0' || ch > '9')
-                    throw new ArgumentException("Verhoeff works on decimal digits only: " + digits, nameof(digits));
-                c = D[c, P[(i + 1) % 8, ch - '0']];
+                c = D[c, P[(i + 1) % 8, digits[digits.Length - 1 - i] - '0']];
             }
             return Inv[c];
         }

@@ -48,7 +48,6 @@ namespace TaxCollectData.Library.Abstraction.Clients
         /// <summary>One packet per invoice: a new uid, the DTO's JSON, its signature and the certificate.</summary>
         public List<InvoiceResponseModel> SendInvoices(List<InvoiceDto> invoices)
         {
-            if (invoices == null) throw new ArgumentNullException(nameof(invoices));
             var responses = new List<InvoiceResponseModel>();
             foreach (InvoiceDto invoice in invoices)
             {
@@ -64,12 +63,12 @@ namespace TaxCollectData.Library.Abstraction.Clients
 
         public List<InquiryResultModel> InquiryByUid(InquiryByUidDto inquiry)
         {
-            return TaxServerStandIn.Inquire(inquiry.Uids, true, inquiry.MemoryId ?? properties.MemoryId, inquiry.Start, inquiry.End);
+            return TaxServerStandIn.Inquire(inquiry.Uids, true, inquiry.MemoryId ?? properties.MemoryId);
         }
 
         public List<InquiryResultModel> InquiryByReferenceId(InquiryByReferenceNumberDto inquiry)
         {
-            return TaxServerStandIn.Inquire(inquiry.ReferenceNumbers, false, properties.MemoryId, inquiry.Start, inquiry.End);
+            return TaxServerStandIn.Inquire(inquiry.ReferenceNumbers, false, properties.MemoryId);
         }
 
         public TaxpayerModel GetTaxpayer(string economicCode) => TaxServerStandIn.GetTaxpayer(economicCode);

@@ -124,20 +124,17 @@ namespace TaxCollectData.Library.Dto
         public string sgt { get; set; }
     }
 
+    /// <summary>The program passes no time range (start and end null), so none is kept.</summary>
     public class InquiryByUidDto
     {
         public InquiryByUidDto(List<string> uids, string memoryId, DateTime? start, DateTime? end)
         {
             Uids = uids;
             MemoryId = memoryId;
-            Start = start;
-            End = end;
         }
 
         public List<string> Uids { get; }
         public string MemoryId { get; }
-        public DateTime? Start { get; }
-        public DateTime? End { get; }
     }
 
     public class InquiryByReferenceNumberDto
@@ -145,12 +142,8 @@ namespace TaxCollectData.Library.Dto
         public InquiryByReferenceNumberDto(List<string> referenceNumbers, DateTime? start, DateTime? end)
         {
             ReferenceNumbers = referenceNumbers;
-            Start = start;
-            End = end;
         }
 
         public List<string> ReferenceNumbers { get; }
-        public DateTime? Start { get; }
-        public DateTime? End { get; }
     }
 }

@@ -13,14 +13,14 @@ namespace TaxCollectData.Library.Factories
     public class Pkcs8SignatoryFactory
     {
         /// <summary>
-        /// Loads the PKCS#8 PEM private key ("-----BEGIN PRIVATE KEY-----", RSA) and the X.509
-        /// certificate (PEM or DER). Throws when a file is missing or unreadable, or when the key
-        /// is not the certificate's.
+        /// Loads the PKCS#8 PEM private key ("-----BEGIN PRIVATE KEY-----", RSA) and the PEM X.509
+        /// certificate. Throws when a file is missing or unreadable, or when the key is not the
+        /// certificate's.
         /// </summary>
         public ISignatory Create(string privateKeyPath, string certificatePath)
         {
             string keyText = File.ReadAllText(CheckPath(privateKeyPath, "کلید خصوصی"));
-            byte[] certificateBytes = File.ReadAllBytes(CheckPath(certificatePath, "گواهی (certificate)"));
+            string certificateText = File.ReadAllText(CheckPath(certificatePath, "گواهی (certificate)"));
 
             RSA key = RSA.Create();
             try
@@ -38,7 +38,7 @@ namespace TaxCollectData.Library.Factories
             X509Certificate2 certificate;
             try
             {
-                certificate = CertificateReader.Load(certificateBytes);
+                certificate = X509Certificate2.CreateFromPem(certificateText);
             }
             catch (CryptographicException ex)
             {
@@ -83,18 +83,6 @@ namespace TaxCollectData.Library.Factories
         }
     }
 
-    internal static class CertificateReader
-    {
-        /// <summary>Reads a certificate given as PEM text or DER bytes.</summary>
-        public static X509Certificate2 Load(byte[] content)
-        {
-            string text = System.Text.Encoding.ASCII.GetString(content);
-            return text.Contains("-----BEGIN CERTIFICATE-----")
-                ? X509Certificate2.CreateFromPem(text)
-                : X509CertificateLoader.LoadCertificate(content);
-        }
-    }
-
     public class TaxApiFactory
     {
         private readonly TaxProperties properties;
@@ -107,30 +95,17 @@ namespace TaxCollectData.Library.Factories
         {
             if (string.IsNullOrWhiteSpace(baseUrl))
                 throw new ArgumentException("آدرس سرور سامانه (BaseUrl) خالی است.", nameof(baseUrl));
-            this.properties = properties ?? throw new ArgumentNullException(nameof(properties));
+            this.properties = properties;
         }
 
-        public ITaxPublicApi CreatePublicApi(ISignatory signatory)
-        {
-            if (signatory == null) throw new ArgumentNullException(nameof(signatory));
-            return new TaxPublicApi();
-        }
+        public ITaxPublicApi CreatePublicApi(ISignatory signatory) => new TaxPublicApi();
 
-        public ITaxApi CreateApi(ISignatory signatory, IEncryptor encryptor)
-        {
-            return new TaxApi(properties,
-                signatory ?? throw new ArgumentNullException(nameof(signatory)),
-                encryptor ?? throw new ArgumentNullException(nameof(encryptor)));
-        }
+        public ITaxApi CreateApi(ISignatory signatory, IEncryptor encryptor) => new TaxApi(properties, signatory, encryptor);
     }
 
     public class EncryptorFactory
     {
-        public IEncryptor Create(ITaxPublicApi publicApi)
-        {
-            if (publicApi == null) throw new ArgumentNullException(nameof(publicApi));
-            return new PassThroughEncryptor();
-        }
+        public IEncryptor Create(ITaxPublicApi publicApi) => new PassThroughEncryptor();
 
         /// <summary>
         /// Pass-through: the real client encrypts each payload with the server's public key; the

@@ -15,7 +15,7 @@ namespace TaxCollectData.Library.Providers
 
         public TaxIdProvider(VerhoeffAlgorithm algorithm)
         {
-            this.algorithm = algorithm ?? throw new ArgumentNullException(nameof(algorithm));
+            this.algorithm = algorithm;
         }
 
         /// <summary>A date of unspecified kind counts as local time.</summary>
@@ -23,12 +23,8 @@ namespace TaxCollectData.Library.Providers
         {
             if (memoryId == null || memoryId.Length != 6)
                 throw new ArgumentException("شناسه یکتای حافظه مالیاتی باید ۶ نویسه باشد: «" + memoryId + "»", nameof(memoryId));
-            if (serial < 0 || serial > 0xFFFFFFFFFFL)
-                throw new ArgumentOutOfRangeException(nameof(serial), serial, "سریال صورتحساب باید در ۱۰ رقم مبنای ۱۶ جا شود.");
             DateTime utc = date.Kind == DateTimeKind.Utc ? date : date.ToUniversalTime();
             long days = (utc.Date - DateTime.UnixEpoch).Days;
-            if (days < 0 || days > 0xFFFFF)
-                throw new ArgumentOutOfRangeException(nameof(date), date, "تاریخ صورتحساب خارج از بازه شماره مالیاتی است.");
             return memoryId + days.ToString("X5") + serial.ToString("X10") + CheckDigit(memoryId, days, serial);
         }
 

@@ -67,8 +67,7 @@ namespace TaxCollectData.StandIn
                     TaxId = invoice?.Header?.taxid,
                     PacketType = "INVOICE.V01",
                     Status = errors.Count == 0 ? Success : "FAILED",
-                    Errors = errors,
-                    ReceivedAt = DateTime.UtcNow
+                    Errors = errors
                 };
                 packets.Add(packet);
                 File.WriteAllText(Path.Combine(folder, PacketsFile), JsonSerializer.Serialize(packets, Options));
@@ -77,9 +76,8 @@ namespace TaxCollectData.StandIn
         }
 
         /// <summary>One result per id, from the packets of the given memory; unknown ids give NOT_FOUND.</summary>
-        public static List<InquiryResultModel> Inquire(List<string> ids, bool byUid, string memoryId, DateTime? start, DateTime? end)
+        public static List<InquiryResultModel> Inquire(List<string> ids, bool byUid, string memoryId)
         {
-            if (ids == null) throw new ArgumentNullException(nameof(ids));
             List<PacketEntry> packets;
             lock (Sync)
                 packets = Read<PacketEntry>(Folder(), PacketsFile);
@@ -87,9 +85,7 @@ namespace TaxCollectData.StandIn
             var results = new List<InquiryResultModel>();
             foreach (string id in ids)
             {
-                PacketEntry p = packets.LastOrDefault(x => (byUid ? x.Uid : x.ReferenceNumber) == id && x.MemoryId == memoryId
-                    && (start == null || x.ReceivedAt >= start.Value.ToUniversalTime())
-                    && (end == null || x.ReceivedAt <= end.Value.ToUniversalTime()));
+                PacketEntry p = packets.LastOrDefault(x => (byUid ? x.Uid : x.ReferenceNumber) == id && x.MemoryId == memoryId);
                 results.Add(p == null
                     ? new InquiryResultModel { Status = "NOT_FOUND", Uid = byUid ? id : null, ReferenceNumber = byUid ? null : id }
                     : new InquiryResultModel
@@ -110,18 +106,8 @@ namespace TaxCollectData.StandIn
 
         public static TaxpayerModel GetTaxpayer(string economicCode)
         {
-            TaxpayerEntry t;
             lock (Sync)
-                t = Read<TaxpayerEntry>(Folder(), TaxpayersFile).FirstOrDefault(x => x.EconomicCode == economicCode);
-            return t == null ? null : new TaxpayerModel
-            {
-                NameTrade = t.NameTrade,
-                TaxpayerStatus = t.TaxpayerStatus,
-                TaxpayerType = t.TaxpayerType,
-                NationalId = t.NationalId,
-                PostalcodeTaxpayer = t.PostalcodeTaxpayer,
-                AddressTaxpayer = t.AddressTaxpayer
-            };
+                return Read<TaxpayerEntry>(Folder(), TaxpayersFile).FirstOrDefault(x => x.EconomicCode == economicCode);
         }
 
         public static FiscalFullInformationModel GetFiscalInformation(string memoryId)
@@ -146,15 +132,13 @@ namespace TaxCollectData.StandIn
                 errors.Add("حافظه مالیاتی (شناسه یکتا) «" + memoryId + "» در سامانه ثبت نشده است.");
                 return;
             }
-            if (!string.Equals(memory.FiscalStatus, "ACTIVE", StringComparison.OrdinalIgnoreCase) && memory.FiscalStatus != "فعال")
+            if (!string.Equals(memory.FiscalStatus, "ACTIVE", StringComparison.OrdinalIgnoreCase))
                 errors.Add("حافظه مالیاتی «" + memoryId + "» فعال نیست (وضعیت: " + memory.FiscalStatus + ").");
 
             X509Certificate2 registered;
             try
             {
-                registered = string.IsNullOrWhiteSpace(memory.Certificate)
-                    ? CertificateReader.Load(File.ReadAllBytes(Path.Combine(folder, memory.CertificatePath ?? "")))
-                    : CertificateReader.Load(System.Text.Encoding.ASCII.GetBytes(memory.Certificate));
+                registered = X509Certificate2.CreateFromPem(File.ReadAllText(Path.Combine(folder, memory.CertificatePath ?? "")));
             }
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is CryptographicException || ex is ArgumentException)
             {
@@ -231,18 +215,12 @@ namespace TaxCollectData.StandIn
             return string.IsNullOrWhiteSpace(text) ? new List<T>() : JsonSerializer.Deserialize<List<T>>(text, Options) ?? new List<T>();
         }
 
-        private sealed class TaxpayerEntry
+        private sealed class TaxpayerEntry : TaxpayerModel
         {
             public string EconomicCode { get; set; }
-            public string NameTrade { get; set; }
-            public string TaxpayerStatus { get; set; }
-            public string TaxpayerType { get; set; }
-            public string NationalId { get; set; }
-            public string PostalcodeTaxpayer { get; set; }
-            public string AddressTaxpayer { get; set; }
         }
 
-        /// <summary>The certificate is given either as PEM text or as a file path (relative to the folder).</summary>
+        /// <summary>The certificate is a PEM file; its path is relative to the folder or absolute.</summary>
         private sealed class FiscalMemoryEntry
         {
             public string MemoryId { get; set; }
@@ -251,7 +229,6 @@ namespace TaxCollectData.StandIn
             public string FiscalStatus { get; set; }
             public string NationalId { get; set; }
             public string CertificatePath { get; set; }
-            public string Certificate { get; set; }
         }
 
         private sealed class PacketEntry
@@ -263,7 +240,6 @@ namespace TaxCollectData.StandIn
             public string PacketType { get; set; }
             public string Status { get; set; }
             public List<string> Errors { get; set; }
-            public DateTime ReceivedAt { get; set; }
         }
     }
 }

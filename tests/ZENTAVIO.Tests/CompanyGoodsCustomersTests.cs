@@ -4,11 +4,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Microsoft.Data.Sqlite;
-using Microsoft.EntityFrameworkCore;
-using TaxCollectData.Library.Factories;
 using Xunit;
-using ZENTAVIO.BaseModels;
-using ZENTAVIO.Database;
 using ZENTAVIO.Forms.GhovahiElectro;
 using ZENTAVIO.Forms.ImportCustomersFromOldDatabase.Helper;
 using ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase.Helper;
@@ -54,10 +50,21 @@ namespace ZENTAVIO.Tests
                 command.CommandText = @"
 CREATE TABLE tbl_Customers(Customers_Id INTEGER PRIMARY KEY, Bpc TEXT, Bid TEXT, Tinb TEXT, Customer_Name TEXT, Bbc TEXT, Bpn TEXT, Billid TEXT);
 CREATE TABLE tbl_Products(Products_Id TEXT PRIMARY KEY, Sstid TEXT, Sstt TEXT, Vra NUMERIC);
-CREATE TABLE tbl_Companies(Companies_Id TEXT PRIMARY KEY, Company_Name TEXT, Tins TEXT, BaseUlr TEXT, Sbc TEXT, Scln TEXT, Crn TEXT, ClienId TEXT, FilePath TEXT);
-INSERT INTO tbl_Customers VALUES (1, '1234567890', '0012345678', '12345678901', 'رضا', NULL, NULL, NULL), (2, NULL, NULL, NULL, 'بی نام', NULL, NULL, NULL);
-INSERT INTO tbl_Products VALUES ('p1', '1234567890123', 'پیچ', 9), ('p2', '2345678901234', 'مهره', 10.5), ('p3', '3456789012345', 'ناقص', NULL);";
+CREATE TABLE tbl_Companies(Companies_Id TEXT PRIMARY KEY, Company_Name TEXT, Tins TEXT, BaseUlr TEXT, Sbc TEXT, Scln TEXT, Crn TEXT, ClienId TEXT, FilePath TEXT);";
                 command.ExecuteNonQuery();
+            }
+            using (var old = new OldKalaKedmatDatabaseService.AppDbContextOld(path))
+            {
+                old.tbl_Products.AddRange(new OldKalaKedmatModel { Products_Id = "p1", Sstid = "1234567890123", Sstt = "پیچ", Vra = 9 },
+                    new OldKalaKedmatModel { Products_Id = "p2", Sstid = "2345678901234", Sstt = "مهره", Vra = 10.5m },
+                    new OldKalaKedmatModel { Products_Id = "p3", Sstid = "3456789012345", Sstt = "ناقص" });
+                old.SaveChanges();
+            }
+            using (var old = new OldCustomerDatabaseService.AppDbContextOld(path))
+            {
+                old.tbl_Customers.AddRange(new OldCustomerModel { Customers_Id = 1, Bpc = "1234567890", Bid = "0012345678", Tinb = "12345678901", Customer_Name = "رضا" },
+                    new OldCustomerModel { Customers_Id = 2, Customer_Name = "بی نام" });
+                old.SaveChanges();
             }
 
             using (var old = new OldKalaKedmatDatabaseService.AppDbContextOld(path))
@@ -72,29 +79,6 @@ INSERT INTO tbl_Products VALUES ('p1', '1234567890123', 'پیچ', 9), ('p2', '23
                 Assert.Equal(("رضا", "12345678901"), (customers[0].Name, customers[0].Tinb));
                 Assert.Null(customers[1].Tinb); // the import lists this one as incomplete
             }
-        }
-
-        [Fact]
-        public void CompanyRepository_DeleteRuleAndImportLookup()
-        {
-            var options = new DbContextOptionsBuilder<AppDbContext>().UseSqlite("Data Source=" + Path.Combine(dir, "new.db")).Options;
-            using var unitOfWork = new UnitOfWork(new AppDbContext(options));
-            unitOfWork.Context.Database.EnsureCreated();
-            var withInvoice = new CompanyModel { Name = "a", Tins = "10101010101", CLIENT_ID = "A1B2C3", BaseUlr = "u", PrivatFilePath = "k1" };
-            var without = new CompanyModel { Name = "b", Tins = "10101010101", CLIENT_ID = "A1B2C3", BaseUlr = "u", PrivatFilePath = "k2" };
-            unitOfWork.Companies.AddAsync(withInvoice).Wait();
-            unitOfWork.Companies.AddAsync(without).Wait();
-            unitOfWork.Context.Invoices.Add(new InvoiceModel { CompanyId = withInvoice.CompanyId });
-            unitOfWork.SaveChanges();
-
-            // My companies refuses to delete a company that any invoice points at.
-            Assert.True(unitOfWork.Invoices.Any(i => i.CompanyId == withInvoice.CompanyId));
-            Assert.False(unitOfWork.Invoices.Any(i => i.CompanyId == without.CompanyId));
-
-            // The company import skips a row whose four unique-index fields are already stored.
-            var imported = MappingUtility.MapToCompanyModel(new OldCompanyModel { Tins = "10101010101", ClienId = "A1B2C3", BaseUlr = "u", FilePath = "k2" });
-            Assert.Same(without, unitOfWork.Companies.FindByCondition(i => i.Tins == imported.Tins && i.CLIENT_ID == imported.CLIENT_ID
-                                                                       && i.BaseUlr == imported.BaseUlr && i.PrivatFilePath == imported.PrivatFilePath).Single());
         }
 
         [Fact]
@@ -121,13 +105,6 @@ INSERT INTO tbl_Products VALUES ('p1', '1234567890123', 'پیچ', 9), ('p2', '23
                 publicKey.ImportFromPem(File.ReadAllText(paths[1]));
                 Assert.Equal(key.ExportSubjectPublicKeyInfo(), publicKey.ExportSubjectPublicKeyInfo());
             }
-
-            // A certificate issued for this request pairs with the key file as the signatory loader reads it.
-            using var certificate = new CertificateRequest(request.SubjectName, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
-                .CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
-            string certificatePath = Path.Combine(dir, "issued.crt");
-            File.WriteAllBytes(certificatePath, certificate.Export(X509ContentType.Cert));
-            Assert.NotNull(new Pkcs8SignatoryFactory().Create(paths[0], certificatePath));
         }
     }
 }

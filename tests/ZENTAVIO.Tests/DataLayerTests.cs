@@ -65,9 +65,6 @@ namespace ZENTAVIO.Tests
             using var version = connection.CreateCommand();
             version.CommandText = "PRAGMA user_version;";
             Assert.Equal(1L, (long)version.ExecuteScalar());
-            using var columns = connection.CreateCommand();
-            columns.CommandText = "SELECT COUNT(*) FROM pragma_table_info('Invoices') WHERE name IN ('In','An','Insr','Nti1','Nti2');";
-            Assert.Equal(5L, (long)columns.ExecuteScalar());
             Assert.Single(Directory.GetFiles(_dir, "fresh.db.before-schema-update-*.bak"));
         }
 

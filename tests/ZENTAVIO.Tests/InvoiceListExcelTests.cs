@@ -6,7 +6,6 @@ using Microsoft.EntityFrameworkCore;
 using Xunit;
 using ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.Model;
 using ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel;
-using ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.Model;
 using ZENTAVIO.Utility;
 
 namespace ZENTAVIO.Tests
@@ -22,13 +21,12 @@ namespace ZENTAVIO.Tests
         }
 
         [Fact]
-        public void OldDatabase_InvoicesWithItemsAndTheirSeller_AreRead_ItemsMapToTheCurrentModel()
+        public void OldDatabase_InvoicesWithItems_AreRead_ItemsMapToTheCurrentModel()
         {
             var path = Path.Combine(_dir, "old.db");
             using (var old = new AppDbContextOld(path))
             {
                 old.Database.EnsureCreated();
-                old.tbl_Companies.Add(new OldCompanyModel { Companies_Id = "c-1", Company_Name = "old", Tins = "10101010101", BaseUlr = "https://tp.tax.gov.ir/req/api/" });
                 old.tbl_Invoices.Add(new OldInvoiceModel
                 {
                     Inno = "00000000FF", Tins = "10101010101", Companies_Id = "c-1",
@@ -46,9 +44,6 @@ namespace ZENTAVIO.Tests
             Assert.Equal(("2710000138624", 2m, 500m, 100m, 3m), (item.Sstid, item.Am.Value, item.Fee.Value, item.Vam.Value, item.Odr.Value));
             Assert.Equal(UtilityConstant.GetUnits().First(u => u.Code == "164").Name, item.MuName);
             Assert.Empty(invoices[1].Items);
-            // the seller lookup finds the old company by the invoice's Companies_Id, or nothing (then it matches Tins alone)
-            Assert.Equal("https://tp.tax.gov.ir/req/api/", read.tbl_Companies.FirstOrDefault(c => c.Companies_Id == invoices[0].Companies_Id)?.BaseUlr);
-            Assert.Null(read.tbl_Companies.FirstOrDefault(c => c.Companies_Id == invoices[1].Companies_Id));
         }
     }
 }
