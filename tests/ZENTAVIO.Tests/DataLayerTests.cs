@@ -8,6 +8,7 @@ using Microsoft.EntityFrameworkCore;
 using Xunit;
 using ZENTAVIO.BaseModels;
 using ZENTAVIO.Database;
+using ZENTAVIO.Helper;
 using ZENTAVIO.Utility;
 
 namespace ZENTAVIO.Tests
@@ -164,6 +165,22 @@ namespace ZENTAVIO.Tests
             Assert.Equal("MAX", summary.MaxTbillInvoice.Taxid);
             Assert.Equal("MIN", summary.MinTbillInvoice.Taxid);
             Assert.Equal("MID", _repository.GetTopInvoiceSummary("111", 2500, 3500).MaxTbillInvoice.Taxid);
+        }
+
+        [Fact]
+        public void InvoiceSerialIsUniquePerClientAlsoWhenEditing()
+        {
+            var first = AddInvoice(1, 1000, UtilityConstant.InvoiceNotSended, null);
+            var second = AddInvoice(2, 2000, UtilityConstant.InvoiceNotSended, null);
+            // Written through EF, as InnoDecimal in AddInvoice: the setter recomputes the tax id.
+            _context.Entry(first).Property(i => i.CLIENT_ID).CurrentValue = "A11111";
+            _context.Entry(second).Property(i => i.CLIENT_ID).CurrentValue = "A11111";
+            _context.SaveChanges();
+            var validator = new InvoiceValidator();
+
+            Assert.NotNull(validator.ValidateInnoDecimal("1", _repository, "A11111", false, 0));
+            Assert.Null(validator.ValidateInnoDecimal("2", _repository, "A11111", true, second.InvoiceId));
+            Assert.NotNull(validator.ValidateInnoDecimal("1", _repository, "A11111", true, second.InvoiceId));
         }
 
         [Fact]

@@ -77,6 +77,9 @@ namespace ZENTAVIO.Database
             }
             catch (Exception ex)
             {
+                // The failed company is no longer tracked, so a later save on this shared context
+                // does not try it again.
+                _context.Entry(company).State = EntityState.Detached;
                 var messageTittle = @"ایتم مورد نظر ثبت نشد";
                 var message = messageTittle + Environment.NewLine + Environment.NewLine + $"{nameof(ZENTAVIO)}.{nameof(ZENTAVIO.Database)}.{nameof(ZENTAVIO.Database.CompanyRepository)}.{nameof(CompanyRepository.Add)}" + Environment.NewLine + ex.Message;
 
@@ -99,6 +102,7 @@ namespace ZENTAVIO.Database
             }
             catch (Exception ex)
             {
+                _context.Entry(company).State = EntityState.Detached;
                 var messageTittle = @"ایتم مورد نظر ویرایش نشد";
                 var message = messageTittle + Environment.NewLine + Environment.NewLine + $"{nameof(ZENTAVIO)}.{nameof(ZENTAVIO.Database)}.{nameof(ZENTAVIO.Database.CompanyRepository)}.{nameof(CompanyRepository.Update)}" + Environment.NewLine + ex.Message;
 
@@ -123,14 +127,13 @@ namespace ZENTAVIO.Database
         {
             try
             {
-                // If SaveChanges fails the entity stays marked as deleted in the shared context
-                // and may be removed by a later save.
                 _context.tblCompanies.Remove(company);
                 _context.SaveChanges();
                 return true;
             }
             catch (Exception ex)
             {
+                _context.Entry(company).State = EntityState.Detached;
                 var messageTittle = @"ایتم مورد نظر حذف نشد";
                 var message = messageTittle + Environment.NewLine + Environment.NewLine + $"{nameof(ZENTAVIO)}.{nameof(ZENTAVIO.Database)}.{nameof(ZENTAVIO.Database.CompanyRepository)}.{nameof(CompanyRepository.Delete)}" + Environment.NewLine + ex.Message;
                 CustomMessageBox.ShowDialog(message, "خطا", "E", UtilityConstant.ParentWindow);

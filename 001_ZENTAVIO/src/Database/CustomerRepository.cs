@@ -74,6 +74,9 @@ namespace ZENTAVIO.Database
             }
             catch (Exception ex)
             {
+                // The failed customer is no longer tracked, so a later save on this shared context
+                // does not try it again.
+                _context.Entry(customer).State = EntityState.Detached;
                 var messageTittle = @"ایتم مورد نظر ثبت نشد";
                 var message = messageTittle + Environment.NewLine + Environment.NewLine + $"{nameof(ZENTAVIO)}.{nameof(ZENTAVIO.Database)}.{nameof(ZENTAVIO.Database.CustomerRepository)}.{nameof(CustomerRepository.Add)}" + Environment.NewLine + ex.Message;
 
@@ -95,6 +98,7 @@ namespace ZENTAVIO.Database
             }
             catch (Exception ex)
             {
+                _context.Entry(customer).State = EntityState.Detached;
                 var messageTittle = @"ایتم مورد نظر ویرایش نشد";
                 var message = messageTittle + Environment.NewLine + Environment.NewLine + $"{nameof(ZENTAVIO)}.{nameof(ZENTAVIO.Database)}.{nameof(ZENTAVIO.Database.CustomerRepository)}.{nameof(CustomerRepository.Update)}" + Environment.NewLine + ex.Message;
 
@@ -118,13 +122,13 @@ namespace ZENTAVIO.Database
         {
             try
             {
-                // On failure the customer remains tracked as deleted in the shared context.
                 _context.tblCustomer.Remove(customer);
                 _context.SaveChanges();
                 return true;
             }
             catch (Exception ex)
             {
+                _context.Entry(customer).State = EntityState.Detached;
                 var messageTittle = @"ایتم مورد نظر حذف نشد";
                 var message = messageTittle + Environment.NewLine + Environment.NewLine + $"{nameof(ZENTAVIO)}.{nameof(ZENTAVIO.Database)}.{nameof(ZENTAVIO.Database.CustomerRepository)}.{nameof(CustomerRepository.Delete)}" + Environment.NewLine + ex.Message;
                 CustomMessageBox.ShowDialog(message, "خطا", "E", UtilityConstant.ParentWindow);

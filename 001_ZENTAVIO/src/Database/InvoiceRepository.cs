@@ -54,7 +54,9 @@ namespace ZENTAVIO.Database
             catch (Exception ex)
             {
                 // On failure, the error is shown to the user and false is returned; the exception
-                // is not rethrown, and the entity stays in the Added state in this context.
+                // is not rethrown. The invoice, and with it its items, is no longer tracked, so a
+                // later save on this context does not try it again.
+                _context.Entry(invoice).State = EntityState.Detached;
                 CustomMessageBox.Show($"An error occurred while adding a new Invoice " +
                     $"\n" +
                     $" Message= {ex.Message}, Source={ex.Source}, InnerException={ex.InnerException}, Data={ex.Data}, ",

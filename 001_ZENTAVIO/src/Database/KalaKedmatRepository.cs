@@ -62,8 +62,8 @@ namespace ZENTAVIO.Database
         }
 
         /// <summary>
-        /// Returns false after the error dialog if SaveChanges fails. The entity then stays tracked
-        /// as Added in the shared context until it is detached, for example by UnitOfWork.Rollback.
+        /// Returns false after the error dialog if SaveChanges fails. The entity is then no longer
+        /// tracked, so a later save on the shared context does not try it again.
         /// </summary>
         public bool Add(KalaKedmatModel kalaKedmat)
         {
@@ -77,6 +77,7 @@ namespace ZENTAVIO.Database
             }
             catch (Exception ex)
             {
+                _context.Entry(kalaKedmat).State = Microsoft.EntityFrameworkCore.EntityState.Detached;
                 string _message = $@"ایتم مورد نظر ثبت نشد{Environment.NewLine}{Environment.NewLine}ZENTAVIO.Database.KalaKedmatRepository.Add{Environment.NewLine}{ex.Message}";
                 CustomMessageBox.ShowDialog(_message, "خطا", "E", UtilityConstant.ParentWindow);
                 return false;
@@ -98,6 +99,7 @@ namespace ZENTAVIO.Database
             }
             catch (Exception ex)
             {
+                _context.Entry(kalaKedmat).State = Microsoft.EntityFrameworkCore.EntityState.Detached;
                 string _message = $@"ایتم مورد نظر ویرایش نشد{Environment.NewLine}{Environment.NewLine}ZENTAVIO.Database.KalaKedmatRepository.Update{Environment.NewLine}{ex.Message}";
                 CustomMessageBox.ShowDialog(_message, "خطا", "E", UtilityConstant.ParentWindow);
                 return false;
@@ -128,6 +130,7 @@ namespace ZENTAVIO.Database
             }
             catch (Exception ex)
             {
+                _context.Entry(kalaKedmat).State = Microsoft.EntityFrameworkCore.EntityState.Detached;
                 string _message = $@"ایتم مورد نظر حذف نشد{Environment.NewLine}{Environment.NewLine}ZENTAVIO.Database.KalaKedmatRepository.Delete{Environment.NewLine}{ex.Message}";
                 CustomMessageBox.ShowDialog(_message, "خطا", "E", UtilityConstant.ParentWindow);
                 return false;

@@ -28,11 +28,11 @@ namespace ZENTAVIO.Helper
         }
         /// <summary>
         /// Serial number rules: required, at most 12 characters, must parse as a long, and must be
-        /// unique per client when the invoice is new. When an invoice is loaded for editing, the
-        /// uniqueness query is skipped, so the invoice's own stored serial does not count as a
+        /// unique per client. When an invoice is loaded for editing, the invoice with invoiceId is
+        /// left out of the uniqueness query, so its own stored serial does not count as a
         /// duplicate.
         /// </summary>
-        public string ValidateInnoDecimal(string innoDecimal, IInvoiceRepository invoiceRepository, string clientId, bool isLoadToEdit)
+        public string ValidateInnoDecimal(string innoDecimal, IInvoiceRepository invoiceRepository, string clientId, bool isLoadToEdit, int invoiceId)
         {
             long innoDecimalValue;
             if (string.IsNullOrEmpty(innoDecimal))
@@ -47,11 +47,11 @@ namespace ZENTAVIO.Helper
             {
                 return "فقط باید از اعداد استفاده شود";
             }
-            else if (!isLoadToEdit)
+            else
             {
                 // Uniqueness is scoped by CLIENT_ID. The same serial under a different client is
                 // accepted.
-                if (invoiceRepository.FindByCondition(c => c.InnoDecimal == innoDecimalValue && c.CLIENT_ID == clientId).Any())
+                if (invoiceRepository.FindByCondition(c => c.InnoDecimal == innoDecimalValue && c.CLIENT_ID == clientId && (!isLoadToEdit || c.InvoiceId != invoiceId)).Any())
                 {
                     return "این عدد قبلا در صورتجساب دیگری استفاده شده است";
                 }
@@ -810,8 +810,8 @@ namespace ZENTAVIO.Helper
             return null;
         }
         /// <summary>
-        /// The discount amount has no sign check, so any value that parses passes the sign rules.
-        /// Only the digit counts are enforced.
+        /// The discount amount must be zero or more, with at most 18 integer digits and no
+        /// fraction digits.
         /// </summary>
         public string ValidateDisString(string disString, bool isNeed = true)
         {
@@ -822,9 +822,13 @@ namespace ZENTAVIO.Helper
                 else
                     return null;
             }
-            else if (!decimal.TryParse(disString, out _))
+            else if (!decimal.TryParse(disString, out decimal result))
             {
                 return "فقط باید از اعداد استفاده شود";
+            }
+            else if (result < 0)
+            {
+                return "مبلغ تخفیف باید بزرگتر یا مساوی صفر باشد";
             }
             else
             {

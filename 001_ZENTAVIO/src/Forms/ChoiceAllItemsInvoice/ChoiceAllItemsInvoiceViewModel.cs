@@ -1041,7 +1041,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
             ClearErrors("InnoDecimal");
             // The repository and edit flag are passed in, so the invoice-number check can take
             // already-saved numbers for this CLIENT_ID into account.
-            string errorMessage = _validationHelper.ValidateInnoDecimal(InnoDecimal, _invoiceRepository, Invoice.CLIENT_ID, IsLoadToEdit);
+            string errorMessage = _validationHelper.ValidateInnoDecimal(InnoDecimal, _invoiceRepository, Invoice.CLIENT_ID, IsLoadToEdit, Invoice.InvoiceId);
             if (errorMessage != null)
                 AddError("InnoDecimal", errorMessage);
         }
