@@ -45,5 +45,16 @@ namespace ZENTAVIO.Tests
             Assert.Equal(UtilityConstant.GetUnits().First(u => u.Code == "164").Name, item.MuName);
             Assert.Empty(invoices[1].Items);
         }
+
+        [Fact]
+        public void OldDatabase_ItemsMapAlikeThroughTheReflectionMapper()
+        {
+            var old = new List<OldInvoiceItemModel> { new() { Sstid = "2710000138624", Mu = "164", Am = 2, Fee = 500, Vam = 100, Odr = 3 } };
+
+            var item = Assert.Single(MappingUtility.MapListToInvoiceItemModel_(old));
+
+            Assert.Equal(("2710000138624", 2m, 500m, 100m, 3m), (item.Sstid, item.Am.Value, item.Fee.Value, item.Vam.Value, item.Odr.Value));
+            Assert.Equal(MappingUtility.MapToInvoiceItemModel(old[0]).MuName, item.MuName);
+        }
     }
 }

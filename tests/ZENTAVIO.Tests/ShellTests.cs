@@ -16,6 +16,8 @@ namespace ZENTAVIO.Tests
             Assert.False(service.IsNewVersionAvailable(current, current));
             Assert.False(service.IsNewVersionAvailable(current, "4.01.08.9"));
             Assert.False(service.IsNewVersionAvailable(current, "ERROR: Timeout."));
+            // Each update downloads to a name of its own in the temp folder.
+            Assert.NotEqual(service.GetDownloadPath(), new UpdateService().GetDownloadPath());
         }
     }
 }

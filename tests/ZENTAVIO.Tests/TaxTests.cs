@@ -90,6 +90,7 @@ namespace ZENTAVIO.Tests
             Assert.Equal(22, taxId.Length);
             Assert.Equal("A1B2C3" + days.ToString("X5") + "0000001A2B", taxId[..21]);
             Assert.Equal(Verhoeff("651662673" + days.ToString("D6") + "000000006699"), taxId[21] - '0');
+            Assert.NotNull(ZENTAVIO.Utility.DateConverter.calculateTaxid("A1B2C3", "6699", Date));
         }
 
         [Fact]
@@ -108,6 +109,8 @@ namespace ZENTAVIO.Tests
         {
             InvoiceModel invoice = Invoice(Company("A11111", "10100000000001", false), "ItemAlpha", "ItemBeta");
             invoice.Iinn = "123456"; invoice.Pmt = 2; invoice.Pv = 4400; invoice.Tbill = 4401.5m;
+            // Paid at the moment of issue (1403/02/21 10:30 is Date); the customs declaration the same day.
+            invoice.Pdt_1 = invoice.Cdcd_1 = "1403/02/21"; invoice.Pdt_2 = "10:30";
             invoice.Sg = new ObservableCollection<ShippingGood> { new ShippingGood { Sgid = "SG1", Sgt = "Wheat" }, new ShippingGood { Sgid = "SG2", Sgt = "Rice" } };
 
             var dto = Map.MapToInvoiceDto(invoice);
@@ -117,6 +120,8 @@ namespace ZENTAVIO.Tests
             Assert.Equal(new[] { "ItemAlpha", "ItemBeta" }, dto.Body.Select(b => b.sstt));
             Assert.Equal((long?)201, dto.Body[0].vam);
             Assert.Equal(("123456", (int?)2, (long?)4400), (dto.Payments.Single().iinn, dto.Payments[0].pmt, dto.Payments[0].pv));
+            Assert.Equal(invoice.Indatim, dto.Payments[0].pdt);
+            Assert.Equal((Date.Date - DateTime.UnixEpoch).Days, dto.Header.cdcd);
             Assert.Equal(new[] { "SG1:Wheat", "SG2:Rice" }, dto.Header.sg.Select(g => g.sgid + ":" + g.sgt));
 
             string printed = ZENTAVIO.MoaddyanServices.NewWebServer.Print.PrintInvoice(dto);
@@ -163,6 +168,13 @@ namespace ZENTAVIO.Tests
             Assert.Contains(result.Data.Error, e => e.Message.Contains("رقم کنترلی"));
         }
 
+        private class KeptDocument : Document
+        {
+            public readonly List<IElement> Added = new List<IElement>();
+            public KeptDocument() : base(iTextSharp.text.PageSize.A4.Rotate(), 30, 30, 30, 30) { }
+            public override bool Add(IElement element) { Added.Add(element); return base.Add(element); }
+        }
+
         [Fact]
         public void InvoiceDocument_WritesOneRowPerItem()
         {
@@ -173,7 +185,7 @@ namespace ZENTAVIO.Tests
             var flags = BindingFlags.NonPublic | BindingFlags.Instance;
             object Run(string name, params object[] args) => typeof(InvoiceDocument).GetMethod(name, flags).Invoke(doc, args);
             Run("InitializeFonts");
-            var document = new Document(PageSize.A4.Rotate(), 30, 30, 30, 30);
+            var document = new KeptDocument();
             using (var stream = new FileStream(path, FileMode.Create))
             {
                 var writer = PdfWriter.GetInstance(document, stream);
@@ -207,6 +219,9 @@ namespace ZENTAVIO.Tests
             var page = Text(reader.GetPageContent(1));
 
             Assert.Single(Regex.Matches(page, "ItemAlpha"));
+            // Widths follow the header order: the row number is the narrowest column, the description the widest.
+            float[] widths = document.Added.OfType<PdfPTable>().Single(t => t.NumberOfColumns == 11).RelativeWidths;
+            Assert.Equal((0, 2), (Array.IndexOf(widths, widths.Min()), Array.IndexOf(widths, widths.Max())));
             Assert.Single(Regex.Matches(page, "ItemBeta"));
             // The footer's "of N" total is the shared template, the page's only form XObject.
             var xobjects = reader.GetPageN(1).GetAsDict(PdfName.Resources).GetAsDict(PdfName.Xobject);

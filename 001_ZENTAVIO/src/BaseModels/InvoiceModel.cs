@@ -1492,7 +1492,9 @@ namespace ZENTAVIO.BaseModels
             // return 0, which leaves Cdcd null.
             if (string.IsNullOrEmpty(Cdcd_1)) Cdcd = null;
 
-            var a = makeUnixTimeFromShamsi(Cdcd_1, "00:01") / 24 / 60 / 60;
+            // The day count is taken from the local date, so a zone ahead of UTC does not move it
+            // back a day.
+            var a = (DateTimeOffset.FromUnixTimeSeconds(makeUnixTimeFromShamsi(Cdcd_1, "00:01")).LocalDateTime.Date - DateTime.UnixEpoch).Days;
             Cdcd = null;
             if (a > 0)
             {
@@ -1501,9 +1503,8 @@ namespace ZENTAVIO.BaseModels
         }
         private void MakePdt()
         {
-            // Pdt stores the payment date as whole days since the epoch, not as a full timestamp,
-            // even though the helper returns seconds.
-            var a = makeUnixTimeFromShamsi(Pdt_1, Pdt_2) / 24 / 60 / 60;
+            // Pdt is a Unix timestamp in milliseconds, like Indatim; the helper returns seconds.
+            var a = makeUnixTimeFromShamsi(Pdt_1, Pdt_2) * 1000;
             if (a > 0)
             {
                 Pdt = a;

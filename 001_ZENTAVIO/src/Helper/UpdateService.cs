@@ -16,9 +16,9 @@ namespace ZENTAVIO.Helper
     private static readonly HttpClient _httpClient = new HttpClient {
          Timeout = TimeSpan.FromSeconds(7)
      };
-    private readonly string versionUrl = "http://updates.example/update/Melrefen/V4.01/version.txt"; // آدرس فایل نسخه در هاست شما
-    private readonly string installerUrl = "http://updates.example/update/Melrefen/V4.01/Setup_Melrefen.exe";
-    private readonly string tempInstallerPath = Path.Combine(Path.GetTempPath(), "Melrefen_Update.exe");
+    private readonly string versionUrl = "https://updates.example/update/Melrefen/V4.01/version.txt"; // آدرس فایل نسخه در هاست شما
+    private readonly string installerUrl = "https://updates.example/update/Melrefen/V4.01/Setup_Melrefen.exe";
+    private readonly string tempInstallerPath = Path.Combine(Path.GetTempPath(), "Melrefen_Update_" + Guid.NewGuid().ToString("N") + ".exe"); // نام یکتا برای هر نمونه، تا فایل دیگری به جای نصب‌کننده اجرا نشود
     public async Task CheckForUpdateAsync()
         {
             try

@@ -29,11 +29,11 @@ namespace ZENTAVIO.Utility
         }
         public static string calculateTaxid(string CLIENT_ID, string Inno, DateTime? dateInPersian)
         {
-            if (!string.IsNullOrWhiteSpace(CLIENT_ID))
+            if (string.IsNullOrWhiteSpace(CLIENT_ID))
             {
                 return null;
             }
-            if (!string.IsNullOrWhiteSpace(Inno))
+            if (string.IsNullOrWhiteSpace(Inno))
             {
                 return null;
             }

@@ -93,35 +93,35 @@ namespace ZENTAVIO.Utility
                     }
 
                     if (property.Name == "Inp")
-                        destination.InpName = UtilityConstant.GetInty()
+                        destination.InpName = UtilityConstant.UpdateInpComboBoxItems((source as OldInvoiceModel).Inty)
                             .FirstOrDefault(x => x.Code == (int?)property.GetValue(source))?.Name;
 
                     if (property.Name == "Ins")
-                        destination.InsName = UtilityConstant.GetInty()
+                        destination.InsName = UtilityConstant.GetIns()
                             .FirstOrDefault(x => x.Code == (int?)property.GetValue(source))?.Name;
 
                     if (property.Name == "Tob")
-                        destination.TobName = UtilityConstant.GetInty()
+                        destination.TobName = UtilityConstant.GetTob()
                             .FirstOrDefault(x => x.Code == (int?)property.GetValue(source))?.Name;
 
                     if (property.Name == "Setm")
-                        destination.SetmName = UtilityConstant.GetInty()
+                        destination.SetmName = UtilityConstant.GetSetm()
                             .FirstOrDefault(x => x.Code == (int?)property.GetValue(source))?.Name;
 
                     if (property.Name == "Inno")
                     {
                         Int64? _inno = Convert.ToInt64((string)property.GetValue(source), 16);
-                        destination.SetmName = _inno.ToString();
+                        destination.InnoDecimal = _inno;
                     }
 
                     if (property.Name == "Taxid")
                     {
                         string taxid = property.GetValue(source) as string;
-                        destination.CLIENT_ID = taxid?.Substring(0, 4); // شناسه گیرنده
+                        destination.CLIENT_ID = taxid?.Substring(0, 6); // شناسه گیرنده
                     }
 
                     // نگاشت خصوصیت‌ها
-                    PropertyInfo destinationProperty = typeof(OldInvoiceModel).GetProperty(property.Name);
+                    PropertyInfo destinationProperty = typeof(InvoiceModel).GetProperty(property.Name);
                     if (destinationProperty != null && destinationProperty.CanWrite)
                     {
                         destinationProperty.SetValue(destination, property.GetValue(source));
@@ -136,7 +136,7 @@ namespace ZENTAVIO.Utility
         {
             InvoiceItemModel destination = new InvoiceItemModel();
 
-            if (source is OldInvoiceModel)
+            if (source is OldInvoiceItemModel)
             {
                 PropertyInfo[] sourceProperties = typeof(OldInvoiceItemModel).GetProperties();
 
@@ -156,7 +156,7 @@ namespace ZENTAVIO.Utility
                     
 
                     // نگاشت خصوصیت‌ها
-                    PropertyInfo destinationProperty = typeof(OldInvoiceModel).GetProperty(property.Name);
+                    PropertyInfo destinationProperty = typeof(InvoiceItemModel).GetProperty(property.Name);
                     if (destinationProperty != null && destinationProperty.CanWrite)
                     {
                         destinationProperty.SetValue(destination, property.GetValue(source));

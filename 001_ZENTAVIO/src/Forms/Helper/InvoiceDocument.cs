@@ -228,7 +228,7 @@ public class InvoiceDocument
         };
 
         // Column widths
-        table.SetWidths(new float[] { 1.3f, 1f, 1f, 1f, 1f, 1f, 0.9f, 1f, 2.1f, 1.1f, 0.6f});
+        table.SetWidths(new float[] { 0.6f, 1.1f, 2.1f, 1f, 0.9f, 1f, 1f, 1f, 1f, 1f, 1.3f});
 
         // Headers
         var headers = new[]
