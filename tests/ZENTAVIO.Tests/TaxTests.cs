@@ -219,10 +219,10 @@ namespace ZENTAVIO.Tests
             var page = Text(reader.GetPageContent(1));
 
             Assert.Single(Regex.Matches(page, "ItemAlpha"));
+            Assert.Single(Regex.Matches(page, "ItemBeta"));
             // Widths follow the header order: the row number is the narrowest column, the description the widest.
             float[] widths = document.Added.OfType<PdfPTable>().Single(t => t.NumberOfColumns == 11).RelativeWidths;
             Assert.Equal((0, 2), (Array.IndexOf(widths, widths.Min()), Array.IndexOf(widths, widths.Max())));
-            Assert.Single(Regex.Matches(page, "ItemBeta"));
             // The footer's "of N" total is the shared template, the page's only form XObject.
             var xobjects = reader.GetPageN(1).GetAsDict(PdfName.Resources).GetAsDict(PdfName.Xobject);
             Assert.Equal(reader.NumberOfPages.ToString(), Text(PdfReader.GetStreamBytes((PrStream)xobjects.GetAsStream(xobjects.Keys.Single()))));
