@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 using ZENTAVIO.BaseModels;
@@ -58,5 +59,29 @@ public class EntryFormTests
         second.InpName = UtilityConstant.TalaJavaher;
         Assert.Equal(3, second.Inp);
         Assert.Equal(new[] { 1, 3 }, UtilityConstant.UpdateInpComboBoxItems(2).Select(x => x.Code));
+    }
+
+    [Fact]
+    public void EditedItemLoadsItsFractionsBackUnchangedOnACommaCulture()
+    {
+        var before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var item = new InvoiceItemModel { Am = 2.5m, Fee = 12.5m, Vra = 9 };
+            var dialog = new AddEditInvoiceItemAViewModel(item);
+            Assert.Equal((2.5m, 12.5m), (item.Am.Value, item.Fee.Value));
+            Assert.Equal("12.5", dialog.FeeString);
+        }
+        finally { CultureInfo.CurrentCulture = before; }
+    }
+
+    [Fact]
+    public void ClearingAnOptionalItemAmountClearsItInTheItem()
+    {
+        var item = new InvoiceItemModel { Am = 2, Fee = 100, Dis = 5, Vra = 9 };
+        var dialog = new AddEditInvoiceItemAViewModel(item) { DisString = "" };
+        Assert.Null(item.Dis);
+        Assert.False(dialog.HasErrors);
     }
 }

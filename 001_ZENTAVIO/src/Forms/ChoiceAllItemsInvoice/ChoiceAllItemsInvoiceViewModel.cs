@@ -972,15 +972,14 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
                     capString = value;
                     ValidateCapString();
 
-                    // The model's Cap changes only when the text validates and parses with
-                    // invariant culture. Insp is then recalculated from the new Cap by the current
-                    // pattern's rule, if there is one.
+                    // The model's Cap changes only when the text validates; it is parsed with
+                    // invariant culture, and empty text clears it. Insp is then recalculated from
+                    // the new Cap by the current pattern's rule, if there is one.
                     if (!GetErrors("CapString").Cast<object>().Any())
-                        if (decimal.TryParse(capString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal decimalValue))
-                        {
-                            Invoice.Cap = decimalValue;
-                            Invoice.Insp = CalculateInspField?.Invoke(Invoice) ?? null;
-                        }
+                    {
+                        Invoice.Cap = decimal.TryParse(capString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal decimalValue) ? decimalValue : null;
+                        Invoice.Insp = CalculateInspField?.Invoke(Invoice) ?? null;
+                    }
 
 
                     OnPropertyChanged("CapString");
@@ -1433,7 +1432,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
 
         private void FillTextBoxOfViewWhichNotDirctContectedModel()
         {
-            CapString = Invoice.Cap?.ToString();
+            CapString = Invoice.Cap?.ToString(CultureInfo.InvariantCulture);
         }
 
         #endregion

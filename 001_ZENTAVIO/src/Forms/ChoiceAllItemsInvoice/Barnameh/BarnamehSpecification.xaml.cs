@@ -101,8 +101,8 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
         }
 
         /// <summary>
-        /// Removing leaves _selectedShippingGood pointing at the removed item, so a later edit
-        /// changes an object no longer in the list.
+        /// The selection is cleared with the removed item, so a later edit or delete asks for a new
+        /// row.
         /// </summary>
         private void DeleteButton_Click(object sender, RoutedEventArgs e)
         {
@@ -110,6 +110,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
             {
                 // حذف آیتم انتخاب‌شده از لیست
                 ViewModel.Invoice?.Sg?.Remove(_selectedShippingGood);
+                _selectedShippingGood = null;
             }
             else
             {

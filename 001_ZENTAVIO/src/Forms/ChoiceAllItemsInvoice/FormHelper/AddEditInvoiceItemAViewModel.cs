@@ -229,7 +229,8 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             {
                 // Shared pattern for the numeric setters: store the text, validate it, and write
                 // the parsed decimal to the model only when there is no error. Text that has an
-                // error, or that fails to parse, leaves the model's previous value in place.
+                // error leaves the model's previous value in place; empty text that passes (the
+                // field is not required) clears it.
                 if (amString != value) {
                     amString = SetPropetyValue(value); 
                     ValidateAmString();
@@ -237,10 +238,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     {
                         // InvariantCulture with NumberStyles.Any accepts "." as the decimal point
                         // and thousands separators, e.g. "1,250.5" becomes 1250.5.
-                        if (decimal.TryParse(amString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result))
-                        {
-                            InvoiceItem.Am = result;
-                        }
+                        InvoiceItem.Am = decimal.TryParse(amString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null;
                     }
                     OnPropertyChanged(nameof(AmString));
                 } 
@@ -258,10 +256,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateNwString();
                     if (!GetErrors(nameof(NwString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(nwString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result))
-                        {
-                            InvoiceItem.Nw = result;
-                        }
+                        InvoiceItem.Nw = decimal.TryParse(nwString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null;
                     }
                     OnPropertyChanged(nameof(NwString));
                 }
@@ -279,7 +274,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateFeeString();
                     if (!GetErrors(nameof(FeeString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(feeString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Fee = result; 
+                        InvoiceItem.Fee = decimal.TryParse(feeString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 } 
             }
@@ -296,7 +291,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateCfeeString();
                     if (!GetErrors(nameof(CfeeString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(cfeeString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Cfee = result; 
+                        InvoiceItem.Cfee = decimal.TryParse(cfeeString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 } 
             }
@@ -314,7 +309,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateExrString();
                     if (!GetErrors(nameof(ExrString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(exrString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Exr = result; 
+                        InvoiceItem.Exr = decimal.TryParse(exrString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 } 
             }
@@ -331,7 +326,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateSsrvString();
                     if (!GetErrors(nameof(SsrvString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(ssrvString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Ssrv = result; 
+                        InvoiceItem.Ssrv = decimal.TryParse(ssrvString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 }
             }
@@ -348,7 +343,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateSscvString();
                     if (!GetErrors(nameof(SscvString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(sscvString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Sscv = result; 
+                        InvoiceItem.Sscv = decimal.TryParse(sscvString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 } 
             }
@@ -370,7 +365,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateDisString();
                     if (!GetErrors(nameof(DisString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(disString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Dis = result; 
+                        InvoiceItem.Dis = decimal.TryParse(disString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 }
             }
@@ -387,7 +382,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateVraString();
                     if (!GetErrors(nameof(VraString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(vraString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Vra = result; 
+                        InvoiceItem.Vra = decimal.TryParse(vraString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 } 
             }
@@ -404,7 +399,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateOdrString();
                     if (!GetErrors(nameof(OdrString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(odrString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Odr = result; 
+                        InvoiceItem.Odr = decimal.TryParse(odrString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 } 
             }
@@ -421,7 +416,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateOdamString();
                     if (!GetErrors(nameof(OdamString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(odamString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Odam = result; 
+                        InvoiceItem.Odam = decimal.TryParse(odamString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 } 
             }
@@ -439,7 +434,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateOlrString();
                     if (!GetErrors(nameof(OlrString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(olrString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Olr = result; 
+                        InvoiceItem.Olr = decimal.TryParse(olrString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 }
             }
@@ -457,7 +452,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateOlamString();
                     if (!GetErrors(nameof(OlamString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(olamString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Olam = result; 
+                        InvoiceItem.Olam = decimal.TryParse(olamString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 }
             }
@@ -475,7 +470,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateConsfeeString();
                     if (!GetErrors(nameof(ConsfeeString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(consfeeString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Consfee = result; 
+                        InvoiceItem.Consfee = decimal.TryParse(consfeeString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 }
             }
@@ -494,7 +489,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateSproString();
                     if (!GetErrors(nameof(SproString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(sproString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Spro = result;
+                        InvoiceItem.Spro = decimal.TryParse(sproString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null;
                     }
                 }
             }
@@ -511,7 +506,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateBrosString();
                     if (!GetErrors(nameof(BrosString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(brosString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Bros = result; 
+                        InvoiceItem.Bros = decimal.TryParse(brosString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 }
             }
@@ -528,7 +523,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateCopString();
                     if (!GetErrors(nameof(CopString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(copString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Cop = result; 
+                        InvoiceItem.Cop = decimal.TryParse(copString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 }
             }
@@ -545,7 +540,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateVopString();
                     if (!GetErrors(nameof(VopString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(vopString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Vop = result; 
+                        InvoiceItem.Vop = decimal.TryParse(vopString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null; 
                     }
                 }
             }
@@ -563,7 +558,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                     ValidateCuiString();
                     if (!GetErrors(nameof(CuiString)).Cast<object>().Any())
                     {
-                        if (decimal.TryParse(cuiString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result)) InvoiceItem.Cui = result;
+                        InvoiceItem.Cui = decimal.TryParse(cuiString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal result) ? result : null;
                     }
                 }
             }
@@ -742,27 +737,27 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
         /// </summary>
         private void FillTextBoxOfViewWhichNotDirctContectedModel()
         {
-            // ToString uses the current culture, while the setters parse with InvariantCulture, so
-            // a culture whose decimal separator is not "." will not parse back.
-            AmString = InvoiceItem.Am?.ToString();
-            FeeString = InvoiceItem.Fee.ToString();
-            CfeeString = InvoiceItem.Cfee.ToString();
-            ExrString = InvoiceItem.Exr.ToString();
-            DisString = InvoiceItem.Dis?.ToString();
-            VraString = InvoiceItem.Vra.ToString();
-            OdrString = InvoiceItem.Odr.ToString();
-            OdamString = InvoiceItem.Odam.ToString();
-            OlrString = InvoiceItem.Olr.ToString();
-            OlamString = InvoiceItem.Olam.ToString();
-            ConsfeeString = InvoiceItem.Consfee.ToString();
-            SproString = InvoiceItem.Spro.ToString();
-            BrosString = InvoiceItem.Bros.ToString();
-            CopString = InvoiceItem.Cop.ToString();
-            VopString = InvoiceItem.Vop.ToString();
-            NwString = InvoiceItem.Nw.ToString();
-            SsrvString = InvoiceItem.Ssrv.ToString();
-            SscvString = InvoiceItem.Sscv.ToString();
-            CuiString = InvoiceItem.Cui.ToString();
+            // Written with InvariantCulture, which the setters parse with, so fractions read back
+            // unchanged whatever the machine's decimal separator.
+            AmString = InvoiceItem.Am?.ToString(CultureInfo.InvariantCulture);
+            FeeString = Convert.ToString(InvoiceItem.Fee, CultureInfo.InvariantCulture);
+            CfeeString = Convert.ToString(InvoiceItem.Cfee, CultureInfo.InvariantCulture);
+            ExrString = Convert.ToString(InvoiceItem.Exr, CultureInfo.InvariantCulture);
+            DisString = InvoiceItem.Dis?.ToString(CultureInfo.InvariantCulture);
+            VraString = Convert.ToString(InvoiceItem.Vra, CultureInfo.InvariantCulture);
+            OdrString = Convert.ToString(InvoiceItem.Odr, CultureInfo.InvariantCulture);
+            OdamString = Convert.ToString(InvoiceItem.Odam, CultureInfo.InvariantCulture);
+            OlrString = Convert.ToString(InvoiceItem.Olr, CultureInfo.InvariantCulture);
+            OlamString = Convert.ToString(InvoiceItem.Olam, CultureInfo.InvariantCulture);
+            ConsfeeString = Convert.ToString(InvoiceItem.Consfee, CultureInfo.InvariantCulture);
+            SproString = Convert.ToString(InvoiceItem.Spro, CultureInfo.InvariantCulture);
+            BrosString = Convert.ToString(InvoiceItem.Bros, CultureInfo.InvariantCulture);
+            CopString = Convert.ToString(InvoiceItem.Cop, CultureInfo.InvariantCulture);
+            VopString = Convert.ToString(InvoiceItem.Vop, CultureInfo.InvariantCulture);
+            NwString = Convert.ToString(InvoiceItem.Nw, CultureInfo.InvariantCulture);
+            SsrvString = Convert.ToString(InvoiceItem.Ssrv, CultureInfo.InvariantCulture);
+            SscvString = Convert.ToString(InvoiceItem.Sscv, CultureInfo.InvariantCulture);
+            CuiString = Convert.ToString(InvoiceItem.Cui, CultureInfo.InvariantCulture);
         }
         #endregion
         Dictionary<string, string> TypePattern;

@@ -81,7 +81,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
         {
             result = default;
             // Accepts exactly yyyy/MM/dd with Latin digits, e.g. "1402/12/30".
-            var match = Regex.Match(text, @"^(\d{4})/(\d{2})/(\d{2})$");
+            var match = Regex.Match(text, @"^([0-9]{4})/([0-9]{2})/([0-9]{2})$");
             if (!match.Success) return false;
 
             int y = int.Parse(match.Groups[1].Value);
@@ -107,7 +107,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
         {
             result = default;
             // Accepts exactly HH:mm in 24-hour form; e.g. "23:59" passes and "24:00" is rejected.
-            var match = Regex.Match(text, @"^(\d{2}):(\d{2})$");
+            var match = Regex.Match(text, @"^([0-9]{2}):([0-9]{2})$");
             if (!match.Success) return false;
 
             int h = int.Parse(match.Groups[1].Value);

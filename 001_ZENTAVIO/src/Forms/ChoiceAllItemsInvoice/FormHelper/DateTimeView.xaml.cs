@@ -129,6 +129,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper {
         private void MyJalaliDatePicker_LostFocus(object sender, RoutedEventArgs e) {
             // گرفتن تاریخ شمسی انتخاب شده
             JalaliDateTime persianDate = MyJalaliDatePicker.JalaliDate;
+            if (persianDate == null) return;
 
             PersianCalendar persianCalendar = new PersianCalendar();
             DateTime selectedMiladiDate = new DateTime(
@@ -140,7 +141,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper {
             DateTime pastThreshold = currentDate.AddDays(-12);
 
 
-            if (selectedMiladiDate >= pastThreshold && selectedMiladiDate <= currentDate) {
+            if (selectedMiladiDate >= pastThreshold && selectedMiladiDate < currentDate.AddDays(1)) {
                 MessageBox.Show("The selected date and time is within the last 12 days.");
             } else {
                 MessageBox.Show("The selected date and time is NOT within the last 12 days.");

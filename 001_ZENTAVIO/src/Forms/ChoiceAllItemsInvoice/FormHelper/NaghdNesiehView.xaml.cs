@@ -17,11 +17,12 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
         }
 
         /// <summary>
-        /// Runs on every entry into txbInsp, so the credit field can never keep focus; the warning
-        /// appears each time, even when txbCap already holds an amount.
+        /// Runs on every entry into txbInsp; while txbCap is still empty it warns and sends focus
+        /// back to txbCap.
         /// </summary>
         private void Insp_GotFocus(object sender, RoutedEventArgs e)
         {
+            if (!string.IsNullOrWhiteSpace(this.txbCap.Text)) return;
             CustomMessageBox.ShowDialog("لطفا ابتدا مبلغ پرداخت نقدی را پر کنید", "هشدار", "W", UtilityConstant.ParentWindow);
 
             // Setting this scope's logical focus first keeps it on txbCap when keyboard focus
