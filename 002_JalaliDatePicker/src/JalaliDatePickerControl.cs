@@ -513,6 +513,8 @@ namespace JalaliDatePicker
             }
             else if (e.Key == System.Windows.Input.Key.Down)
             {
+                CorrectBoxesFormat();
+
                 int cYear = Convert.ToInt32(Logic.Per2EngNumbers(YearBlock.Text));
                 int cMonth = Convert.ToInt32(Logic.Per2EngNumbers(MonthBlock.Text));
                 int cDay = Convert.ToInt32(Logic.Per2EngNumbers(DayOfMonthBlock.Text));
@@ -1062,7 +1064,8 @@ namespace JalaliDatePicker
         /// Fills empty boxes with defaults and pads short ones. A year that is too short gets a
         /// prefix, so in Gregorian mode "5" becomes "2005" and "24" becomes "2024", and in Jalali
         /// mode the prefix is 1300-based. A month or day of a single 0 becomes 01, and other single
-        /// digits get a leading zero.
+        /// digits get a leading zero. A day past the end of the month, such as Esfand 30 after a
+        /// leap year is changed to another year, becomes the closest valid day.
         /// </summary>
         private void CorrectBoxesFormat()
         {
@@ -1104,6 +1107,8 @@ namespace JalaliDatePicker
                 else
                     DayOfMonthBlock.Text = (CalendarType == ControlCalendarType.Jalali ? "۰" : "0") + DayOfMonthBlock.Text;
             }
+            if (!Logic.IsValidInput(YearBlock.Text, MonthBlock.Text, DayOfMonthBlock.Text))
+                DayOfMonthBlock.Text = Logic.GetClosestValidDay(YearBlock.Text, MonthBlock.Text, DayOfMonthBlock.Text);
 
             if (HourBlock.Text.Length == 0)
             {

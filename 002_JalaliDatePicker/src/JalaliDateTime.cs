@@ -166,14 +166,13 @@ namespace JalaliDatePicker
         }
 
         /// <summary>
-        /// Built from DateTime.MinValue through PersianCalendar, so it depends on that calendar
-        /// accepting that instant.
+        /// The first day PersianCalendar supports, 1/1/1, since DateTime.MinValue lies before it.
         /// </summary>
         public static JalaliDateTime MinValue
         {
             get
             {
-                return new JalaliDateTime(DateTime.MinValue);
+                return new JalaliDateTime(new PersianCalendar().MinSupportedDateTime);
             }
         }
 
@@ -307,13 +306,14 @@ namespace JalaliDatePicker
         {
             JalaliDateTime jd=new JalaliDateTime(this);
             // Example: month 11 plus 3 gives 14, so 1 year and month 2. Month 12 plus 0 gives 12 %
-            // 12 = 0, which the next step turns into month 12 of the same year.
+            // 12 = 0, which the next step turns into month 12 of the same year; month 1 minus 2
+            // gives -1, which it turns into month 11 of the year before.
             int iYvalue = (jd._Month + value) / 12;
             int iMvalue = (jd._Month + value) % 12;
-            if (iMvalue == 0)
+            if (iMvalue <= 0)
             {
                 iYvalue = iYvalue - 1;
-                iMvalue = 12;
+                iMvalue += 12;
             }
             jd._Year += iYvalue;
             jd._Month = iMvalue;

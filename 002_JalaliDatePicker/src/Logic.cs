@@ -360,14 +360,15 @@ namespace JalaliDatePicker
                 {
                     try
                     {
-                        // In Gregorian mode the same steps go from 31 down to at most 29, so
-                        // February 31 in a non-leap year gives 29, which is not a valid date.
+                        // In Gregorian mode February can be three days short, so after one step
+                        // back the month's last day is taken: February 31 in a non-leap year
+                        // gives 28.
                         new DateTime(iYear, iMonth, iDay - 1);
                         Day = (iDay - 1).ToString();
                     }
                     catch
                     {
-                        Day = (iDay - 2).ToString();
+                        Day = DateTime.DaysInMonth(iYear, iMonth).ToString();
                     }
                 }
             }

@@ -195,6 +195,15 @@ namespace ZENTAVIO.Tests
             Assert.Equal((1402, 7, 30), (monthEnd.Year, monthEnd.Month, monthEnd.Day));
             var overYear = new JalaliDateTime(1402, 11, 5, 0, 0).AddMonths(3);
             Assert.Equal((1403, 2, 5), (overYear.Year, overYear.Month, overYear.Day));
+            var backOverYear = new JalaliDateTime(1403, 1, 10, 0, 0).AddMonths(-2);
+            Assert.Equal((1402, 11, 10), (backOverYear.Year, backOverYear.Month, backOverYear.Day));
+            Assert.Equal((1, 1, 1), (JalaliDateTime.MinValue.Year, JalaliDateTime.MinValue.Month, JalaliDateTime.MinValue.Day));
+
+            // The control's closest valid day in Gregorian mode: February 31 of a non-leap year is the 28th.
+            var logic = typeof(JalaliDateTime).Assembly.GetType("JalaliDatePicker.Logic");
+            logic.GetField("IsJalaliCalendar").SetValue(null, false);
+            try { Assert.Equal("28", logic.GetMethod("GetClosestValidDay").Invoke(null, new object[] { "2023", "02", "31" })); }
+            finally { logic.GetField("IsJalaliCalendar").SetValue(null, true); }
 
             Assert.Throws<Exception>(() => new JalaliDateTime(1402, 7, 31, 0, 0));
         }

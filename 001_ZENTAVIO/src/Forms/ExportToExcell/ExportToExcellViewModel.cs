@@ -28,8 +28,8 @@ namespace ZENTAVIO.Forms.ExportToExcell
         }
 
         /// <summary>
-        /// Defaults to a range starting at midnight ten days back and ending at midnight today,
-        /// both local time.
+        /// Defaults to a range starting at midnight ten days back and ending at the last second of
+        /// today, both local time.
         /// </summary>
         public ExportToExcellViewModel(IUnitOfWork unitOfWork)
         {
@@ -40,9 +40,8 @@ namespace ZENTAVIO.Forms.ExportToExcell
             // Going through Persian year, month and day and then back gives the same day as the
             // Gregorian date, with the time reset to 00:00:00.
             StartDateUnixMs = ConvertPersianDateToUnixMilliseconds(pc.GetYear(StartDateTimeUnix), pc.GetMonth(StartDateTimeUnix), pc.GetDayOfMonth(StartDateTimeUnix), 0, 0, 0);
-            // The end is midnight at the start of today, so items later today are after
-            // EndDateUnixMs.
-            EndDateUnixMs = ConvertPersianDateToUnixMilliseconds(pc.GetYear(EndDateTimeUnix), pc.GetMonth(EndDateTimeUnix), pc.GetDayOfMonth(EndDateTimeUnix), 0, 0, 0);
+            // The end is 23:59:59 today, so today's invoices are inside the range.
+            EndDateUnixMs = ConvertPersianDateToUnixMilliseconds(pc.GetYear(EndDateTimeUnix), pc.GetMonth(EndDateTimeUnix), pc.GetDayOfMonth(EndDateTimeUnix), 23, 59, 59);
             var companyList = _unitOfWork.Companies.GetAll().ToList();
             // A company is preselected only when exactly one exists; with none or several the user
             // has to choose.

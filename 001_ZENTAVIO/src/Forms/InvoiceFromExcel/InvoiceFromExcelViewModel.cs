@@ -273,14 +273,13 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel
             if (DynamicContent is MappingPanelView mappingPanelView)
             {
                 List<ExtendedInvoiceModel> invoices;
-                // Here the third sentence maps with template 31, unlike the 33 used for the field
-                // list on page 2.
+                // The template ids are those that built the field list on page 2.
                 if (SelectedSentence.Sentence == Sentence1)
                     invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, createForm: 31);
                 else if (SelectedSentence.Sentence == Sentence2)
                     invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, createForm: 32);
                 else
-                    invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, createForm: 31);
+                    invoices = Helper.Helper.MapDataTableToInvoices(ReadExcellDataTable, mappingPanelView.MappingModels.ToList(), SelectedCompany, createForm: 33);
 
                 // The mapping list is copied with ToList so the review page keeps the choices as
                 // they were at load time.
@@ -419,7 +418,9 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel
                     {
                         if (isFirstRow) // استفاده از سطر اول به عنوان نام ستون‌ها
                         {
-                            foreach (var cell in row.Cells())
+                            // Headers are taken from column 1 to the last used cell, as the
+                            // data rows below are read by position from column 1.
+                            foreach (var cell in row.Cells(1, row.LastCellUsed().Address.ColumnNumber))
                             {
                                 // A blank header cell is named after its column number, e.g.
                                 // column 4 becomes "ستون_4". Two identical header texts make

@@ -287,9 +287,8 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
 
              
 
-                // When Inty is neither of the two known types, validateIntyInpIns never sets
-                // IsValid, so it stays null and the invoice is skipped here without being marked
-                // "No".
+                // When Inty is neither of the two known types, validateIntyInpIns marks the
+                // invoice "No" and it is skipped here.
                 if (invoice.IsValid == "Yes")
                 {
                     // The first item that fails stops the loop, and IsValid keeps that item's
@@ -374,8 +373,8 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
         }
 
  /// <summary>
- /// For Inty1 only Inp 1 to 8 and 11 are allowed, and for Inty2 only Inp 1 and 3. Any other Inty
- /// leaves IsValid as it was. The Ins check that follows can only turn the result into "No".
+ /// For Inty1 only Inp 1 to 8 and 11 are allowed, and for Inty2 only Inp 1 and 3. Any other Inty,
+ /// or none, gives "No". The Ins check that follows can only turn the result into "No".
  /// </summary>
  private static void validateIntyInpIns(ExtendedInvoiceModel invoice)
         {
@@ -422,6 +421,8 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
                 }
 
                     }
+            else
+                invoice.IsValid = "No";
 
 
             // Ins must be one of the four known values whatever the type. A null Ins also gives

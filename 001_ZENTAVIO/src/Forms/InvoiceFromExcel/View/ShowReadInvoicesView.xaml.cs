@@ -404,7 +404,10 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.View
                     invoice.InvoiceId = 0;
                     if (_invoiceRepository.AddWithCheckRepeat(invoice))
                     {
-                        var (success, message) = Services.SendInvoiceAnalizeResponse(invoice, _company, _invoiceRepository);
+                        // A failed send stays in the list and is counted as not sent.
+                        var (failed, message) = Services.SendInvoiceAnalizeResponse(invoice, _company, _invoiceRepository);
+                        if (failed)
+                            continue;
                         Services.InquiryInvoice_UseInExcel(invoice, _company, _invoiceRepository, true);
 
 
@@ -449,8 +452,11 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.View
             }
             else
                 statusMessageBox.MessageTextBlock.Text = EndOfMassage;
-            // Reloads the page from the remaining unsent invoices. CurrentPage and TotalPages are
-            // not recalculated, so the page can be past the end and show empty.
+            // Reloads the page from the remaining unsent invoices, with the count and pages
+            // recalculated and the current page kept within them.
+            TotalInvoicesCount = ReadInvoicesFromExcell.Count;
+            TotalPages = (int)Math.Ceiling((double)TotalInvoicesCount / PageSize);
+            CurrentPage = Math.Max(1, Math.Min(CurrentPage, TotalPages));
             LoadInvoices();
         }
         /// <summary>
