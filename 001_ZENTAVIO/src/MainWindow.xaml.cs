@@ -107,12 +107,15 @@ namespace ZENTAVIO
 
                 // Reached for leaves and for parents that were already expanded. A collapsed
                 // parent is also selected here, even though its default handling was stopped.
+                bool wasSelected = treeViewItem.IsSelected;
                 treeViewItem.IsSelected = true;
 
                 // Force selection change event
-                if (treeView.SelectedItem == (treeViewItem.DataContext ?? treeViewItem))
+                if (wasSelected != treeViewItem.HasItems)
                 {
-                    // SelectedItem was already the one clicked, manually raise the event
+                    // A new selection has already raised the event. A leaf that was already the
+                    // one selected gets it raised here; a parent newly selected gets it once more,
+                    // so the handler's two toggles cancel and the expansion set above stands.
                     LeftDrawerItemsTreeView_SelectedItemChanged(treeView, new RoutedPropertyChangedEventArgs<object>(treeView.SelectedItem, treeView.SelectedItem));
                 }
             }

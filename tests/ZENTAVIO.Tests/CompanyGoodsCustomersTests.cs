@@ -106,5 +106,30 @@ CREATE TABLE tbl_Companies(Companies_Id TEXT PRIMARY KEY, Company_Name TEXT, Tin
                 Assert.Equal(key.ExportSubjectPublicKeyInfo(), publicKey.ExportSubjectPublicKeyInfo());
             }
         }
+
+        [Fact]
+        public void GoodsEditDialog_TakesDotRateUnderCommaCulture()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var type = typeof(BaseModels.KalaKedmatModel).Assembly.GetType("ZENTAVIO.Forms.KalaKedmat.ViewModel.AddEditKalaKedmatViewModel");
+                var goods = new BaseModels.KalaKedmatModel { Sstid = "1234567890123", Vra = 12.5m };
+                // Edit mode; the unit of work's context is never opened here.
+                var dialog = (NotifyDataErrorBase)Activator.CreateInstance(type, new Database.UnitOfWork(new Database.AppDbContext()), goods);
+
+                // The stored rate is shown with a dot and passes the rate check; a typed dot rate is taken.
+                Assert.Equal("12.5", type.GetProperty("VraString").GetValue(dialog));
+                Assert.False(dialog.HasErrors);
+                type.GetProperty("VraString").SetValue(dialog, "9.25");
+                Assert.False(dialog.HasErrors);
+                Assert.Equal(9.25m, goods.Vra);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
     }
 }

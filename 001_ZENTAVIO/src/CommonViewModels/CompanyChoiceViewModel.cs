@@ -42,8 +42,8 @@ namespace ZENTAVIO.CommonViewModels
 
         /// <summary>
         /// Keeps a single selection. Checking an item makes it SelectedCompany, and the setter then
-        /// unchecks the visible others. Unchecking the current one falls back to any still-checked
-        /// item, or to null when none are checked.
+        /// unchecks all the others, hidden ones included. Unchecking the current one falls back to
+        /// any still-checked item, or to null when none are checked.
         /// </summary>
         private void Company_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -179,12 +179,12 @@ namespace ZENTAVIO.CommonViewModels
             return true;
         }
         /// <summary>
-        /// Walks only the filtered view, so hidden items keep their IsSelected flag; more than one
-        /// item can stay checked after the search text changes.
+        /// Walks the whole list, not just the filtered view, so an item hidden by the search does
+        /// not stay checked beside the selected one.
         /// </summary>
         private void UpdateSelection()
         {
-            foreach (BaseModels.CompanyModel item in FilteredCompanies)
+            foreach (BaseModels.CompanyModel item in Companies)
             {
                 if (item != SelectedCompany)
                 {

@@ -84,12 +84,11 @@ namespace ZENTAVIO.CommonViewModels
         }
 
         /// <summary>
-        /// Unchecks every visible customer except the selected one; hidden customers are not
-        /// touched.
+        /// Unchecks every customer except the selected one, hidden ones included.
         /// </summary>
         private void UpdateSelection()
         {
-            foreach (BaseModels.CustomerModel item in FilteredCompanies)
+            foreach (BaseModels.CustomerModel item in Customer)
             {
                 if (item != SelectedCustomer)
                 {

@@ -89,12 +89,12 @@ namespace ZENTAVIO.CommonViewModels
         public ICommand CancelCommand => new RelayCommand(OnCancel);
 
         /// <summary>
-        /// Only the filtered view is walked, so items hidden by the search keep their IsSelected
-        /// value.
+        /// The whole list is walked, so items hidden by the search do not stay checked beside the
+        /// selected one.
         /// </summary>
         private void UpdateSelection()
         {
-            foreach (BaseModels.KalaKedmatModel item in FilteredItems)
+            foreach (BaseModels.KalaKedmatModel item in LoadItems)
             {
                 if (item != SelectedItem)
                 {

@@ -136,8 +136,8 @@ namespace ZENTAVIO.CommonViews
                                    "در حال دریافت فایل، لطفاً منتظر بمانید...",
                                  progress => _updateService.DownloadInstallerAsync(progress)
                                   );
-                        // When the download reports false, the status text stays at "downloading"
-                        // and no retry text is set.
+                        // When the download reports false (failed or cancelled), the retry text
+                        // is shown as after an error.
                         if (ok)
                         {
                             UpdateText = "در حال نصب...";
@@ -161,6 +161,11 @@ namespace ZENTAVIO.CommonViews
                             // executable exits and the installer can replace its files.
                             _updateService.RunInstaller();
                             Application.Current.Shutdown();
+                        }
+                        else
+                        {
+                            UpdateText = "کلیک برای تلاش مجدد";
+                            UpdateColor = Brushes.OrangeRed;
                         }
                     }
                     catch (Exception ex)

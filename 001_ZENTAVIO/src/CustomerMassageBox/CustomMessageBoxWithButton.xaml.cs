@@ -14,8 +14,8 @@ namespace ZENTAVIO.CustomerMassageBox
     public partial class CustomMessageBoxWithButton : Window
     {
         /// <summary>
-        /// Static, so the answer is shared across instances and kept between calls. ShowDialog
-        /// reads it as soon as the modal box closes.
+        /// Static, so the answer is shared across instances. ShowDialog clears it before each box
+        /// and reads it as soon as the modal box closes.
         /// </summary>
         private static bool SelectedResult = false;
 
@@ -69,8 +69,10 @@ namespace ZENTAVIO.CustomerMassageBox
                 (message, title, _icon, _color);
             // The cast requires SetLocation to return this same window type, otherwise it throws
             // InvalidCastException.
-            _customMessageBox = (CustomMessageBoxWithButton)LocationOfChildWindow.SetLocation(_customMessageBox, UtilityConstant.ParentWindow);
-            // Blocks until a button or the window frame closes the box.
+            _customMessageBox = (CustomMessageBoxWithButton)LocationOfChildWindow.SetLocation(_customMessageBox, parent);
+            // Blocks until a button or the window frame closes the box; closing through the frame
+            // leaves the answer false.
+            SelectedResult = false;
             _customMessageBox.ShowDialog();
             return SelectedResult;
         }

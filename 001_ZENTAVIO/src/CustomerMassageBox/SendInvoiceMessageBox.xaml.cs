@@ -6,21 +6,22 @@ namespace ZENTAVIO.CustomerMassageBox {
     /// </summary>
     public partial class SendInvoiceMessageBox : Window {
         /// <summary>
-        /// Bound from XAML through DataContext = this; set only in the constructor, so no change
-        /// notification is raised and later assignments do not reach the view.
+        /// Bound from XAML through DataContext = this; set only in the constructor before
+        /// DataContext, since no change notification is raised and later assignments do not reach
+        /// the view.
         /// </summary>
         public string ButtonContent { get; set; }
         public string IconColor { get; set; }
         public SendInvoiceMessageBox(string message, string title, string buttonContent, string iconColor) {
             InitializeComponent();
             Title = title;
-            DataContext = this;
 
             MessageTitle.Text = title;
             MessageTextBlock.Text = message;
 
             ButtonContent = buttonContent;
             IconColor = iconColor;
+            DataContext = this;
         }
 
         private void OkButton_Click(object sender, RoutedEventArgs e) {

@@ -87,8 +87,8 @@ namespace ZENTAVIO.Forms.MyCompany
             {
                 _selectedCompany = value;
                 OnPropertyChanged(nameof(SelectedCompany));
-                // UpdateSelection checks only the chosen row and unchecks all other visible rows,
-                // so a click on a row drops any earlier multi-selection.
+                // UpdateSelection checks only the chosen row and unchecks all other rows, hidden
+                // ones included, so a click on a row drops any earlier multi-selection.
                 UpdateSelection();
                 // Setting this to false still overwrites the caption with the all-companies text;
                 // the line below then restores the named caption, but only when a company is
@@ -259,13 +259,19 @@ namespace ZENTAVIO.Forms.MyCompany
                 if (addWindow.ShowDialog() == true)
                 {
                     // The edit is written here rather than in the dialog. When this returns false,
-                    // the edited values stay on the in-memory object.
+                    // the original values are copied back as on cancel.
                     if (companyRepository.UpdateWithCheckRepeat(viewModel.Company))
                     {
                         FilteredCompanies.Refresh();
                         CustomMessageBox.ShowDialog("شرکت / شخص با موفقیت ویرایش شد", "ویرایش", "S", UtilityConstant.ParentWindow);
                     }
+                    else
+                        PropertyCopier<CompanyModel, CompanyModel>.Copy(viewModel.OrginalCompany, viewModel.Company);
                 }
+                else
+                    // Closing through the window frame skips the dialog's cancel, so the original
+                    // values are copied back here.
+                    PropertyCopier<CompanyModel, CompanyModel>.Copy(viewModel.OrginalCompany, viewModel.Company);
                 if (UtilityConstant.ParentWindow is not null)
                     UtilityConstant.ParentWindow.Opacity = 1;
 
@@ -374,9 +380,9 @@ namespace ZENTAVIO.Forms.MyCompany
 
         private void UpdateSelection()
         {
-            // Only visible rows are changed, so rows hidden by the search keep their IsSelected
-            // value and can still be deleted or edited.
-            foreach (var company in FilteredCompanies)
+            // Every row is changed, not only the visible ones, so a row hidden by the search is
+            // not left checked and then deleted or edited unseen.
+            foreach (var company in Companies)
             {
                 if (company != SelectedCompany)
                 {

@@ -36,9 +36,9 @@ namespace ZENTAVIO.Forms.KalaKedmat.ViewModel
             OrginalKalaKemat = _kalaKedmat.Clone();
             TextofOkButton = "ویرایش";
             kalaKedmatRepository = unitOfWork.KalaKedmat;
-            // Seeds the text box from the stored rate; in add mode VraString stays null, so OnOk
-            // reports an empty rate until the user types one.
-            VraString = KalaKemat.Vra.ToString();
+            // Seeds the text box from the stored rate, with "." as the decimal mark; in add mode
+            // VraString stays null, so OnOk reports an empty rate until the user types one.
+            VraString = Convert.ToString(KalaKemat.Vra, System.Globalization.CultureInfo.InvariantCulture);
         }
         public string TextofOkButton { get; set; }
 
@@ -197,7 +197,7 @@ namespace ZENTAVIO.Forms.KalaKedmat.ViewModel
             else
             {
                 decimal dValue;
-                if (!decimal.TryParse(VraString.ToString(), out dValue))
+                if (!decimal.TryParse(VraString.ToString(), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out dValue))
                 {
                     AddError("VraString", "فقط باید از اعداد استفاده شود");
                 }

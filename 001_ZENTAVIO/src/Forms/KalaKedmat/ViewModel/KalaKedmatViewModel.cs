@@ -184,13 +184,20 @@ namespace ZENTAVIO.Forms.KalaKedmat.ViewModel
                     // باز کردن پنجره
                     if (dialog.ShowDialog() == true)
                     {
-                        // The list is refreshed only when Update reports success.
+                        // The list is refreshed only when Update reports success; otherwise the
+                        // snapshot is copied back as on cancel.
                         if (kalaKedmatRepository.Update(dialogViewModel.KalaKemat))
                         {
                             FilteredKalaKedmats.Refresh();
                             CustomMessageBox.ShowDialog("کالا /خدمت با موفقیت ویرایش شد", "ویرایش", "W", UtilityConstant.ParentWindow);
                         }
+                        else
+                            PropertyCopier<KalaKedmatModel, KalaKedmatModel>.Copy(dialogViewModel.OrginalKalaKemat, dialogViewModel.KalaKemat);
                     }
+                    else
+                        // Closing through the window frame skips OnCancel, so the snapshot is
+                        // copied back here.
+                        PropertyCopier<KalaKedmatModel, KalaKedmatModel>.Copy(dialogViewModel.OrginalKalaKemat, dialogViewModel.KalaKemat);
 
                     // Runs whether the dialog was saved or cancelled, clearing check marks on
                     // visible rows except the current one.

@@ -189,7 +189,7 @@ namespace ZENTAVIO.Forms.MyCompany.ViewModel
                     if (passwordDialog.ShowDialog() == true)
                     {
                         var _pass = passwordDialog.Password;
-                        if (_pass == "<SANDBOX_PASSWORD>")
+                        if (value && _pass == "<SANDBOX_PASSWORD>")
                         {
                             Company.BaseUlr = UtilityConstant.SandBoxBaseUrl;
                         }
