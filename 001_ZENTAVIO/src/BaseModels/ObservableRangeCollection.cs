@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Collections.Specialized; // NotifyCollectionChangedEventArgs
 using System.Collections.Generic;     // IEnumerable<T>
+using System.ComponentModel;          // PropertyChangedEventArgs
 
 namespace ZENTAVIO.BaseModels;
 
@@ -22,6 +23,8 @@ public class ObservableRangeCollection<T> : ObservableCollection<T>
         // Adding to Items directly skips the per-item notifications that Add would raise.
         foreach (var item in items)
             Items.Add(item);
+        OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
+        OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
         // Reset tells bound views to reload the whole list. It is raised even when the input is
         // empty.
         OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));

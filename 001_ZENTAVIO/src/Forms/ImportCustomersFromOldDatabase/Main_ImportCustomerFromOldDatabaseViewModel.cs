@@ -276,8 +276,9 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
                     MessageBox.Show("مشتریان با موفقیت ذخیره شد" + Environment.NewLine + "با توجه به اینکه در ذخیره مشتریان تکراری بودن ، بررسی نمی شود  از ذخیره مجدد جدا خودداری فرمایید");
                     SaveToDataBaceBtnVisibility = Visibility.Collapsed;
                 }
-                catch (InvalidOperationException ex)
+                catch (Exception ex)
                 {
+                    ProgressBarSaveDatabaseVisibility = Visibility.Collapsed;
                     MessageBox.Show(ex.Message);
                 }
 
@@ -357,6 +358,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
             {
                 // A new context is built for each attempt, so picking a different file reads that
                 // file.
+                _context?.Dispose();
                 _context = new AppDbContextOld(excelFilePath);
                 ProgressBarVisibility = Visibility.Visible;
                 // LoadCompanies runs on a worker thread. It sets bound properties and can show a

@@ -325,10 +325,9 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
                     ProgressBarSaveDatabaseVisibility = Visibility.Collapsed;
                     MessageBox.Show("کالا و خدمت با موفقیت در نرم افزار ذخیره شد");
                 }
-                catch (InvalidOperationException ex)
+                catch (Exception ex)
                 {
-                     // Only InvalidOperationException is caught here. In that case the progress
-                     // bar stays visible, because the line that hides it is skipped.
+                     ProgressBarSaveDatabaseVisibility = Visibility.Collapsed;
                      MessageBox.Show(ex.Message);
                 }
             }
@@ -403,6 +402,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         {
             try
             {
+                _context?.Dispose();
                 _context = new OldKalaKedmatDatabaseService.AppDbContextOld(ExcelFilePath);
 
                 ProgressBarVisibility = Visibility.Visible;

@@ -237,17 +237,13 @@ namespace ZENTAVIO.Forms.Customers.ViewModel
             if(!string.IsNullOrWhiteSpace(this.Bid))
             {
                 
-                // decimal.TryParse also accepts signs, a decimal point and surrounding spaces, so
-                // "12.5" passes this step.
-                if (decimal.TryParse(this.Bid?.ToString(), out decimal a) == false)
+                if (ValidationFun.IsNumber(this.Bid) == false)
                 {
                     AddError(nameof(Bid), "فقط باید از اعداد استفاده شود");
                     // Returning here shows the digits message only, not the length message as
                     // well.
                     return;
                 }
-                // The length check counts every character, so "123.456789" is 10 characters long
-                // and passes.
                 if (this.Bid.ToString().Length!=10 && this.Bid.ToString().Length != 11&& this.Bid.ToString().Length != 12)
                 {
                     AddError(nameof(Bid), "تعداد ارقام باید یا 10 یا 11 یا 12 باشد");
@@ -260,7 +256,7 @@ namespace ZENTAVIO.Forms.Customers.ViewModel
             ClearErrors(nameof(Tinb));
             if (!string.IsNullOrWhiteSpace(Tinb))
             {
-                if (decimal.TryParse(Tinb?.ToString(), out decimal a) == false)
+                if (ValidationFun.IsNumber(Tinb) == false)
                 {
                     AddError(nameof(Tinb), "فقط باید از اعداد استفاده شود");
                     return;

@@ -317,7 +317,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
                         }
 
                     }
-                    catch (InvalidOperationException ex)
+                    catch (Exception ex)
                     {
                         MessageBox.Show(ex.Message);
                     }
@@ -347,9 +347,8 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
         private int? FindCorrespondingCompanyIdOfInvoice(string _tins, string _company_Id, out int? _createForm)
         {
 
-            // Opens a new context on the chosen file for every invoice, so a save of n invoices
-            // creates n contexts.
-            var context = new AppDbContextOld(excelFilePath);
+            // Opens a new context on the chosen file for every invoice and disposes it on return.
+            using var context = new AppDbContextOld(excelFilePath);
             var oldCompany = context.tbl_Companies.FirstOrDefault(c => c.Companies_Id == _company_Id);
             if (oldCompany != null)
             {
@@ -451,6 +450,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
 
             try
             {
+                _oldContext?.Dispose();
                 _oldContext = new AppDbContextOld(excelFilePath);
                 ProgressBarVisibility = Visibility.Visible;
                 // The read runs on a worker thread; the properties it sets raise change

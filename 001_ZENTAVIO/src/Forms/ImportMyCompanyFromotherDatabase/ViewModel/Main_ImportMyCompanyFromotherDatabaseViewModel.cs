@@ -147,6 +147,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
             }
             catch (Exception ex)
             {
+                ProgressBarSaveDatabaseVisibility = Visibility.Collapsed;
                 MessageBox.Show(ex.Message);
             }
         }
@@ -178,6 +179,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
         {
             try
             {
+                _context?.Dispose();
                 _context = new AppDbContextOld(ExcelFilePath);
                 ProgressBarVisibility = Visibility.Visible;
                 await Task.Run(() => LoadCompanies());

@@ -179,9 +179,9 @@ namespace ZENTAVIO.Forms.Invoices.View
         protected override void OnClosing(CancelEventArgs e)
         {
             // Changes are detected by comparing each item with the stored row; a column with no
-            // stored row compares null to its value and always counts as changed.
+            // stored row counts as visible, the same default the window loads it with.
             if (!_isSaved && ColumnsListView.Items.Cast<ColumnVisibilityModel>().Any(item =>
-                _context.tblColumnVisibilities.FirstOrDefault(s => s.ColumnName == item.ColumnName)?.IsVisible != item.IsVisible))
+                (_context.tblColumnVisibilities.FirstOrDefault(s => s.ColumnName == item.ColumnName)?.IsVisible ?? true) != item.IsVisible))
             {
                 var result = MessageBox.Show("تغییرات ذخیره نشده است. آیا می‌خواهید ذخیره کنید؟",
                     "هشدار", MessageBoxButton.YesNoCancel);

@@ -125,11 +125,6 @@ namespace ZENTAVIO.Forms.Invoices.View
         }
         public bool IsAnyPropertySet()
         {
-            MessageBox.Show($"SendStatus={SendStatus} ," +
-                $" SendResult={SendResult} ," +
-                $" InnoDecimal={InnoDecimal} ," +
-                $" Tins={Tins} ," +
-                $" Indatim_1Min={Indatim_1Min} ,");
             // True when at least one criterion is set; the date text and its converted millisecond
             // value both count, so a date that failed to convert still marks the filter as set.
             return !(string.IsNullOrEmpty(SendStatus)

@@ -260,7 +260,7 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
         }
 
         /// <summary>
-        /// When there are no rows TotalPages is 0 and CurrentPage is clamped to 0, so both
+        /// When there are no rows TotalPages is 0 and CurrentPage is clamped to 1, so both
         /// navigation commands are disabled.
         /// </summary>
         private bool CanGoNext() => CurrentPage < TotalPages;
@@ -676,8 +676,8 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
         {
             TotalInvoicesCount = query.Count();
             TotalPages = (int)Math.Ceiling((double)TotalInvoicesCount / PageSize);
-            // When TotalPages is 0, max is below min and Clamp returns 0, so GetPagedData skips
-            // -20 rows.
+            // When TotalPages is 0, max is below min and Clamp returns 1, so GetPagedData skips
+            // no rows.
             CurrentPage = Clamp(CurrentPage, 1, TotalPages);
         }
 
@@ -718,8 +718,8 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
 
         private int Clamp(int value, int min, int max)
         {
-            // When max is below min, values above max return max rather than min.
-            return value < min ? min : value > max ? max : value;
+            // When max is below min, min wins, so an empty list stays on page 1.
+            return value > max ? Math.Max(max, min) : value < min ? min : value;
         }
     }
 }
