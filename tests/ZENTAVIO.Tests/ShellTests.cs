@@ -1,3 +1,5 @@
+using System;
+using System.Threading;
 using Xunit;
 using ZENTAVIO.Helper;
 
@@ -18,6 +20,8 @@ namespace ZENTAVIO.Tests
             Assert.False(service.IsNewVersionAvailable(current, "ERROR: Timeout."));
             // Each update downloads to a name of its own in the temp folder.
             Assert.NotEqual(service.GetDownloadPath(), new UpdateService().GetDownloadPath());
+            // The download dialog's Cancel reaches the download through its token.
+            Assert.ThrowsAnyAsync<OperationCanceledException>(() => service.DownloadInstallerAsync(null, new CancellationToken(true))).GetAwaiter().GetResult();
         }
     }
 }

@@ -134,7 +134,7 @@ namespace ZENTAVIO.CommonViews
                         var ok = DownloadDialogHelper.ShowDownloadDialog(
                                    "دانلود بروزرسانی",
                                    "در حال دریافت فایل، لطفاً منتظر بمانید...",
-                                 progress => _updateService.DownloadInstallerAsync(progress)
+                                 (progress, cancellation) => _updateService.DownloadInstallerAsync(progress, cancellation)
                                   );
                         // When the download reports false (failed or cancelled), the retry text
                         // is shown as after an error.

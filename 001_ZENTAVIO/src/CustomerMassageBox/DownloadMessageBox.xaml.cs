@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,10 +13,12 @@ namespace ZENTAVIO.CustomerMassageBox
     public partial class DownloadMessageBox : Window
     {
         private bool _isCancelled = false;
+        private readonly CancellationTokenSource _cancellation = new CancellationTokenSource();
         /// <summary>
-        /// Receives an IProgress that reports a percentage from 0 to 100 to the progress bar.
+        /// Receives an IProgress that reports a percentage from 0 to 100 to the progress bar, and
+        /// the token that Cancel sets to stop the download.
         /// </summary>
-        private Func<IProgress<double>, Task> _downloadAction;
+        private Func<IProgress<double>, CancellationToken, Task> _downloadAction;
 
         public DownloadMessageBox()
         {
@@ -25,7 +28,7 @@ namespace ZENTAVIO.CustomerMassageBox
         /// Starts the download from the constructor without awaiting it, so the work begins before
         /// ShowDialog is called.
         /// </summary>
-        public DownloadMessageBox(string title, string message, Func<IProgress<double>, Task> downloadAction)
+        public DownloadMessageBox(string title, string message, Func<IProgress<double>, CancellationToken, Task> downloadAction)
         {
             InitializeComponent();
             MessageTitle.Text = title;
@@ -48,7 +51,7 @@ namespace ZENTAVIO.CustomerMassageBox
 
             try
             {
-                await _downloadAction(progress);
+                await _downloadAction(progress, _cancellation.Token);
                 this.DialogResult = true;
                 this.Close();
             }
@@ -63,6 +66,7 @@ namespace ZENTAVIO.CustomerMassageBox
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
             _isCancelled = true;
+            _cancellation.Cancel();
             this.DialogResult = false;
             this.Close();
         }

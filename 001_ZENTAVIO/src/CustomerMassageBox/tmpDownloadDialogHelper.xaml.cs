@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace ZENTAVIO.CustomerMassageBox
@@ -9,7 +10,7 @@ namespace ZENTAVIO.CustomerMassageBox
         /// <summary>
         /// Returns true when the download finished. Cancelling or closing the window gives false.
         /// </summary>
-        public static bool ShowDownloadDialog(string title, string message, Func<IProgress<double>, Task> downloadAction)
+        public static bool ShowDownloadDialog(string title, string message, Func<IProgress<double>, CancellationToken, Task> downloadAction)
         {
             var dialog = new DownloadMessageBox(title, message, downloadAction);
             return dialog.ShowDialog().GetValueOrDefault();

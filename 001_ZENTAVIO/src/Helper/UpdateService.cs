@@ -120,9 +120,9 @@ namespace ZENTAVIO.Helper
             return tempInstallerPath;
         }
 
-    public async Task DownloadInstallerAsync(IProgress<double> progress = null)
+    public async Task DownloadInstallerAsync(IProgress<double> progress = null, CancellationToken cancellationToken = default)
     {
-        using (HttpResponseMessage response = await _httpClient.GetAsync(installerUrl, HttpCompletionOption.ResponseHeadersRead))
+        using (HttpResponseMessage response = await _httpClient.GetAsync(installerUrl, HttpCompletionOption.ResponseHeadersRead, cancellationToken))
         {
             response.EnsureSuccessStatusCode();
 
@@ -136,9 +136,9 @@ namespace ZENTAVIO.Helper
                 long totalRead = 0;
                 int read;
 
-                while ((read = await contentStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                while ((read = await contentStream.ReadAsync(buffer, 0, buffer.Length, cancellationToken)) > 0)
                 {
-                    await fileStream.WriteAsync(buffer, 0, read);
+                    await fileStream.WriteAsync(buffer, 0, read, cancellationToken);
                     totalRead += read;
 
                     if (canReport && progress != null)
