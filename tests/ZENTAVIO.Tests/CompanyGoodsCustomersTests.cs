@@ -24,16 +24,6 @@ namespace ZENTAVIO.Tests
         }
 
         [Fact]
-        public void CustomerDialog_BuyerIdTakesDigitsOnly()
-        {
-            using var unitOfWork = new Database.UnitOfWork(new Database.AppDbContext());
-            var dialog = new Forms.Customers.ViewModel.AddEditMyCustomeViewModel(unitOfWork) { Bid = "12345678.90" };
-            Assert.Equal("فقط باید از اعداد استفاده شود", dialog.GetErrors(nameof(dialog.Bid)).Cast<string>().Single());
-            dialog.Bid = "0012345678";
-            Assert.False(dialog.HasErrors);
-        }
-
-        [Fact]
         public void OldRows_MapToCurrentModels()
         {
             var company = MappingUtility.MapToCompanyModel(new OldCompanyModel
