@@ -220,9 +220,9 @@ namespace ZENTAVIO.Tests
 
             Assert.Single(Regex.Matches(page, "ItemAlpha"));
             Assert.Single(Regex.Matches(page, "ItemBeta"));
-            // Widths follow the header order: the row number is the narrowest column, the description the widest.
+            // Widths run from the leftmost column: the row number, the last width, is the narrowest, the description the widest.
             float[] widths = document.Added.OfType<PdfPTable>().Single(t => t.NumberOfColumns == 11).RelativeWidths;
-            Assert.Equal((0, 2), (Array.IndexOf(widths, widths.Min()), Array.IndexOf(widths, widths.Max())));
+            Assert.Equal((10, 8), (Array.IndexOf(widths, widths.Min()), Array.IndexOf(widths, widths.Max())));
             // The footer's "of N" total is the shared template, the page's only form XObject.
             var xobjects = reader.GetPageN(1).GetAsDict(PdfName.Resources).GetAsDict(PdfName.Xobject);
             Assert.Equal(reader.NumberOfPages.ToString(), Text(PdfReader.GetStreamBytes((PrStream)xobjects.GetAsStream(xobjects.Keys.Single()))));

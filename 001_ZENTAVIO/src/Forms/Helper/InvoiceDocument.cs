@@ -228,7 +228,7 @@ public class InvoiceDocument
         };
 
         // Column widths
-        table.SetWidths(new float[] { 0.6f, 1.1f, 2.1f, 1f, 0.9f, 1f, 1f, 1f, 1f, 1f, 1.3f});
+        table.SetWidths(new float[] { 1.3f, 1f, 1f, 1f, 1f, 1f, 0.9f, 1f, 2.1f, 1.1f, 0.6f});
 
         // Headers
         var headers = new[]
@@ -239,7 +239,8 @@ public class InvoiceDocument
         };
 
         // The headers are added in reading order; under RTL the first one sits in the rightmost
-        // column and takes the first width in SetWidths.
+        // column. SetWidths runs from the leftmost column, so the first width goes to the last
+        // header ("جمع کل") and the last width to the first ("ردیف").
         foreach (var header in headers) table.AddCell(CreateCell(header, headerFont, Element.ALIGN_CENTER, BaseColor.LightGray));
 
         // Data
