@@ -604,7 +604,7 @@ namespace JalaliDatePicker
                 else if (CalendarType == ControlCalendarType.Gregorian)
                 {
                     DateTime dt = new DateTime(cYear, cMonth, cDay).AddMonths(1);
-                    this.YearBlock.Text = dt.Year.ToString().ToString();
+                    this.YearBlock.Text = dt.Year.ToString();
                     this.MonthBlock.Text = dt.Month.ToString("00");
                     this.DayOfMonthBlock.Text = dt.Day.ToString("00");
                 }
