@@ -32,32 +32,6 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                 MyCombo _selectedInty,
                 string _selectedInp)
         {
-            Func<string, MyCombo, string, ChoiceAllItemsInvoiceViewModel, object> LoadAbtalli1 = LoadFroshPymankari;
-            Func<InvoiceItemModel, InvoiceItemModel> CalculateOtherInvoiceItem_1_4_5_7_81 = CalculateOtherInvoiceItem_1_4_5_7_8;
-            Action<ChoiceAllItemsInvoiceViewModel> CalculateInvoiceSum_1To61 = CalculateInvoiceSum_1To6;
-            Func<InvoiceModel, decimal?> CalculateInsp1 = CalculateInsp;
-
-            Func<string, MyCombo, string, ChoiceAllItemsInvoiceViewModel, object> LoadAbtalli2 = LoadTalaJavaher;
-            Func<InvoiceItemModel, InvoiceItemModel> CalculateOtherInvoiceItem_12 = CalculateOtherInvoiceItem_3;
-
-            Func<string, MyCombo, string, ChoiceAllItemsInvoiceViewModel, object> LoadAbtalli3 = LoadArz;
-            Func<InvoiceItemModel, InvoiceItemModel> CalculateOtherInvoiceItem_23 = CalculateOtherInvoiceItem_2;
-
-            Func<string, MyCombo, string, ChoiceAllItemsInvoiceViewModel, object> LoadAbtalli4 = LoadGhobozKadamati;
-
-            Func<string, MyCombo, string, ChoiceAllItemsInvoiceViewModel, object> LoadAbtalli5 = LoadBelitHavapyma;
-            Func<InvoiceItemModel, InvoiceItemModel> CalculateOtherInvoiceItem_64 = CalculateOtherInvoiceItem_6;
-
-            Func<string, MyCombo, string, ChoiceAllItemsInvoiceViewModel, object> LoadAbtalli6 = LoadSaderat;
-            Func<InvoiceItemModel, InvoiceItemModel> CalculateOtherInvoiceItem_74 = CalculateOtherInvoiceItem_7;
-            Action<ChoiceAllItemsInvoiceViewModel> CalculateInvoiceSum71 = CalculateInvoiceSum7;
-
-            Func<string, MyCombo, string, ChoiceAllItemsInvoiceViewModel, object> LoadAbtalli7 = LoadBarnameh;
-            Action<ChoiceAllItemsInvoiceViewModel> CalculateInvoiceSum_1To66 = CalculateInvoiceSum8;
-
-            Func<string, MyCombo, string, ChoiceAllItemsInvoiceViewModel, object> LoadAbtalli8 = LoadAbtalli;
-
-
             // If any selection is missing, every tuple element comes back null.
             if (_selectedIns == null || _selectedInp == null || _selectedInty == null)
                 return
@@ -86,40 +60,40 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                 if (_selectedInp == UtilityConstant.OlgoFrosh)
                 {
                     return
-                        (LoadAbtalli1,
-                            CalculateOtherInvoiceItem_1_4_5_7_81,
-                            CalculateInvoiceSum_1To61,
-                            CalculateInsp1,
+                        (LoadFroshPymankari,
+                            CalculateOtherInvoiceItem_1_4_5_7_8,
+                            CalculateInvoiceSum_1To6,
+                            CalculateInsp,
                             InvoicesProperties.InvoiceType11);
                 }
                 if (_selectedInp == UtilityConstant.FroshArzi)
                 {
                     return
                     (
-                        LoadAbtalli3,
-                        CalculateOtherInvoiceItem_23,
-                        CalculateInvoiceSum_1To61,
-                        CalculateInsp1,
+                        LoadArz,
+                        CalculateOtherInvoiceItem_2,
+                        CalculateInvoiceSum_1To6,
+                        CalculateInsp,
                         InvoicesProperties.InvoiceType12);
                 }
                 if (_selectedInp == UtilityConstant.TalaJavaher)
                 {
                     return
                     (
-                        LoadAbtalli2,
-                        CalculateOtherInvoiceItem_12,
-                        CalculateInvoiceSum_1To61,
-                        CalculateInsp1,
+                        LoadTalaJavaher,
+                        CalculateOtherInvoiceItem_3,
+                        CalculateInvoiceSum_1To6,
+                        CalculateInsp,
                         InvoicesProperties.InvoiceType13);
                 }
                 if (_selectedInp == UtilityConstant.GhrardadPimankari)
                 {
                     return
                     (
-                        LoadAbtalli1,
-                        CalculateOtherInvoiceItem_1_4_5_7_81,
-                        CalculateInvoiceSum_1To61,
-                        CalculateInsp1,
+                        LoadFroshPymankari,
+                        CalculateOtherInvoiceItem_1_4_5_7_8,
+                        CalculateInvoiceSum_1To6,
+                        CalculateInsp,
                         InvoicesProperties.InvoiceType14);
                 }
                 // This pattern has no cash portion calculator, so callers get null in that slot.
@@ -127,9 +101,9 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                 {
                     return
                     (
-                        LoadAbtalli4, 
-                        CalculateOtherInvoiceItem_1_4_5_7_81, 
-                        CalculateInvoiceSum_1To61, 
+                        LoadGhobozKadamati, 
+                        CalculateOtherInvoiceItem_1_4_5_7_8, 
+                        CalculateInvoiceSum_1To6, 
                         null, 
                         InvoicesProperties.InvoiceType15);
                 }
@@ -137,10 +111,10 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                 {
                     return
                     (
-                        LoadAbtalli5,
-                        CalculateOtherInvoiceItem_64,
-                        CalculateInvoiceSum_1To61,
-                        CalculateInsp1,
+                        LoadBelitHavapyma,
+                        CalculateOtherInvoiceItem_6,
+                        CalculateInvoiceSum_1To6,
+                        CalculateInsp,
                         InvoicesProperties.InvoiceType16);
                 }
                 // This pattern uses the Sum7 totals and the item rules that force VAT to zero. No
@@ -149,9 +123,9 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                 {
                     return
                     (
-                        LoadAbtalli6,
-                        CalculateOtherInvoiceItem_74,
-                        CalculateInvoiceSum71, 
+                        LoadSaderat,
+                        CalculateOtherInvoiceItem_7,
+                        CalculateInvoiceSum7, 
                         null, 
                         InvoicesProperties.InvoiceType17);
                 }
@@ -161,10 +135,10 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                 {
                     return
                     (
-                        LoadAbtalli7,
-                        CalculateOtherInvoiceItem_1_4_5_7_81,
-                        CalculateInvoiceSum_1To66,
-                        CalculateInsp1,
+                        LoadBarnameh,
+                        CalculateOtherInvoiceItem_1_4_5_7_8,
+                        CalculateInvoiceSum8,
+                        CalculateInsp,
                         InvoicesProperties.InvoiceType18);
                 }
             }
@@ -175,9 +149,9 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                 {
                     return
                     (
-                        LoadAbtalli1,
-                        CalculateOtherInvoiceItem_1_4_5_7_81,
-                        CalculateInvoiceSum_1To61, 
+                        LoadFroshPymankari,
+                        CalculateOtherInvoiceItem_1_4_5_7_8,
+                        CalculateInvoiceSum_1To6, 
                         null, 
                         InvoicesProperties.InvoiceType21);
                 }
@@ -185,9 +159,9 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
                 {
                     return
                     (
-                        LoadAbtalli2,
-                        CalculateOtherInvoiceItem_12,
-                        CalculateInvoiceSum_1To61,
+                        LoadTalaJavaher,
+                        CalculateOtherInvoiceItem_3,
+                        CalculateInvoiceSum_1To6,
                         null,
                         InvoicesProperties.InvoiceType23);
                 }
@@ -208,7 +182,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             // the lifted subtraction yields null and null is returned. Otherwise the result is
             // truncated toward zero.
             var result = invoice.Tbill - invoice.Todam - invoice.Tvam - invoice.Cap;
-            return result == null ? null : (decimal?)Math.Truncate((decimal)result);
+            return result == null ? null : Math.Truncate((decimal)result);
 
         }
         /// <summary>
@@ -311,7 +285,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Prdis = Math.Truncate((decimal)((decimal)x.Fee * (decimal)x.Am));
+                x.Prdis = Math.Truncate((decimal)x.Fee * (decimal)x.Am);
             }
             if (x.Prdis == null || x.Dis == null)
             {
@@ -319,7 +293,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Adis = Math.Truncate((decimal)((decimal)x.Prdis - (decimal)x.Dis));
+                x.Adis = Math.Truncate((decimal)x.Prdis - (decimal)x.Dis);
             }
             if (x.Vra == null || x.Adis == null)
             {
@@ -328,7 +302,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             else
             {
                 // Vra is a percentage. Example: Vra 9 on Adis 49,000 gives 4,410.
-                x.Vam = Math.Truncate((decimal)((decimal)x.Vra * (decimal)x.Adis) / vatRate);
+                x.Vam = Math.Truncate((decimal)x.Vra * (decimal)x.Adis / vatRate);
             }
             x.Tsstam = CalculateTsstam(x);
             return x;
@@ -346,7 +320,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Prdis = Math.Truncate((decimal)((decimal)x.Cfee * (decimal)x.Exr));
+                x.Prdis = Math.Truncate((decimal)x.Cfee * (decimal)x.Exr);
             }
             if (x.Prdis == null || x.Dis == null)
             {
@@ -354,7 +328,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Adis = Math.Truncate((decimal)((decimal)x.Prdis - (decimal)x.Dis));
+                x.Adis = Math.Truncate((decimal)x.Prdis - (decimal)x.Dis);
             }
             if (x.Vra == null || x.Adis == null)
             {
@@ -362,7 +336,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Vam = Math.Truncate((decimal)((decimal)x.Vra * (decimal)x.Adis) / vatRate);
+                x.Vam = Math.Truncate((decimal)x.Vra * (decimal)x.Adis / vatRate);
             }
             x.Tsstam = CalculateTsstam(x);
             return x;
@@ -382,7 +356,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Prdis = Math.Truncate((decimal)((decimal)x.Fee * (decimal)x.Am));
+                x.Prdis = Math.Truncate((decimal)x.Fee * (decimal)x.Am);
             }
             if (x.Consfee == null || x.Spro == null || x.Bros == null)
             {
@@ -390,7 +364,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Tcpbs = Math.Truncate((decimal)((decimal)x.Consfee + (decimal)x.Spro + (decimal)x.Bros));
+                x.Tcpbs = Math.Truncate((decimal)x.Consfee + (decimal)x.Spro + (decimal)x.Bros);
             }
             if (x.Prdis == null || x.Dis == null || x.Tcpbs == null)
             {
@@ -400,7 +374,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             {
                 // Adis adds Tcpbs to Prdis before the discount. Example: Prdis 50,000, Tcpbs 1,000
                 // and Dis 2,000 give 49,000.
-                x.Adis = Math.Truncate((decimal)((decimal)x.Prdis + (decimal)x.Tcpbs - (decimal)x.Dis));
+                x.Adis = Math.Truncate((decimal)x.Prdis + (decimal)x.Tcpbs - (decimal)x.Dis);
             }
             if (x.Vra == null || x.Prdis == null || x.Tcpbs == null)
             {
@@ -437,7 +411,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Adis = Math.Truncate((decimal)((decimal)x.Prdis - (decimal)x.Dis));
+                x.Adis = Math.Truncate((decimal)x.Prdis - (decimal)x.Dis);
             }
             if (x.Vra == null || x.Adis == null)
             {
@@ -445,7 +419,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper
             }
             else
             {
-                x.Vam = Math.Truncate((decimal)((decimal)x.Vra * (decimal)x.Adis) / vatRate);
+                x.Vam = Math.Truncate((decimal)x.Vra * (decimal)x.Adis / vatRate);
             }
             x.Tsstam = CalculateTsstam(x);
             return x;
