@@ -22,7 +22,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
         {
             if (e.NewValue is AddEditInvoiceItemAViewModel viewModel)
             {
-                viewModel.RequestClose += ViewModel_SomeAction;
+                viewModel.RequestClose += ViewModel_RequestClose;
             }
             else
             {
@@ -34,7 +34,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
         /// Setting DialogResult only works when the window was opened with ShowDialog; the view
         /// model decides the result, the window just applies it.
         /// </summary>
-        private void ViewModel_SomeAction(bool? result)
+        private void ViewModel_RequestClose(bool? result)
         {
             DialogResult = result; // Set the DialogResult property of the window
             this.Close(); // Close the window

@@ -29,14 +29,14 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.BelitHavapyma
         {
             if (e.NewValue is AddEditInvoiceItemAViewModel viewModel)
             {
-                viewModel.RequestClose += ViewModel_SomeAction;
+                viewModel.RequestClose += ViewModel_RequestClose;
             }
             else
             {
                 MessageBox.Show("the viewmodel not correctly loaded");
             }
         }
-        private void ViewModel_SomeAction(bool? result)
+        private void ViewModel_RequestClose(bool? result)
         {
             // Setting DialogResult closes a dialog opened with ShowDialog and hands the result
             // back to the caller.

@@ -24,7 +24,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.GhobozKadamati
             var viewModel = e.NewValue as FormHelper.AddEditInvoiceItemAViewModel;
             if (viewModel != null)
             {
-                viewModel.RequestClose += ViewModel_SomeAction;
+                viewModel.RequestClose += ViewModel_RequestClose;
             }
             else
             {
@@ -36,7 +36,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.GhobozKadamati
         /// Setting DialogResult only works while the window is shown with ShowDialog, and doing so
         /// already closes it.
         /// </summary>
-        private void ViewModel_SomeAction(bool? result)
+        private void ViewModel_RequestClose(bool? result)
         {
             DialogResult = result;
             Close();

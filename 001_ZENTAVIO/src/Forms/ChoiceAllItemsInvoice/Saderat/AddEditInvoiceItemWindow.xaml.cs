@@ -23,13 +23,13 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Saderat
         {
             if (e.NewValue is AddEditInvoiceItemAViewModel viewModel)
             {
-                viewModel.RequestClose += ViewModel_SomeAction;
+                viewModel.RequestClose += ViewModel_RequestClose;
             }
             else
                 _ = MessageBox.Show("the viewmodel not correctly loaded");
         }
 
-        private void ViewModel_SomeAction(bool? result)
+        private void ViewModel_RequestClose(bool? result)
         {
             DialogResult = result;
             Close();
@@ -45,7 +45,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Saderat
         private void Expander_Expanded(object sender, RoutedEventArgs e)
         {
             // Deferred so layout of the expanded section finishes before the size check.
-            _ = Dispatcher.BeginInvoke((Action)(() => { AdjustWindowPositionAndSize(); }), DispatcherPriority.Background);
+            _ = Dispatcher.BeginInvoke(() => { AdjustWindowPositionAndSize(); }, DispatcherPriority.Background);
         }
 
         private void AdjustWindowPositionAndSize()

@@ -26,7 +26,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.TalaJavaher
         {
             if (e.NewValue is AddEditInvoiceItemAViewModel viewModel)
             {
-                viewModel.RequestClose += ViewModel_SomeAction;
+                viewModel.RequestClose += ViewModel_RequestClose;
                 // Defaults are loaded only once a matching view model arrives, so a wrong
                 // DataContext leaves the percentage boxes as the XAML set them.
                 SetSodOjradDefault();
@@ -53,7 +53,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.TalaJavaher
         /// Closing goes through DialogResult so ShowDialog callers see the view model's answer;
         /// setting it on a window not shown as a dialog throws.
         /// </summary>
-        private void ViewModel_SomeAction(bool? result)
+        private void ViewModel_RequestClose(bool? result)
         {
             DialogResult = result;
             Close();
@@ -68,7 +68,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.TalaJavaher
         {
             // Runs at Background priority so the expanded content has been laid out and Height
             // reflects the new size before it is clamped.
-            _ = Dispatcher.BeginInvoke((Action)(() => { AdjustWindowPositionAndSize(); }), System.Windows.Threading.DispatcherPriority.Background);
+            _ = Dispatcher.BeginInvoke(() => { AdjustWindowPositionAndSize(); }, System.Windows.Threading.DispatcherPriority.Background);
         }
 
         /// <summary>
@@ -151,13 +151,13 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.TalaJavaher
         /// </summary>
         private void SaveSodOjratDefaultDarsad_Click(object sender, RoutedEventArgs e)
         {
-            bool untilNow = true;
+            bool allValid = true;
             if (double.TryParse(txbDarsadOjrat.Text, out double ojratDefaultDarsad))
                 SodOjratDefaultDarsad.OjratDefaultDarsad = ojratDefaultDarsad;
             else
             {
                 _ = MessageBox.Show("لطفاً مقدار معتبر برای درصد اجرت وارد کنید", "خطا", MessageBoxButton.OK, MessageBoxImage.Warning);
-                untilNow = false;
+                allValid = false;
             }
 
             if (double.TryParse(txbDarsadSod.Text, out double sodDefaultDarsad))
@@ -165,7 +165,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.TalaJavaher
             else
             {
                 _ = MessageBox.Show("لطفاً مقدار معتبر برای درصد سود وارد کنید", "خطا", MessageBoxButton.OK, MessageBoxImage.Warning);
-                untilNow = false;
+                allValid = false;
             }
 
             if (double.TryParse(txbDarsadHafholamal.Text, out double hagholamalDefaultDarsad))
@@ -173,10 +173,10 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.TalaJavaher
             else
             {
                 _ = MessageBox.Show("لطفاً مقدار معتبر برای درصد حق\u200cالعمل وارد کنید", "خطا", MessageBoxButton.OK, MessageBoxImage.Warning);
-                untilNow = false;
+                allValid = false;
             }
 
-            if (untilNow)
+            if (allValid)
             {
                 // Checkbox states are stored with the percentages so both come back together on
                 // the next open.

@@ -23,7 +23,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FroshPymankari.View
             var viewModel = e.NewValue as FormHelper.AddEditInvoiceItemAViewModel;
             if (viewModel != null)
             {
-                viewModel.RequestClose += ViewModel_SomeAction;
+                viewModel.RequestClose += ViewModel_RequestClose;
             }
             else
             {
@@ -35,7 +35,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FroshPymankari.View
         /// Setting DialogResult only works while the window is shown with ShowDialog, and doing so
         /// already closes it.
         /// </summary>
-        private void ViewModel_SomeAction(bool? result)
+        private void ViewModel_RequestClose(bool? result)
         {
             DialogResult = result;
             Close();
