@@ -322,10 +322,10 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
         {
             // Returns null when every check passes. Otherwise it returns the message to show, and
             // the field errors are already set for the red highlights.
-            string chackPint = ChechTotalValidation();
-            if (chackPint != null)
+            string validationMessage = ChechTotalValidation();
+            if (validationMessage != null)
             {
-                CustomMessageBox.ShowDialog(chackPint, "هشدار", "E", UtilityConstant.ParentWindow);
+                CustomMessageBox.ShowDialog(validationMessage, "هشدار", "E", UtilityConstant.ParentWindow);
             }
             else if (IsLoadToEdit == false)
             {
@@ -408,10 +408,10 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
         // ویرایش صورتحساب
         private void UpdateDatabase(InvoiceModel invoice, CompanyModel NotUSed, IInvoiceRepository invoiceRepository, bool NotUsed)
         {
-            string chackPint = ChechTotalValidation();
-            if (chackPint != null)
+            string validationMessage = ChechTotalValidation();
+            if (validationMessage != null)
             {
-                CustomMessageBox.ShowDialog(chackPint, "هشدار", "E", UtilityConstant.ParentWindow);
+                CustomMessageBox.ShowDialog(validationMessage, "هشدار", "E", UtilityConstant.ParentWindow);
             }
             else
             {
@@ -537,9 +537,8 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
                 // Detaching stops the context from tracking this instance. The next save then
                 // treats it as a new row instead of modifying the stored invoice.
                 context.Entry(Invoice).State = EntityState.Detached;
-                var newse = context.Entry(Invoice);
 
-                if (newse.State == EntityState.Detached)
+                if (context.Entry(Invoice).State == EntityState.Detached)
                 {
                     // A zero key marks the invoice as new, so the database assigns a fresh id on
                     // insert.
@@ -978,7 +977,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice
                     if (!GetErrors("CapString").Cast<object>().Any())
                     {
                         Invoice.Cap = decimal.TryParse(capString, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal decimalValue) ? decimalValue : null;
-                        Invoice.Insp = CalculateInspField?.Invoke(Invoice) ?? null;
+                        Invoice.Insp = CalculateInspField?.Invoke(Invoice);
                     }
 
 
