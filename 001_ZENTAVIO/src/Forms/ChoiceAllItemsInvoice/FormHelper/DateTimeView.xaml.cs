@@ -100,8 +100,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper {
         // تنظیم خودکار زمان شمسی 
         private void MyJalaliDatePicker_OnDateChanged(JalaliDatePickerControl obj) {
             // گرفتن تاریخ شمسی انتخاب شده
-            JalaliDateTime JalaliDate = MyJalaliDatePicker.JalaliDate;
-            SetIndatim_1AndIndatim_2(JalaliDate);
+            SetIndatim_1AndIndatim_2(MyJalaliDatePicker.JalaliDate);
         }
 
         private void SetIndatim_1AndIndatim_2(JalaliDateTime persianDate) {
@@ -138,7 +137,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.FormHelper {
                 persianCalendar);
 
             DateTime currentDate = DateTime.Now.Date;
-            DateTime pastThreshold = currentDate.AddDays(-12);
+            DateTime pastThreshold = currentDate.AddDays(MaxValidPastDay);
 
 
             if (selectedMiladiDate >= pastThreshold && selectedMiladiDate < currentDate.AddDays(1)) {
