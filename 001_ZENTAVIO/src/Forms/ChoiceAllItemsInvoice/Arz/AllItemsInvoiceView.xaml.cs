@@ -17,14 +17,14 @@ public partial class AllItemsInvoiceView : UserControl
     private void Help_Click(object sender, RoutedEventArgs e)
     {
         // Each rule becomes one bullet line; order here is the order shown to the user.
-        var arr = new[]
+        var rules = new[]
         {
             "در صورتحسابهای الکترونیکی با الگوی فروش ارز، در صورتی که نوع شخص خریدار حقیقی یا  اتباع غیر ایرانی باشد، ثبت شماره ملی یا کد فراگیر اتباع غیر ایرانی برای خریدار الزامی است.",
             "در صورتحسابهای الکترونیکی با الگوی فروش ارز، در صورتی که نوع شخص خریدار اتباع غیر ایرانی باشد و فاقد کد فراگیر اتباع غیر ایرانی باشد، ثبت فیلد شماره گذرنامه الزامی است.",
             "در صورتحسابهای الکترونیکی با الگوی فروش ارز، در صورتی که نوع شخص خریدار حقوقی یا مشارکت مدنی باشد، ثبت شماره اقتصادی خریدار الزامی است."
         };
         var sb = new StringBuilder();
-        foreach (var item in arr)
+        foreach (var item in rules)
         {
             // Trim strips stray edge whitespace so every bullet starts right after the marker.
             var trimmed = item.Trim();

@@ -107,10 +107,10 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.CommonView
                     return;
                 }
 
-                var obj = viewModel._invoiceRepository.FindByCondition(x => x.CLIENT_ID == invoice.CLIENT_ID);
+                var clientInvoices = viewModel._invoiceRepository.FindByCondition(x => x.CLIENT_ID == invoice.CLIENT_ID);
                 // The Any check avoids Max throwing on an empty sequence; with no stored invoices
                 // the value becomes 0, so the suggestion is 1.
-                long? maxInnoDecimal = obj.Any() ? obj.Max(x => x.InnoDecimal) : default;
+                long? maxInnoDecimal = clientInvoices.Any() ? clientInvoices.Max(x => x.InnoDecimal) : default;
                 maxInnoDecimal ??= 0;
                 // For example, if the highest stored serial is 41, the message reports 41 and
                 // offers 42; invoices not saved in this program are not considered.

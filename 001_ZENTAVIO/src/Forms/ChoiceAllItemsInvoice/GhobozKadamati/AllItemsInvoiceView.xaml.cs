@@ -37,14 +37,14 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.GhobozKadamati
                 }
             }
 
-            var numbers = new StringBuilder();
+            var sb = new StringBuilder();
             for (int i = 0; i < lines.Length; i++)
             {
-                numbers.AppendLine($"{i + 1}- {lines[i]}");
+                sb.AppendLine($"{i + 1}- {lines[i]}");
             }
 
             // Drops the trailing line break that AppendLine adds after the last entry.
-            var message = numbers.ToString().TrimEnd('\r', '\n');
+            var message = sb.ToString().TrimEnd('\r', '\n');
             var WinTitle = "راهنمایی از RC_IITP.IS _V7.3";
             CustomMessageBox.ShowDialog(message, WinTitle, " ", UtilityConstant.ParentWindow);
         }
