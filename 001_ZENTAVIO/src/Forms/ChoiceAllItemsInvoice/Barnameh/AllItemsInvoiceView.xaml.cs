@@ -50,8 +50,8 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
             string str = sb.ToString().TrimEnd('\r', '\n');
 
             string headline = "راهنمایی از RC_IITP.IS _V7.3";
-            // The footer is a single space, passed in place of an empty footer text.
-            CustomMessageBox.ShowDialog(str, headline,/*footertext:*/" ", Utility.UtilityConstant.ParentWindow);
+            // A single-space status is none of E, W or S, so the box shows its plain message icon.
+            CustomMessageBox.ShowDialog(str, headline,/*status_EWS:*/" ", Utility.UtilityConstant.ParentWindow);
             
         }
 
@@ -84,7 +84,7 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.Barnameh
 
             string str = sb.ToString().TrimEnd('\r', '\n');
             string headline = "راهنمایی از RC_IITP.IS _V7.3";
-            CustomMessageBox.ShowDialog(str, headline,/*footertext:*/" ", Utility.UtilityConstant.ParentWindow);
+            CustomMessageBox.ShowDialog(str, headline,/*status_EWS:*/" ", Utility.UtilityConstant.ParentWindow);
         }
     }
 }

@@ -47,9 +47,9 @@ namespace ZENTAVIO.Forms.ChoiceAllItemsInvoice.BelitHavapyma
             // Trimming drops the newline that AppendLine leaves after the last item.
             string messageHelp = helpMessage.ToString().TrimEnd('\r', '\n');
             string title = "راهنمایی از RC_IITP.IS _V7.3";
-            string buttonTitle = " ";
+            string status = " ";
 
-            CustomMessageBox.ShowDialog(messageHelp, title, buttonTitle, UtilityConstant.ParentWindow);
+            CustomMessageBox.ShowDialog(messageHelp, title, status, UtilityConstant.ParentWindow);
         }
     }
 }
