@@ -1473,10 +1473,10 @@ namespace ZENTAVIO.BaseModels
         /// </summary>
         private void MakeIndati2m()
         {
-            var a = makeUnixTimeFromMiladi(Indati2m_1, Indati2m_2);
-            if (a > 0)
+            var unixTimeMs = makeUnixTimeMillisecondsFromShamsi(Indati2m_1, Indati2m_2);
+            if (unixTimeMs > 0)
             {
-                Indati2m = a;
+                Indati2m = unixTimeMs;
                 return;
             }
             else
@@ -1494,20 +1494,20 @@ namespace ZENTAVIO.BaseModels
 
             // The day count is taken from the local date, so a zone ahead of UTC does not move it
             // back a day.
-            var a = (DateTimeOffset.FromUnixTimeSeconds(makeUnixTimeFromShamsi(Cdcd_1, "00:01")).LocalDateTime.Date - DateTime.UnixEpoch).Days;
+            var days = (DateTimeOffset.FromUnixTimeSeconds(makeUnixTimeFromShamsi(Cdcd_1, "00:01")).LocalDateTime.Date - DateTime.UnixEpoch).Days;
             Cdcd = null;
-            if (a > 0)
+            if (days > 0)
             {
-                Cdcd = (int)a;
+                Cdcd = days;
             }
         }
         private void MakePdt()
         {
             // Pdt is a Unix timestamp in milliseconds, like Indatim; the helper returns seconds.
-            var a = makeUnixTimeFromShamsi(Pdt_1, Pdt_2) * 1000;
-            if (a > 0)
+            var unixTimeMs = makeUnixTimeFromShamsi(Pdt_1, Pdt_2) * 1000;
+            if (unixTimeMs > 0)
             {
-                Pdt = a;
+                Pdt = unixTimeMs;
                 return;
             }
             else
@@ -1534,27 +1534,25 @@ namespace ZENTAVIO.BaseModels
                 {
                     try
                     {
-                        var hejri = Indatim_1;
                         // Fixed positions: the year is characters 0-3, the month 5-6 and the day
                         // 8-9, so the separator can be any single character but months and days
                         // must be zero-padded. For example, "1402/07/15" gives 1402, 07 and 15,
                         // while "1402/7/15" breaks the parse and falls into the catch below.
-                        var yy = hejri.Substring(0, 4);
-                        var mm = hejri.Substring(5, 2);
-                        var dd = hejri.Substring(8, 2);
+                        var yy = Indatim_1.Substring(0, 4);
+                        var mm = Indatim_1.Substring(5, 2);
+                        var dd = Indatim_1.Substring(8, 2);
 
-                        var tt = Indatim_2;
                         // The time must be "hh:mm" with two-digit parts. For example, "09:30"
                         // gives hour 09 and minute 30, and the seconds are always fixed at 1.
-                        var tt1 = tt.Substring(0, 2);
-                        var tt2 = tt.Substring(3, 2);
+                        var tt1 = Indatim_2.Substring(0, 2);
+                        var tt2 = Indatim_2.Substring(3, 2);
 
-                        var japaneseCalendar = new PersianCalendar();
+                        var persianCalendar = new PersianCalendar();
                         // The Shamsi parts are read through PersianCalendar. The resulting
                         // DateTime keeps its ticks in Gregorian form, so its Year, Month and Day
                         // are the Gregorian date. For example, 1402/01/01 reads back as
                         // 2023-03-21.
-                        DateTime invoiceDatetime = new DateTime(int.Parse(yy), int.Parse(mm), int.Parse(dd), int.Parse(tt1), int.Parse(tt2), 1, japaneseCalendar);
+                        DateTime invoiceDatetime = new DateTime(int.Parse(yy), int.Parse(mm), int.Parse(dd), int.Parse(tt1), int.Parse(tt2), 1, persianCalendar);
 
                         var y = invoiceDatetime.Year.ToString();
                         var m = invoiceDatetime.Month.ToString();
@@ -1622,18 +1620,15 @@ namespace ZENTAVIO.BaseModels
             {
                 try
                 {
-                    var hejri = date_yyyymmdd;
+                    var yy = date_yyyymmdd.Substring(0, 4);
+                    var mm = date_yyyymmdd.Substring(5, 2);
+                    var dd = date_yyyymmdd.Substring(8, 2);
 
-                    var yy = hejri.Substring(0, 4);
-                    var mm = hejri.Substring(5, 2);
-                    var dd = hejri.Substring(8, 2);
+                    var tt1 = hhmm.Substring(0, 2);
+                    var tt2 = hhmm.Substring(3, 2);
 
-                    var tt = hhmm;
-                    var tt1 = tt.Substring(0, 2);
-                    var tt2 = tt.Substring(3, 2);
-
-                    var japaneseCalendar = new PersianCalendar();
-                    DateTime invoiceDatetime = new DateTime(int.Parse(yy), int.Parse(mm), int.Parse(dd), int.Parse(tt1), int.Parse(tt2), 1, japaneseCalendar);
+                    var persianCalendar = new PersianCalendar();
+                    DateTime invoiceDatetime = new DateTime(int.Parse(yy), int.Parse(mm), int.Parse(dd), int.Parse(tt1), int.Parse(tt2), 1, persianCalendar);
                     var z = new DateTimeOffset(invoiceDatetime).ToUnixTimeMilliseconds();
                     z = z / 1000;
                     return z;
@@ -1646,11 +1641,11 @@ namespace ZENTAVIO.BaseModels
         }
 
         /// <summary>
-        /// Despite the name, this also expects a Shamsi date and converts it just like
+        /// This also expects a Shamsi date and converts it just like
         /// CalculateTaxid. It returns milliseconds, not the seconds returned by
         /// makeUnixTimeFromShamsi, or 0 on empty or bad input.
         /// </summary>
-        private long makeUnixTimeFromMiladi(string date_yyyymmdd, string hhmm)
+        private long makeUnixTimeMillisecondsFromShamsi(string date_yyyymmdd, string hhmm)
         {
             if (string.IsNullOrEmpty(date_yyyymmdd) || string.IsNullOrEmpty(hhmm))
             {
@@ -1660,17 +1655,15 @@ namespace ZENTAVIO.BaseModels
             {
                 try
                 {
-                    var hejri = date_yyyymmdd;
-                    var yy = hejri.Substring(0, 4);
-                    var mm = hejri.Substring(5, 2);
-                    var dd = hejri.Substring(8, 2);
+                    var yy = date_yyyymmdd.Substring(0, 4);
+                    var mm = date_yyyymmdd.Substring(5, 2);
+                    var dd = date_yyyymmdd.Substring(8, 2);
 
-                    var tt = hhmm;
-                    var tt1 = tt.Substring(0, 2);
-                    var tt2 = tt.Substring(3, 2);
+                    var tt1 = hhmm.Substring(0, 2);
+                    var tt2 = hhmm.Substring(3, 2);
 
-                    var japaneseCalendar = new PersianCalendar();
-                    DateTime invoiceDatetime = new DateTime(int.Parse(yy), int.Parse(mm), int.Parse(dd), int.Parse(tt1), int.Parse(tt2), 1, japaneseCalendar);
+                    var persianCalendar = new PersianCalendar();
+                    DateTime invoiceDatetime = new DateTime(int.Parse(yy), int.Parse(mm), int.Parse(dd), int.Parse(tt1), int.Parse(tt2), 1, persianCalendar);
 
                     var y = invoiceDatetime.Year.ToString();
                     var m = invoiceDatetime.Month.ToString();
