@@ -86,10 +86,10 @@ namespace ZENTAVIO.Database
         {
             // A missing id is not an error: the method returns true whether or not a row was
             // removed. Exceptions from SaveChanges are not caught here.
-            var company = _context.Invoices.Find(id);
-            if (company != null)
+            var invoice = _context.Invoices.Find(id);
+            if (invoice != null)
             {
-                _context.Invoices.Remove(company);
+                _context.Invoices.Remove(invoice);
                 _context.SaveChanges();
             }
             return true;
@@ -336,25 +336,25 @@ namespace ZENTAVIO.Database
             var model = new InvoiceCardModel();
 
             // Aggregates for Ins = 1 (اصلی)
-            var asliRows = rows.Where(i => i.Ins == 1).ToList();
+            var asliRows = rows.Where(i => i.Ins == (int)InvoiceIns.Ins1).ToList();
             model.AsliCount = asliRows.Count;
             model.AsliTavm = asliRows.Sum(i => i.Tvam ?? 0);
             model.AsliTbill = asliRows.Sum(i => i.Tbill ?? 0);
 
             // Aggregates for Ins = 2 (اصلاحی)
-            var eslahiRows = rows.Where(i => i.Ins == 2).ToList();
+            var eslahiRows = rows.Where(i => i.Ins == (int)InvoiceIns.Ins2).ToList();
             model.EslahiCount = eslahiRows.Count;
             model.EslahiTavm = eslahiRows.Sum(i => i.Tvam ?? 0);
             model.EslahiTbill = eslahiRows.Sum(i => i.Tbill ?? 0);
 
             // Aggregates for Ins = 3 (ابطالی)
-            var ebtalRows = rows.Where(i => i.Ins == 3).ToList();
+            var ebtalRows = rows.Where(i => i.Ins == (int)InvoiceIns.Ins3).ToList();
             model.EbtalCount = ebtalRows.Count;
             model.EbtalTavm = ebtalRows.Sum(i => i.Tvam ?? 0);
             model.EbtalTbill = ebtalRows.Sum(i => i.Tbill ?? 0);
 
             // Aggregates for Ins = 4 (برگشت)
-            var bargashtRows = rows.Where(i => i.Ins == 4).ToList();
+            var bargashtRows = rows.Where(i => i.Ins == (int)InvoiceIns.Ins4).ToList();
             model.BargashtCount = bargashtRows.Count;
             model.BargashtTavm = bargashtRows.Sum(i => i.Tvam ?? 0);
             model.BargashtTbill = bargashtRows.Sum(i => i.Tbill ?? 0);
@@ -362,7 +362,7 @@ namespace ZENTAVIO.Database
             // "خالص" = rows of Ins=1, 2 or 4 whose TAXID is not referenced by another invoice.
             // Build HashSets for efficient lookups.
             var cancelledByIns3 = rows
-                .Where(i => i.Ins == 3)
+                .Where(i => i.Ins == (int)InvoiceIns.Ins3)
                 .Select(i => i.Irtaxid)
                 .Where(id => !string.IsNullOrEmpty(id))
                 .ToHashSet(StringComparer.OrdinalIgnoreCase);
@@ -370,7 +370,7 @@ namespace ZENTAVIO.Database
             // Irtaxid values carried by Ins 2 and Ins 4 rows, compared without regard to case;
             // null or empty ids are left out so a row with a blank Taxid is never matched.
             var referencedByIns2Or4 = rows
-                .Where(i => i.Ins == 2 || i.Ins == 4)
+                .Where(i => i.Ins == (int)InvoiceIns.Ins2 || i.Ins == (int)InvoiceIns.Ins4)
                 .Select(i => i.Irtaxid)
                 .Where(id => !string.IsNullOrEmpty(id))
                 .ToHashSet(StringComparer.OrdinalIgnoreCase);
@@ -386,7 +386,7 @@ namespace ZENTAVIO.Database
             // the last link in its chain and counts toward the net totals too. Example: original
             // A, then correction B with Irtaxid = A: A is dropped, B is counted once.
             var unmatchedInsideRows = rows
-                .Where(i => (i.Ins == 2 || i.Ins == 4)
+                .Where(i => (i.Ins == (int)InvoiceIns.Ins2 || i.Ins == (int)InvoiceIns.Ins4)
                             && !string.IsNullOrEmpty(i.Taxid)
                             && !cancelledByIns3.Contains(i.Taxid)
                             && !referencedByIns2Or4.Contains(i.Taxid))
@@ -434,7 +434,7 @@ namespace ZENTAVIO.Database
 
             // Filter out invoices that are referenced by other invoices
             var filteredData = tupleList
-                .Where(i => (i.Ins == 1 || i.Ins == 2 || i.Ins == 4) &&
+                .Where(i => (i.Ins == (int)InvoiceIns.Ins1 || i.Ins == (int)InvoiceIns.Ins2 || i.Ins == (int)InvoiceIns.Ins4) &&
                            !string.IsNullOrEmpty(i.Taxid) &&
                            !referencedTaxIds.Contains(i.Taxid))
                 .ToList();
