@@ -17,17 +17,11 @@ namespace ZENTAVIO.Helper
             CompanyModel company = UtilityConstant.DefultCompany;
 
             var result = _invoiceRepository.GetInvoiceStatusCounts(company.Tins);
-            int failedCount = result.FailedCount;
-            int inProgressCount = result.InProgressCount;
-            int not_FoundCount = result.Not_FoundCount;
-            int succesCount = result.SuccesCount;
-            int notSendCount = result.NotSendCount;
-
-            FailedInvoiceCount =failedCount;
-            InProgressInvoiceCount = inProgressCount;
-            Not_FoundInvoiceCount = not_FoundCount;
-            SuccesInvoiceCount = succesCount;
-            NotSendInvoiceCount = notSendCount;
+            FailedInvoiceCount =result.FailedCount;
+            InProgressInvoiceCount = result.InProgressCount;
+            Not_FoundInvoiceCount = result.Not_FoundCount;
+            SuccesInvoiceCount = result.SuccesCount;
+            NotSendInvoiceCount = result.NotSendCount;
 
 
         }

@@ -16,7 +16,7 @@ namespace ZENTAVIO.Helper
         /// buyer without an economic number can instead give the national or foreign-national code
         /// together with the postal code.
         /// </summary>
-        private string str = ". اگر نوع شخص خریدار حقیقی و یا اتباع غیر ایرانی باشد، می توانیدیا شماره اقتصادی خریدار  یا  شماره ملی /کد فراگیر اتباع غیر ایرانی خریدار به همراه کد پستی خریدار را پر کنید";
+        private string tinbEmptyHint = ". اگر نوع شخص خریدار حقیقی و یا اتباع غیر ایرانی باشد، می توانیدیا شماره اقتصادی خریدار  یا  شماره ملی /کد فراگیر اتباع غیر ایرانی خریدار به همراه کد پستی خریدار را پر کنید";
 
         public string ValidateIntyName(string IntyName)
         {
@@ -114,11 +114,11 @@ namespace ZENTAVIO.Helper
             {
                 return "شماره اقتصادی فروشنده نمی تواند خالی باشد";
             }
-            else if (!decimal.TryParse(tins != null ? tins.ToString() : null, out _))
+            else if (!decimal.TryParse(tins, out _))
             {
                 return "فقط باید از اعداد استفاده شود";
             }
-            else if (tins.ToString().Length != 11 && tins.ToString().Length != 14)
+            else if (tins.Length != 11 && tins.Length != 14)
             {
                 return "تعداد ارقام باید یا 11 یا 14 باشد";
             }
@@ -161,24 +161,24 @@ namespace ZENTAVIO.Helper
         }
         /// <summary>
         /// Buyer economic number follows the same 11-or-14 rule as the seller's. Only the empty
-        /// case adds the guidance text from str.
+        /// case adds the guidance text from tinbEmptyHint.
         /// </summary>
         public string ValidateTinb(string tinb, bool isNeed = true)
         {
             if (string.IsNullOrWhiteSpace(tinb))
             {
                 if (isNeed)
-                    return "شماره اقتصادی خریدار نمی تواند خالی باشد" + str;
+                    return "شماره اقتصادی خریدار نمی تواند خالی باشد" + tinbEmptyHint;
                 else
                     return null;
             }
             else if (tinb != null)
             {
-                if (!decimal.TryParse(tinb != null ? tinb.ToString() : null, out _))
+                if (!decimal.TryParse(tinb, out _))
                 {
                     return "فقط باید از اعداد استفاده شود";
                 }
-                else if (tinb.ToString().Length != 11 && tinb.ToString().Length != 14)
+                else if (tinb.Length != 11 && tinb.Length != 14)
                 {
                     return "تعداد ارقام باید یا 11 یا 14 باشد";
                 }
@@ -302,7 +302,7 @@ namespace ZENTAVIO.Helper
                 else
                     return null;
             }
-            else if (!decimal.TryParse(crn != null ? crn.ToString() : null, out _))
+            else if (!decimal.TryParse(crn, out _))
             {
                 return "فقط باید از اعداد استفاده شود";
             }
@@ -506,7 +506,7 @@ namespace ZENTAVIO.Helper
             {
                 return "فقط باید از اعداد استفاده شود";
             }
-            else if (sstid.ToString().Length != 13)
+            else if (sstid.Length != 13)
             {
                 return "تعداد ارقام باید  13 باشد";
             }
@@ -517,7 +517,7 @@ namespace ZENTAVIO.Helper
         /// </summary>
         public string ValidateSstt(string sstt)
         {
-            if (sstt?.ToString().Length > 400)
+            if (sstt?.Length > 400)
             {
                 return "تعداد کاراکتر ها کمتر از 400 باید باشد";
             }
@@ -966,7 +966,7 @@ namespace ZENTAVIO.Helper
                 else
                     return null;
             }
-            else if (!decimal.TryParse(odamString.ToString(), out decimal result))
+            else if (!decimal.TryParse(odamString, out decimal result))
             {
                 return "فقط باید از اعداد استفاده شود";
             }
