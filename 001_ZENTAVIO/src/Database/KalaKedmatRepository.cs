@@ -162,7 +162,7 @@ namespace ZENTAVIO.Database
         /// </summary>
         public bool UpdateWithCheckRepeat(KalaKedmatModel kalaKedmat)
         {
-            bool _nvalid;
+            bool _isSaved;
             KalaKedmatModel? _kalaKedmatModel = FindByCondition(i => i.Sstid == kalaKedmat.Sstid
                                                                     && i.Vra == kalaKedmat.Vra).FirstOrDefault();
 
@@ -177,14 +177,14 @@ namespace ZENTAVIO.Database
                 // Non-modal, so the method returns false without waiting for the notice to be
                 // closed.
                 CustomMessageBox.Show(_message, _Title);
-                _nvalid = false;
+                _isSaved = false;
             }
             else
             {
-                _nvalid = Update(kalaKedmat);
+                _isSaved = Update(kalaKedmat);
             }
 
-            return _nvalid;
+            return _isSaved;
         }
 
         /// <summary>
@@ -193,13 +193,13 @@ namespace ZENTAVIO.Database
         /// </summary>
         public bool AddWithCheckRepeat(KalaKedmatModel kalaKedmat)
         {
-            bool _nvalid;
+            bool _isSaved;
             KalaKedmatModel? _kalaKedmatModel = FindByCondition(i => i.Sstid == kalaKedmat.Sstid
                                                                     && i.Vra == kalaKedmat.Vra).FirstOrDefault();
 
             if (_kalaKedmatModel == null)
             {
-                _nvalid = Add(kalaKedmat);
+                _isSaved = Add(kalaKedmat);
             }
             else
             {
@@ -208,10 +208,10 @@ namespace ZENTAVIO.Database
                     $@" شناسه کالا/خدمت = {_kalaKedmatModel.Sstid}{Environment.NewLine}" +
                     $@" نرخ مالیات بر ارزش افزوده = {_kalaKedmatModel.Vra} {Environment.NewLine}";
                 CustomMessageBox.Show(_message, _Title);
-                _nvalid = false;
+                _isSaved = false;
             }
 
-            return _nvalid;
+            return _isSaved;
         }
 
     }

@@ -106,11 +106,11 @@ namespace ZENTAVIO.Helper
 
         public void RunInstaller()
         {
-            string currentDir = Assembly.GetExecutingAssembly().Location;
+            string assemblyPath = Assembly.GetExecutingAssembly().Location;
             var psi = new ProcessStartInfo
             {
                 FileName = tempInstallerPath,
-                Arguments = $"\"{currentDir}\"",
+                Arguments = $"\"{assemblyPath}\"",
                 UseShellExecute = true
             };
             Process.Start(psi);
