@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using ZENTAVIO.Utility;
 
 namespace ZENTAVIO.Utility
 {
