@@ -61,12 +61,12 @@ namespace ZENTAVIO.MoaddyanServices
                 MessageBox.Show("error in ZENTAVIO.MoaddyanServices.Services.SendInvoice_CheckCompanyشرکت فروشنده یافت نشد");
             else
             {
-                // Don true means the send failed, and Doy then holds the error text for the
+                // isError true means the send failed, and message then holds the error text for the
                 // dialog.
-                var (Don, Doy) = SendInvoiceAnalizeResponse(invoice, _company, invoiceRepository);
-                if (Don)
+                var (isError, message) = SendInvoiceAnalizeResponse(invoice, _company, invoiceRepository);
+                if (isError)
                 {
-                    CustomMessageBox.Show(Doy, "خطا", "E", UtilityConstant.ParentWindow);
+                    CustomMessageBox.Show(message, "خطا", "E", UtilityConstant.ParentWindow);
                     return;
                 }
 
@@ -76,7 +76,7 @@ namespace ZENTAVIO.MoaddyanServices
                 {
                     return;
                 }
-                SendInvoiceMessageBox.ShowِDialog(Doy, "پیام", "پیگیری صورتحساب", "Green");
+                SendInvoiceMessageBox.ShowِDialog(message, "پیام", "پیگیری صورتحساب", "Green");
                 // A successful delivery only means the invoice was received, so an inquiry follows
                 // right away to get its accepted or rejected result.
                 ServicePrivateKeyFilePath.InquiryInvoiceShowInfo(invoice, _company, invoiceRepository, true);
@@ -86,14 +86,14 @@ namespace ZENTAVIO.MoaddyanServices
         /// <summary>
         /// بررسی پاسخ سامانه مودیان به ارسال صورتحساب و ذخیره اطلاعات 
         /// </summary>
-        public static (bool Don, string Doy) SendInvoiceAnalizeResponse(InvoiceModel invoice, CompanyModel _company, IInvoiceRepository invoiceRepository)
+        public static (bool IsError, string Message) SendInvoiceAnalizeResponse(InvoiceModel invoice, CompanyModel _company, IInvoiceRepository invoiceRepository)
         {
-            // Don true here means the company, connection or send step stopped before any response
+            // isError true here means the company, connection or send step stopped before any response
             // existed, so nothing is written to the invoice.
-            var (Don, Doy, sendResponse) = SendInvoice_CheckDeadTime(invoice, _company);
-            if (Don)
+            var (isError, message, sendResponse) = SendInvoice_CheckDeadTime(invoice, _company);
+            if (isError)
             {
-                return (true, Doy);
+                return (true, message);
             }
             //else: (اگر آدرس و یوزرنیم و پسورد صحیح باشد)
             if (sendResponse != null)
@@ -112,9 +112,9 @@ namespace ZENTAVIO.MoaddyanServices
 
                 //            چنانجه بازگشت یافته دارای نوع داده خطا باشد، به منظور مشخص شدن وضعیت صورتحساب بایستی صورتحساب را مجدداً پیگیری کرد.
                 invoiceRepository.Update(invoice);
-                // Doy is rebuilt from the response, and any earlier text from the send step is
+                // message is rebuilt from the response, and any earlier text from the send step is
                 // discarded.
-                Doy = $"Uid= {sendResponse.Uid}" + Environment.NewLine +
+                message = $"Uid= {sendResponse.Uid}" + Environment.NewLine +
                     $"ReferenceNumber= {sendResponse.ReferenceNumber}" +
                     Environment.NewLine;
                 var refError = $"ErrorCode= {sendResponse.ErrorCode}" +
@@ -124,27 +124,27 @@ namespace ZENTAVIO.MoaddyanServices
                 // The error lines are appended when either field is non-null, but only a non-empty
                 // ErrorDetail below turns the result into a failure.
                 if(sendResponse.ErrorCode!=null||sendResponse.ErrorDetail!=null)
-                    Doy = Doy+ refError;
+                    message = message+ refError;
 
 
                 if (!string.IsNullOrEmpty(sendResponse.ErrorDetail))
                 {
-                    Doy = "ارسال صورتحساب به سامانه مودیان با خطا مواجه شد" + Environment.NewLine + Doy;
-                    return (true, Doy);
+                    message = "ارسال صورتحساب به سامانه مودیان با خطا مواجه شد" + Environment.NewLine + message;
+                    return (true, message);
                 }
 
-                Doy = $"صورتحساب با موفقیت به سامانه مودیان ارسال شد." + Environment.NewLine +
+                message = $"صورتحساب با موفقیت به سامانه مودیان ارسال شد." + Environment.NewLine +
                       $"برای دیدن نتیجه ارسال  (صورتحساب خطا داشت یا نه) روی 'پیگیری صورتحساب' کلیک کنید." + Environment.NewLine + Environment.NewLine +
                       $"دقت بفرمایید صورتحساب با موفقیت به سامانه مودیان تحویل شد، سامانه مودیان با بررسی صورتحساب " + Environment.NewLine +
                       $"اگر خطا نداشته باشد آن را ذخیره می کند و در کارپوشه قابل رویت خواهد بود، در صورت وجود خطا" + Environment.NewLine +
                       $" در صورتحساب، سامانه مودیان آن را رد می کند، بنابراین حتما صورتحساب را پیگری بفرمایید تا " + Environment.NewLine +
                       $"نتیجه ارسال موفق (ُSUCCESS) باشد." + Environment.NewLine + Environment.NewLine +
                       "اطلاعات تکمیلی:" + Environment.NewLine +
-                      Doy;
+                      message;
                 // This second save writes the same invoice state again. No fields change between
                 // the two updates.
                 invoiceRepository.Update(invoice);
-                return (false, Doy);
+                return (false, message);
             }
             // A null response with no earlier error is reported as a failure, and nothing is
             // saved.
@@ -281,18 +281,18 @@ namespace ZENTAVIO.MoaddyanServices
         /// </summary>
         public static bool ConfigTaxApiServiceAndShowInfo(CompanyModel _company)
         {
-            var (Don, Doy) = IsCompanyOk(_company);
-            if (Don)
+            var (isError, message) = IsCompanyOk(_company);
+            if (isError)
             {
-                Doy = $"اطلاعات این شرکت/ شخص فروشنده در نرم افزار ناقص است، لذا امکان ارسال ندارید. لطفا ابتدا مشکل زیر را برطرف نمایید\n\n\n{Doy}";
-                CustomMessageBox.ShowDialog(Doy, "خطا", "E", UtilityConstant.ParentWindow);
+                message = $"اطلاعات این شرکت/ شخص فروشنده در نرم افزار ناقص است، لذا امکان ارسال ندارید. لطفا ابتدا مشکل زیر را برطرف نمایید\n\n\n{message}";
+                CustomMessageBox.ShowDialog(message, "خطا", "E", UtilityConstant.ParentWindow);
                 return false;
             }
-            (Don, Doy) = ServicePrivateKeyFilePath.ConfigTaxApiService(_company);
-            // Here Don true means configuration failed, and Doy holds the detail.
-            if (Don)
+            (isError, message) = ServicePrivateKeyFilePath.ConfigTaxApiService(_company);
+            // Here isError true means configuration failed, and message holds the detail.
+            if (isError)
             {
-                MessageBox.Show($"ZENTAVIO.MoaddyanServices.Services.ConfigTaxApiServiceAndShowInfo() \n " + Doy);
+                MessageBox.Show($"ZENTAVIO.MoaddyanServices.Services.ConfigTaxApiServiceAndShowInfo() \n " + message);
                 return false;
             }
             return true;
@@ -312,7 +312,7 @@ namespace ZENTAVIO.MoaddyanServices
             return ServicePrivateKeyFilePath.IsCompanyOkShowError(_company);
         }
 
-        public static (bool Don, string Doy) IsCompanyOk(CompanyModel _company)
+        public static (bool IsError, string Message) IsCompanyOk(CompanyModel _company)
         {
             return ServicePrivateKeyFilePath.IsCompanyOk(_company);
         }

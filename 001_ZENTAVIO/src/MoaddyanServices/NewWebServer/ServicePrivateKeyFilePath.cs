@@ -287,9 +287,9 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
 
                 return (false, "", res);
             }
-            catch (Exception tsx)
+            catch (Exception ex)
             {
-                return (true, "صورتحساب به درستی ارسال نشده، لطفا کارپوشه را چک کنید. در صورت موجود نبودن دوباره ارسال نمایید" + Environment.NewLine + tsx.ToString(),null);
+                return (true, "صورتحساب به درستی ارسال نشده، لطفا کارپوشه را چک کنید. در صورت موجود نبودن دوباره ارسال نمایید" + Environment.NewLine + ex.ToString(),null);
             }
         }
         //--------------------------------------------------
@@ -298,8 +298,7 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
      
         public static string GetEconomicCodeInfoWithBusyCursor(CompanyModel _company, string economicCode_tinb, Window _parentWindow)
         {
-            var response = CursorHelper.ExecuteWithBusyCursor(() => GetEconomicCodeInfo(_company, economicCode_tinb));
-            var (IsError, ErrorResult, taxpayerInfo) = response;
+            var (IsError, ErrorResult, taxpayerInfo) = CursorHelper.ExecuteWithBusyCursor(() => GetEconomicCodeInfo(_company, economicCode_tinb));
 
             
 
@@ -337,9 +336,9 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
                 var taxpayerInfo = taxApi.GetTaxpayer(economicCode_tinb);
                 return (false, null, taxpayerInfo);
             }
-            catch (Exception tsx)
+            catch (Exception ex)
             {
-                var result = "استعلام شماره اقتصادی به درستی انجام نشد. دوباره سعی کنید!" + Environment.NewLine + tsx.ToString();
+                var result = "استعلام شماره اقتصادی به درستی انجام نشد. دوباره سعی کنید!" + Environment.NewLine + ex.ToString();
                 return (true, result, null);
             }
         }
@@ -352,10 +351,8 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
         {
             try
             {
-                var tagpayerInfo = CursorHelper.ExecuteWithBusyCursor(()
+                var (IsError, Result, taxpayerInfo, fiscalInformation) = CursorHelper.ExecuteWithBusyCursor(()
                     => ServicePrivateKeyFilePath.TgGetFiscalInformation(_company));
-
-                var (IsError, Result, taxpayerInfo, fiscalInformation) = tagpayerInfo;
 
                 if (IsError)
                 {
@@ -442,9 +439,9 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
 
                 return (false, null, taxpayerInfo, fiscalInformation);
             }
-            catch (Exception tsx)
+            catch (Exception ex)
             {
-                var result = tsx.ToString() + Environment.NewLine + "ZENTAVIO.MoaddyanServices.NewWebServer.TgGetFiscalInformation()";
+                var result = ex.ToString() + Environment.NewLine + "ZENTAVIO.MoaddyanServices.NewWebServer.TgGetFiscalInformation()";
                 return (true, result, null, null);
             }
         }
@@ -460,9 +457,9 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
                 return (false, null);
 
             }
-            catch (Exception tsx)
+            catch (Exception ex)
             {
-                return (true, tsx.ToString());
+                return (true, ex.ToString());
             }
         }
 
@@ -483,12 +480,12 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
 
             // Reads the private key and certificate from the paths stored on the company. A wrong
             // path or a key that does not match fails here, inside the callers' try blocks.
-            ISignatory signatory_HARDCOR001 = signatoryFactory.Create(_company.PrivatFilePath, _company.CertificatePath);
+            ISignatory signatory = signatoryFactory.Create(_company.PrivatFilePath, _company.CertificatePath);
 
-            var taxPublicApi = taxApiFactory.CreatePublicApi(signatory_HARDCOR001);
+            var taxPublicApi = taxApiFactory.CreatePublicApi(signatory);
 
             var encryptor = encryptorFactory.Create(taxPublicApi);
-            var taxApi = taxApiFactory.CreateApi(signatory_HARDCOR001, encryptor);
+            var taxApi = taxApiFactory.CreateApi(signatory, encryptor);
             return taxApi;
         }
 
