@@ -110,8 +110,7 @@ namespace ZENTAVIO.Utility
 
                     if (property.Name == "Inno")
                     {
-                        Int64? _inno = Convert.ToInt64((string)property.GetValue(source), 16);
-                        destination.InnoDecimal = _inno;
+                        destination.InnoDecimal = Convert.ToInt64((string)property.GetValue(source), 16);
                     }
 
                     if (property.Name == "Taxid")
@@ -195,8 +194,7 @@ namespace ZENTAVIO.Utility
             destination.CLIENT_ID = source.Taxid?.Substring(0, 6); // شناسه گیرنده
             // Inno is stored as hexadecimal text, e.g. "00FF" becomes 255. A null Inno gives 0,
             // and text that is not hexadecimal throws FormatException.
-            Int64? _inno = Convert.ToInt64(source.Inno, 16);
-            destination.InnoDecimal = _inno;
+            destination.InnoDecimal = Convert.ToInt64(source.Inno, 16);
 
             destination.Indatim_1 = source.Indatim_1;
             destination.Indatim_2 = source.Indatim_2;
