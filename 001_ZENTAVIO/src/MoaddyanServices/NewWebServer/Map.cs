@@ -199,7 +199,7 @@ namespace ZENTAVIO.MoaddyanServices.NewWebServer
         /// </summary>
         private static long? ToNullableLong(decimal? value)
         {
-            return value.HasValue ? Convert.ToInt64(value.Value) : (long?)null;
+            return value.HasValue ? Convert.ToInt64(value.Value) : null;
         }
     }
 }

@@ -101,18 +101,18 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
 
 
 
-                    Inty = int.TryParse(group.Key.Inty, out int InytT) ? InytT : (int?)null,
+                    Inty = int.TryParse(group.Key.Inty, out int InytT) ? InytT : null,
                     Indatim_1 = GetDate(group.Key.Indatim_1),
                     Indatim_2 = GetTime(group.Key.Indatim_2),
-                    InnoDecimal = long.TryParse(group.Key.InnoDecimal, out long InnoDecimalT) ? InnoDecimalT : (long?)null,
-                    Inp = int.TryParse(group.Key.Inp, out int InpT) ? InpT : (int?)null,
-                    Ins = int.TryParse(group.Key.Ins, out int InsT) ? InsT : (int?)null,
-                    Tob = int.TryParse(group.Key.Tob, out int TobT) ? TobT : (int?)null,
+                    InnoDecimal = long.TryParse(group.Key.InnoDecimal, out long InnoDecimalT) ? InnoDecimalT : null,
+                    Inp = int.TryParse(group.Key.Inp, out int InpT) ? InpT : null,
+                    Ins = int.TryParse(group.Key.Ins, out int InsT) ? InsT : null,
+                    Tob = int.TryParse(group.Key.Tob, out int TobT) ? TobT : null,
                     Bid = group.Key.Bid,
                     Tinb = group.Key.Tinb,
                     Bpc = group.Key.Bpc,
                     Bbc = group.Key.Bbc,
-                    Setm = int.TryParse(group.Key.Setm, out int SetmT) ? SetmT : (int?)null,
+                    Setm = int.TryParse(group.Key.Setm, out int SetmT) ? SetmT : null,
                     InvoiceItems = new List<InvoiceItemModel>()
 
 
@@ -128,7 +128,7 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
 
                 foreach (var row in group)
                 {
-                    var invoiceTotalAmount = new InvoiceItemModel();
+                    var invoiceItem = new InvoiceItemModel();
 
                     // This text only collects conversion details and errors for the current cell
                     // and is never returned, so a failed conversion just leaves that item property
@@ -173,19 +173,19 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
                                         // conversion error.
                                         if (value == null || string.IsNullOrEmpty(value.ToString()))
                                         {
-                                            itemProperty.SetValue(invoiceTotalAmount, null);
+                                            itemProperty.SetValue(invoiceItem, null);
                                         }
                                         else
                                         {
                                             var safeValue = Convert.ChangeType(value, targetType);
-                                            itemProperty.SetValue(invoiceTotalAmount, safeValue);
+                                            itemProperty.SetValue(invoiceItem, safeValue);
                                         }
                                     }
                                     else
                                     {
                                         // For non-nullable types
                                         var safeValue = Convert.ChangeType(value, itemProperty.PropertyType);
-                                        itemProperty.SetValue(invoiceTotalAmount, safeValue);
+                                        itemProperty.SetValue(invoiceItem, safeValue);
                                     }
                                 }
                                 catch (InvalidCastException ex)
@@ -207,7 +207,7 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
                         }
                     }
 
-                    invoice.InvoiceItems.Add(invoiceTotalAmount);
+                    invoice.InvoiceItems.Add(invoiceItem);
                 }
 
                 invoices.Add(invoice);
@@ -295,9 +295,9 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.Helper
                     // result.
                     foreach (var invoiceItem in invoice.InvoiceItems)
                     {
-                        var invoiceTotalAmount = new AddEditInvoiceItemAViewModel(invoiceItem);
+                        var itemViewModel = new AddEditInvoiceItemAViewModel(invoiceItem);
                          
-                        invoice.IsValid = invoiceTotalAmount.IsTotalValid();
+                        invoice.IsValid = itemViewModel.IsTotalValid();
                         if (invoice.IsValid != "Yes")
                             break;
                     }

@@ -219,7 +219,7 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.View
                 // ShowDialog returns.
                 if (UtilityConstant.ParentWindow != null)
                     UtilityConstant.ParentWindow.Opacity = 0.5;
-                bool? result = invoiceItemsWindow.ShowDialog();
+                invoiceItemsWindow.ShowDialog();
                 if (UtilityConstant.ParentWindow != null)
                     UtilityConstant.ParentWindow.Opacity = 1;
             }
@@ -248,7 +248,7 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.View
                 };
                 if (UtilityConstant.ParentWindow != null)
                     UtilityConstant.ParentWindow.Opacity = 0.5;
-                bool? result = _invoiceEditWindow.ShowDialog();
+                _invoiceEditWindow.ShowDialog();
                 if (UtilityConstant.ParentWindow != null)
                     UtilityConstant.ParentWindow.Opacity = 1;
             }
