@@ -35,13 +35,13 @@ namespace ZENTAVIO.Forms.ExportToExcell
         {
             _unitOfWork = unitOfWork;
             PersianCalendar pc = new();
-            DateTime EndDateTimeUnix = DateTime.Now;
-            DateTime StartDateTimeUnix = EndDateTimeUnix.AddDays(-10);
+            DateTime endDateTime = DateTime.Now;
+            DateTime startDateTime = endDateTime.AddDays(-10);
             // Going through Persian year, month and day and then back gives the same day as the
             // Gregorian date, with the time reset to 00:00:00.
-            StartDateUnixMs = ConvertPersianDateToUnixMilliseconds(pc.GetYear(StartDateTimeUnix), pc.GetMonth(StartDateTimeUnix), pc.GetDayOfMonth(StartDateTimeUnix), 0, 0, 0);
+            StartDateUnixMs = ConvertPersianDateToUnixMilliseconds(pc.GetYear(startDateTime), pc.GetMonth(startDateTime), pc.GetDayOfMonth(startDateTime), 0, 0, 0);
             // The end is 23:59:59 today, so today's invoices are inside the range.
-            EndDateUnixMs = ConvertPersianDateToUnixMilliseconds(pc.GetYear(EndDateTimeUnix), pc.GetMonth(EndDateTimeUnix), pc.GetDayOfMonth(EndDateTimeUnix), 23, 59, 59);
+            EndDateUnixMs = ConvertPersianDateToUnixMilliseconds(pc.GetYear(endDateTime), pc.GetMonth(endDateTime), pc.GetDayOfMonth(endDateTime), 23, 59, 59);
             var companyList = _unitOfWork.Companies.GetAll().ToList();
             // A company is preselected only when exactly one exists; with none or several the user
             // has to choose.

@@ -430,11 +430,11 @@ public class InvoiceDocument
             cb.AddTemplate(totalPageTemplate, centerX - textWidth / 2, footerY);
 
             // 2. متن پشتیبانی در پایین سمت چپ
-            var supportFontSize = new Font(vazirFont, 5);
+            var supportFont = new Font(vazirFont, 5);
             var supportText = "نرم‌افزار نمونه 09000000000";
 
             ColumnText.ShowTextAligned(cb, Element.ALIGN_LEFT,
-                new Phrase(supportText, supportFontSize), document.LeftMargin, footerY, 0, PdfWriter.RUN_DIRECTION_RTL,
+                new Phrase(supportText, supportFont), document.LeftMargin, footerY, 0, PdfWriter.RUN_DIRECTION_RTL,
                 0);
         }
 
