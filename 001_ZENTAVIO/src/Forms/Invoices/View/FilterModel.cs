@@ -151,13 +151,11 @@ namespace ZENTAVIO.Forms.Invoices.View
             }
             try
             {
-                string datetime1 = Indatim_1;
-                string year = datetime1.Substring(0, 4);
-                string month = datetime1.Substring(5, 2);
-                string day = datetime1.Substring(8, 2);
-                string datetime2 = Indatim_2;
-                string hour = datetime2.Substring(0, 2);
-                string minute = datetime2.Substring(3, 2);
+                string year = Indatim_1.Substring(0, 4);
+                string month = Indatim_1.Substring(5, 2);
+                string day = Indatim_1.Substring(8, 2);
+                string hour = Indatim_2.Substring(0, 2);
+                string minute = Indatim_2.Substring(3, 2);
                 PersianCalendar persianCalendar = new PersianCalendar();
                 // The Persian date is taken apart into Gregorian year, month and day through
                 // DateTime's Gregorian properties, then rebuilt with the same time.

@@ -96,7 +96,7 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
                     .Distinct()
                     .ToList();
 
-                return unique.Count == 1 ? unique.Single() : (bool?)null;
+                return unique.Count == 1 ? unique.Single() : null;
             }
             set
             {
@@ -277,14 +277,14 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
             {
                 var invoiceItems = selectedItem.InvoiceItems;
 
-                var parentWindow = new InvoiceItemsWindow(invoiceItems)
+                var itemsWindow = new InvoiceItemsWindow(invoiceItems)
                 {
                     Owner = UtilityConstant.ParentWindow,
                     WindowStartupLocation = WindowStartupLocation.CenterOwner
                 };
 
-                parentWindow = (InvoiceItemsWindow)LocationOfChildWindow.SetLocation(parentWindow, UtilityConstant.ParentWindow);
-                parentWindow.ShowDialog();
+                itemsWindow = (InvoiceItemsWindow)LocationOfChildWindow.SetLocation(itemsWindow, UtilityConstant.ParentWindow);
+                itemsWindow.ShowDialog();
             }
         }
 
@@ -294,13 +294,13 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
             var selectedItem = CheckSelectedItem();
             if (selectedItem != null)
             {
-                var parentWindow = new InvoiceEditWindow(selectedItem.InvoiceId)
+                var editWindow = new InvoiceEditWindow(selectedItem.InvoiceId)
                 {
                     Owner = UtilityConstant.ParentWindow,
                     WindowStartupLocation = WindowStartupLocation.CenterOwner
                 };
-                parentWindow = (InvoiceEditWindow)LocationOfChildWindow.SetLocation(parentWindow, UtilityConstant.ParentWindow);
-                parentWindow.ShowDialog();
+                editWindow = (InvoiceEditWindow)LocationOfChildWindow.SetLocation(editWindow, UtilityConstant.ParentWindow);
+                editWindow.ShowDialog();
                 // The selection is kept after editing so the same row stays checked once the data
                 // reloads.
                 LoadInvoices(uncheckedAll: false);
@@ -342,13 +342,13 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
 
         void OnFilterInvoice()
         {
-            var parentWindow = new FilterWindow();
-            parentWindow = (FilterWindow)LocationOfChildWindow.SetLocation(parentWindow, UtilityConstant.ParentWindow);
-            parentWindow.DataContext = this;
-            parentWindow.ShowDialog();
+            var filterWindow = new FilterWindow();
+            filterWindow = (FilterWindow)LocationOfChildWindow.SetLocation(filterWindow, UtilityConstant.ParentWindow);
+            filterWindow.DataContext = this;
+            filterWindow.ShowDialog();
             // The list reloads only when the dialog is confirmed; the filter window binds straight
             // to Filters, so cancelled edits stay in Filters until the next load.
-            if (parentWindow.DialogResult == true)
+            if (filterWindow.DialogResult == true)
             {
                 LoadInvoices(uncheckedAll: false);
                 if (Filters.IsAnyPropertySet())
@@ -513,8 +513,7 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
                 return null;
             }
             // The list already holds only selected rows, so this returns its single element.
-            var selectedItem = selectedItems?.FirstOrDefault(item => item.IsSelected == true);
-            return selectedItem;
+            return selectedItems?.FirstOrDefault(item => item.IsSelected == true);
         }
 
         #endregion Invoice Services
