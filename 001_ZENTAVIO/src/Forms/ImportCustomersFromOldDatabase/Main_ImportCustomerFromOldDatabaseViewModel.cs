@@ -34,7 +34,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
         /// state.
         /// </summary>
         readonly ChoiceDatabasePath choiceDatabasePathView=new ChoiceDatabasePath();
-        readonly LoadedDatabaseCustomerView loadedDatabaseInvoiceView =new LoadedDatabaseCustomerView();
+        readonly LoadedDatabaseCustomerView loadedDatabaseCustomerView =new LoadedDatabaseCustomerView();
         readonly SaveToDataBsaeView saveToDataBsae =new SaveToDataBsaeView();
 
         Visibility progressBarVisibility = Visibility.Collapsed;
@@ -195,7 +195,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
               
                // This call is not awaited. Exceptions are caught inside the called method, so none
                // escape to the caller.
-               LoadInvoicesShowPrograssBarAsync();
+               LoadCustomersShowPrograssBarAsync();
             }
         
         }
@@ -211,10 +211,10 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
         #region Save to databace
         private void OnSaveToDataBaceCommand()
         {
-            if (TotalkalaKedmat != null)
+            if (TotalCustomers != null)
 
             {
-                foreach (var item in TotalkalaKedmat)
+                foreach (var item in TotalCustomers)
                 {
                     CustomerModel customer = MappingUtility.MapToCustomerModel(item);
                     _customerRepository.Add(customer);
@@ -249,24 +249,24 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
             // Clears the report first so it lists only problems found in this run.
             DuplicateInvoiceInfo = "";
             DynamicContent = saveToDataBsae;
-            if (TotalkalaKedmat != null)
+            if (TotalCustomers != null)
             {
 
                 try
                 {
                     ProgressBarSaveDatabaseVisibility = Visibility.Visible;
 
-                    for (int i = 0; i < TotalkalaKedmat.Count; i++)
+                    for (int i = 0; i < TotalCustomers.Count; i++)
                     {
-                        var _company = TotalkalaKedmat[i];
-                        CustomerModel Company = MappingUtility.MapToCustomerModel(_company);
+                        var oldCustomer = TotalCustomers[i];
+                        CustomerModel customer = MappingUtility.MapToCustomerModel(oldCustomer);
 
-                        await AddCustomerAsync(Company);
+                        await AddCustomerAsync(customer);
 
 
                         // Integer percentage, rounded down, based on the position reached. With 3
                         // rows it goes 33, 66, 100.
-                        Progress = ((i + 1) * 100) / TotalkalaKedmat.Count;
+                        Progress = ((i + 1) * 100) / TotalCustomers.Count;
 
                         // The short pause gives the UI time to redraw the progress bar between
                         // rows.
@@ -304,12 +304,12 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
         private void UpdateInvoices()
         {
             // Pages are numbered from 1. Page 2 skips 20 rows and takes the next 20.
-            var paginatedInvoices = TotalkalaKedmat?.Skip((CurrentPage - 1) * PageSize)
+            var paginatedCustomers = TotalCustomers?.Skip((CurrentPage - 1) * PageSize)
                                                         .Take(PageSize)
                                                         .ToList();
-            if (paginatedInvoices != null)
+            if (paginatedCustomers != null)
             {
-                Invoices = new ObservableCollection<OldCustomerModel>(paginatedInvoices);
+                Invoices = new ObservableCollection<OldCustomerModel>(paginatedCustomers);
             }
             else
             {
@@ -347,12 +347,12 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
         /// Holds every customer read from the chosen file. Null means no file has been read, or the
         /// last read failed.
         /// </summary>
-        List<OldCustomerModel> TotalkalaKedmat;
+        List<OldCustomerModel> TotalCustomers;
 
         /// <summary>
         /// Reads the file off the UI thread, then moves to the list view only if rows were read.
         /// </summary>
-        private async Task LoadInvoicesShowPrograssBarAsync()
+        private async Task LoadCustomersShowPrograssBarAsync()
         {
             try
             {
@@ -361,13 +361,13 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
                 _context?.Dispose();
                 _context = new AppDbContextOld(excelFilePath);
                 ProgressBarVisibility = Visibility.Visible;
-                // LoadCompanies runs on a worker thread. It sets bound properties and can show a
+                // LoadCustomers runs on a worker thread. It sets bound properties and can show a
                 // MessageBox from there.
-                await Task.Run(() => LoadCompanies());
+                await Task.Run(() => LoadCustomers());
                 ProgressBarVisibility = Visibility.Collapsed;
-                if (TotalkalaKedmat != null)
+                if (TotalCustomers != null)
                 {
-                    DynamicContent = loadedDatabaseInvoiceView;
+                    DynamicContent = loadedDatabaseCustomerView;
                     PreviosBtnVisibility = Visibility.Visible;
                     SaveToDataBaceBtnVisibility = Visibility.Visible;
                     NextBtnVisibility = Visibility.Collapsed;
@@ -383,7 +383,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
             }
 
         }
-        private void LoadInvoicesShowPrograssBar()
+        private void LoadCustomersShowPrograssBar()
         {
 
             try
@@ -391,12 +391,12 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
 
                 ProgressBarVisibility = Visibility.Visible;
 
-                LoadCompanies();
+                LoadCustomers();
 
                 ProgressBarVisibility = Visibility.Collapsed;
                 if (Invoices != null)
                 {
-                    DynamicContent = loadedDatabaseInvoiceView;
+                    DynamicContent = loadedDatabaseCustomerView;
                     PreviosBtnVisibility = Visibility.Visible;
                     LoadBtnVisibility = Visibility.Visible;
                     NextBtnVisibility = Visibility.Collapsed;
@@ -417,19 +417,18 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
         /// Reads the whole table into memory, then resets paging to page 1. If the read fails the
         /// list is set back to null, so the caller shows its failure message.
         /// </summary>
-        private void LoadCompanies()
+        private void LoadCustomers()
         {
             try
             {
                 if (_context != null)
                 {
 
-                    var Totalkalakedmat = _context.tbl_Customers.ToList();
-                    TotalkalaKedmat = Totalkalakedmat;
-                    TotalInvoicesCount = TotalkalaKedmat.Count;
+                    TotalCustomers = _context.tbl_Customers.ToList();
+                    TotalInvoicesCount = TotalCustomers.Count;
                     // The count is divided as a double so that a partly filled last page still
                     // counts as a page.
-                    TotalPages = (int)Math.Ceiling(TotalkalaKedmat.Count / (double)PageSize);
+                    TotalPages = (int)Math.Ceiling(TotalCustomers.Count / (double)PageSize);
                     CurrentPage = 1;
                     UpdateInvoices();
                 }
@@ -437,7 +436,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
                }
             catch (Exception ex)
             {
-                TotalkalaKedmat = null;
+                TotalCustomers = null;
                 MessageBox.Show("  اطلاعات دیتابیس به درستی فراخوانی نشد" + Environment.NewLine + ex.ToString());
             }
         }

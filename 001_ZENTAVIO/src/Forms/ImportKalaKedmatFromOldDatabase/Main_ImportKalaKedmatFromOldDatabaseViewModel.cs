@@ -213,7 +213,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         /// control instances.
         /// </summary>
         ChoiceDatabasePath choiceDatabasePathView = new ChoiceDatabasePath();
-        LoadedDatabaseKalaKedmatView loadedDatabaseInvoiceView = new LoadedDatabaseKalaKedmatView();
+        LoadedDatabaseKalaKedmatView loadedDatabaseKalaKedmatView = new LoadedDatabaseKalaKedmatView();
         SaveToDataBsaeView saveToDataBsae = new SaveToDataBsaeView();
 
         #endregion
@@ -235,7 +235,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             {
                 // This call is not awaited; any error is caught and shown inside the async method
                 // itself.
-                LoadInvoicesShowPrograssBarAsync();
+                LoadKalaKedmatShowPrograssBarAsync();
             }
         }
 
@@ -251,10 +251,10 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         {
             if (TotalkalaKedmat != null)
             {
-                foreach (OldKalaKedmatModel oldInvoice in TotalkalaKedmat)
+                foreach (OldKalaKedmatModel oldKalaKedmat in TotalkalaKedmat)
                 {
-                    KalaKedmatModel invoice = MappingUtility.MapToKalaKedmatModel(oldInvoice);
-                    _kalaKedmatRepository.Add(invoice);
+                    KalaKedmatModel kalaKedmat = MappingUtility.MapToKalaKedmatModel(oldKalaKedmat);
+                    _kalaKedmatRepository.Add(kalaKedmat);
                 }
 
                 MessageBox.Show("اطلاعات با موفقیت ذخیره شد");
@@ -310,9 +310,9 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
                     ProgressBarSaveDatabaseVisibility = Visibility.Visible;
                     for (int i = 0; i < TotalkalaKedmat.Count; i++)
                     {
-                        OldKalaKedmatModel _company = TotalkalaKedmat[i];
-                        KalaKedmatModel Company = MappingUtility.MapToKalaKedmatModel(_company);
-                        await AddKalakedmatAsync(Company);
+                        OldKalaKedmatModel oldKalaKedmat = TotalkalaKedmat[i];
+                        KalaKedmatModel kalaKedmat = MappingUtility.MapToKalaKedmatModel(oldKalaKedmat);
+                        await AddKalakedmatAsync(kalaKedmat);
 
                         // Integer percentage of rows processed so far. For example, with 3 rows
                         // the values are 33, 66 and then 100.
@@ -353,10 +353,10 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         private void UpdateInvoices()
         {
             // When nothing has been loaded, the grid gets an empty collection rather than null.
-            List<OldKalaKedmatModel> Result = TotalkalaKedmat?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
-            if (Result != null)
+            List<OldKalaKedmatModel> page = TotalkalaKedmat?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
+            if (page != null)
             {
-                Invoices = new ObservableCollection<OldKalaKedmatModel>(Result);
+                Invoices = new ObservableCollection<OldKalaKedmatModel>(page);
             }
             else
             {
@@ -398,7 +398,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         /// Opens a context on the chosen file and reads all rows on a worker thread, while an
         /// indeterminate progress bar is shown.
         /// </summary>
-        private async Task LoadInvoicesShowPrograssBarAsync()
+        private async Task LoadKalaKedmatShowPrograssBarAsync()
         {
             try
             {
@@ -406,15 +406,15 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
                 _context = new OldKalaKedmatDatabaseService.AppDbContextOld(ExcelFilePath);
 
                 ProgressBarVisibility = Visibility.Visible;
-                // LoadCompanies runs off the UI thread and sets bound properties from there.
-                await Task.Run(() => LoadCompanies());
+                // LoadKalaKedmat runs off the UI thread and sets bound properties from there.
+                await Task.Run(() => LoadKalaKedmat());
                 ProgressBarVisibility = Visibility.Collapsed;
 
                 // If TotalkalaKedmat is still null here, the load failed or no context existed, so
                 // the wizard stays on the file-choice step.
                 if (TotalkalaKedmat != null)
                 {
-                    DynamicContent = loadedDatabaseInvoiceView;
+                    DynamicContent = loadedDatabaseKalaKedmatView;
                     PreviosBtnVisibility = Visibility.Visible;
                     SaveToDataBaceBtnVisibility = Visibility.Visible;
                     NextBtnVisibility = Visibility.Collapsed;
@@ -430,18 +430,18 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             }
         }
 
-        private void LoadInvoicesShowPrograssBar()
+        private void LoadKalaKedmatShowPrograssBar()
         {
             try
             {
                 ProgressBarVisibility = Visibility.Visible;
-                LoadCompanies();
+                LoadKalaKedmat();
 
                 ProgressBarVisibility = Visibility.Collapsed;
 
                 if (Invoices != null)
                 {
-                    DynamicContent = loadedDatabaseInvoiceView;
+                    DynamicContent = loadedDatabaseKalaKedmatView;
                     PreviosBtnVisibility = Visibility.Visible;
                     LoadBtnVisibility = Visibility.Visible;
                     NextBtnVisibility = Visibility.Collapsed;
@@ -461,15 +461,13 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         /// <summary>
         /// Reads the whole tbl_Products table into memory and resets paging to page 1.
         /// </summary>
-        private void LoadCompanies()
+        private void LoadKalaKedmat()
         {
             try
             {
                 if (_context != null)
                 {
-                    List<OldKalaKedmatModel> Result = _context.tbl_Products.ToList();
-
-                    TotalkalaKedmat = Result;
+                    TotalkalaKedmat = _context.tbl_Products.ToList();
                     TotalInvoicesCount = TotalkalaKedmat.Count;
                     // Rounds up so that a partial last page still counts. For example, 41 rows
                     // give 3 pages, and 0 rows give 0 pages.

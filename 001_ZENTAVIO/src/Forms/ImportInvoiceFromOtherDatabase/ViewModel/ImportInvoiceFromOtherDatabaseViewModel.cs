@@ -251,10 +251,10 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
             if (TotalInvoices != null)
             {
 
-            foreach (var _invoice in TotalInvoices)
+            foreach (var oldInvoice in TotalInvoices)
             {
-                    var invoice=MappingUtility.MapToInvoiceModel(_invoice);
-                    invoice.InvoiceItems = MappingUtility.MapListToInvoiceItemModel(_invoice.Items);
+                    var invoice=MappingUtility.MapToInvoiceModel(oldInvoice);
+                    invoice.InvoiceItems = MappingUtility.MapListToInvoiceItemModel(oldInvoice.Items);
                     _invoiceRepository.Add(invoice);
             }
 
@@ -301,18 +301,18 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
 
                 for(int i = 0; i < TotalInvoices.Count; i++)
                 {
-                    var _oldinvoice = TotalInvoices[i];
-                    var invoice = MappingUtility.MapToInvoiceModel(_oldinvoice);
-                    invoice.InvoiceItems = MappingUtility.MapListToInvoiceItemModel(_oldinvoice.Items);
+                    var oldInvoice = TotalInvoices[i];
+                    var invoice = MappingUtility.MapToInvoiceModel(oldInvoice);
+                    invoice.InvoiceItems = MappingUtility.MapListToInvoiceItemModel(oldInvoice.Items);
                     try
                     {
                         // The lookup appends its own message on failure and returns null; the
                         // invoice is then skipped without being added.
-                        var _companyId =  FindCorrespondingCompanyIdOfInvoice(invoice.Tins, _oldinvoice.Companies_Id, out int? _createForm);
-                        if (_companyId.HasValue)
+                        var companyId =  FindCorrespondingCompanyIdOfInvoice(invoice.Tins, oldInvoice.Companies_Id, out int? createForm);
+                        if (companyId.HasValue)
                         {
-                            invoice.CompanyId = _companyId.Value;
-                            invoice.CreateForm = _createForm;
+                            invoice.CompanyId = companyId.Value;
+                            invoice.CreateForm = createForm;
                             await AddInvoiceAsync(invoice);
                         }
 
@@ -341,42 +341,42 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
         /// <summary>
         /// Finds the CompanyId in the current store for an invoice's seller. First it looks the
         /// seller up in the old database by Companies_Id and matches both Tins and BaseUlr;
-        /// _createForm is then 0. If the old database has no such company, it matches Tins alone;
-        /// _createForm is then -1. When no match is found it returns null and appends a message.
+        /// createForm is then OtherSoftware. If the old database has no such company, it matches
+        /// Tins alone; createForm is then -1. When no match is found it returns null and appends a message.
         /// </summary>
-        private int? FindCorrespondingCompanyIdOfInvoice(string _tins, string _company_Id, out int? _createForm)
+        private int? FindCorrespondingCompanyIdOfInvoice(string tins, string oldCompanyId, out int? createForm)
         {
 
             // Opens a new context on the chosen file for every invoice and disposes it on return.
             using var context = new AppDbContextOld(excelFilePath);
-            var oldCompany = context.tbl_Companies.FirstOrDefault(c => c.Companies_Id == _company_Id);
+            var oldCompany = context.tbl_Companies.FirstOrDefault(c => c.Companies_Id == oldCompanyId);
             if (oldCompany != null)
             {
                 var company = _companyRepository.FindByCondition(i => i.Tins == oldCompany.Tins && i.BaseUlr == oldCompany.BaseUlr).FirstOrDefault();
                 if (company != null)
                 {
-                    _createForm = 0;
+                    createForm = UtilityConstant.OtherSoftware;
                     return company.CompanyId;
                 }
                 else
                 {
                     DuplicateInvoiceInfo += $" شرکت فروشنده این صورتحساب در شرکت های من تعریف نشده: شماره اقتصادی فروشنده = {oldCompany.Tins}, آدرس ارسال = {oldCompany.BaseUlr} "+Environment.NewLine;
-                    _createForm = default;
+                    createForm = default;
                     return default;
                 }
             }
             else
             {
-                var _company = _companyRepository.FindByCondition(i => i.Tins == _tins).FirstOrDefault();
-                if (_company != null)
+                var company = _companyRepository.FindByCondition(i => i.Tins == tins).FirstOrDefault();
+                if (company != null)
                 {
-                    _createForm = -1;
-                    return _company.CompanyId;
+                    createForm = -1;
+                    return company.CompanyId;
                 }
                 else
                 {
-                    DuplicateInvoiceInfo += $" شرکت فروشنده این صورتحساب در شرکت های من تعریف نشده: شماره اقتصادی فروشنده = {_tins}, آدرس ارسال = نامعلوم "+Environment.NewLine;
-                    _createForm = default;
+                    DuplicateInvoiceInfo += $" شرکت فروشنده این صورتحساب در شرکت های من تعریف نشده: شماره اقتصادی فروشنده = {tins}, آدرس ارسال = نامعلوم "+Environment.NewLine;
+                    createForm = default;
                     return default;
                 }
 
@@ -408,10 +408,10 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
         /// </summary>
         private void UpdateInvoices()
         {
-            var _ivoices = TotalInvoices?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
-            if (_ivoices != null)
+            var pageInvoices = TotalInvoices?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
+            if (pageInvoices != null)
             {
-                Invoices = new ObservableCollection<OldInvoiceModel>(_ivoices);
+                Invoices = new ObservableCollection<OldInvoiceModel>(pageInvoices);
             }
             else
             {
@@ -528,9 +528,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
                 if (_oldContext != null)
                 {
 
-                    var _ivoices = _oldContext.tbl_Invoices.Include(i => i.Items).ToList();
-
-                    TotalInvoices = _ivoices;
+                    TotalInvoices = _oldContext.tbl_Invoices.Include(i => i.Items).ToList();
                     TotalInvoicesCount = TotalInvoices.Count;
                     TotalPages = (int)Math.Ceiling((TotalInvoices.Count / (double)PageSize));
                     CurrentPage = 1;
