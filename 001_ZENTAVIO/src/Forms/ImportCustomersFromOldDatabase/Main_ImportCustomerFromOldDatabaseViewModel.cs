@@ -25,7 +25,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
     public class Main_ImportCustomerFromOldDatabaseViewModel : ViewModelBase
     {
         private object dynamicContent;
-        private string excelFilePath ;
+        private string databaseFilePath ;
         private AppDbContextOld _context;
         private int _progress;
 
@@ -101,10 +101,10 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
             set { saveToDataBaceBtnVisibility = value; OnPropertyChanged("SaveToDataBaceBtnVisibility"); }
         }
 
-        public string ExcelFilePath
+        public string DatabaseFilePath
         {
-            get { return excelFilePath; }
-            set { excelFilePath = value; OnPropertyChanged("ExcelFilePath"); }
+            get { return databaseFilePath; }
+            set { databaseFilePath = value; OnPropertyChanged("DatabaseFilePath"); }
         }
         public ObservableCollection<OldCustomerModel> Invoices
         {
@@ -186,7 +186,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
         #region Private Methods
         private void OnNextCommand()
         {
-            if (string.IsNullOrEmpty(ExcelFilePath))
+            if (string.IsNullOrEmpty(DatabaseFilePath))
             {
                 MessageBox.Show("لطفا ادرس فایل دیتابیس را مشخص کنید");
             }
@@ -295,7 +295,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
 
             if (openFileDialog.ShowDialog() == true)
             {
-                ExcelFilePath = openFileDialog.FileName;
+                DatabaseFilePath = openFileDialog.FileName;
             }
         }
 
@@ -359,7 +359,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
                 // A new context is built for each attempt, so picking a different file reads that
                 // file.
                 _context?.Dispose();
-                _context = new AppDbContextOld(excelFilePath);
+                _context = new AppDbContextOld(databaseFilePath);
                 ProgressBarVisibility = Visibility.Visible;
                 // LoadCustomers runs on a worker thread. It sets bound properties and can show a
                 // MessageBox from there.

@@ -106,14 +106,14 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             }
         }
 
-        private string excelFilePath;
-        public string ExcelFilePath
+        private string databaseFilePath;
+        public string DatabaseFilePath
         {
-            get => excelFilePath;
+            get => databaseFilePath;
             set
             {
-                excelFilePath = value;
-                OnPropertyChanged(nameof(ExcelFilePath));
+                databaseFilePath = value;
+                OnPropertyChanged(nameof(DatabaseFilePath));
             }
         }
 
@@ -227,7 +227,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
 
         private void OnNextCommand()
         {
-            if (string.IsNullOrEmpty(ExcelFilePath))
+            if (string.IsNullOrEmpty(DatabaseFilePath))
             {
                 MessageBox.Show("لطفا ادرس فایل دیتابیس را مشخص کنید");
             }
@@ -342,7 +342,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
 
             if (openFileDialog.ShowDialog() == true)
             {
-                ExcelFilePath = openFileDialog.FileName;
+                DatabaseFilePath = openFileDialog.FileName;
             }
         }
 
@@ -403,7 +403,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             try
             {
                 _context?.Dispose();
-                _context = new OldKalaKedmatDatabaseService.AppDbContextOld(ExcelFilePath);
+                _context = new OldKalaKedmatDatabaseService.AppDbContextOld(DatabaseFilePath);
 
                 ProgressBarVisibility = Visibility.Visible;
                 // LoadKalaKedmat runs off the UI thread and sets bound properties from there.

@@ -24,7 +24,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
     public class ImportInvoiceFromOtherDatabaseViewModel : ViewModelBase
     {
         private object dynamicContent;
-        private string excelFilePath;
+        private string databaseFilePath;
         private AppDbContextOld _oldContext;
         private int _currentPage;
         private int _totalPages;
@@ -80,13 +80,13 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
 
         
 
-        public string ExcelFilePath
+        public string DatabaseFilePath
         {
-            get { return excelFilePath; }
+            get { return databaseFilePath; }
             set
             {
-                excelFilePath = value;
-                OnPropertyChanged(nameof(ExcelFilePath));
+                databaseFilePath = value;
+                OnPropertyChanged(nameof(DatabaseFilePath));
             }
         }
 
@@ -224,7 +224,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
 
         private void OnNextCommand()
         {
-            if (string.IsNullOrEmpty(ExcelFilePath))
+            if (string.IsNullOrEmpty(DatabaseFilePath))
             {
                 MessageBox.Show("لطفا ادرس فایل اکسل را مشخص کنید");
                 return;
@@ -348,7 +348,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
         {
 
             // Opens a new context on the chosen file for every invoice and disposes it on return.
-            using var context = new AppDbContextOld(excelFilePath);
+            using var context = new AppDbContextOld(databaseFilePath);
             var oldCompany = context.tbl_Companies.FirstOrDefault(c => c.Companies_Id == oldCompanyId);
             if (oldCompany != null)
             {
@@ -397,7 +397,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
             if (openFileDialog.ShowDialog() == true)
             {
                 // ذخیره مسیر فایل
-                ExcelFilePath = openFileDialog.FileName;
+                DatabaseFilePath = openFileDialog.FileName;
 
 
             }
@@ -451,7 +451,7 @@ namespace ZENTAVIO.Forms.ImportInvoiceFromOtherDatabase.ViewModel
             try
             {
                 _oldContext?.Dispose();
-                _oldContext = new AppDbContextOld(excelFilePath);
+                _oldContext = new AppDbContextOld(databaseFilePath);
                 ProgressBarVisibility = Visibility.Visible;
                 // The read runs on a worker thread; the properties it sets raise change
                 // notifications from that thread.

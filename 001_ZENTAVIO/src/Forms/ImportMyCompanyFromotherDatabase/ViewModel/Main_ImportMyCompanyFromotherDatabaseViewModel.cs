@@ -23,7 +23,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
     public class Main_ImportMyCompanyFromotherDatabaseViewModel : ViewModelBase
     {
         private object dynamicContent;
-        private string excelFilePath;
+        private string databaseFilePath;
         private AppDbContextOld _context;
         private int _progress;
         private int _currentPage;
@@ -63,7 +63,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
         public Visibility PreviosBtnVisibility { get => previosBtnVisibility; set { previosBtnVisibility = value; OnPropertyChanged(nameof(PreviosBtnVisibility)); } }
         public Visibility SaveToDataBaceBtnVisibility { get => saveToDataBaceBtnVisibility; set { saveToDataBaceBtnVisibility = value; OnPropertyChanged(nameof(SaveToDataBaceBtnVisibility)); } }
         public Visibility ProgressBarSaveDatabaseVisibility { get => progressBarSaveDatabaseVisibility; set { progressBarSaveDatabaseVisibility = value; OnPropertyChanged(nameof(ProgressBarSaveDatabaseVisibility)); } }
-        public string ExcelFilePath { get => excelFilePath; set { excelFilePath = value; OnPropertyChanged(nameof(ExcelFilePath)); } }
+        public string DatabaseFilePath { get => databaseFilePath; set { databaseFilePath = value; OnPropertyChanged(nameof(DatabaseFilePath)); } }
         public ObservableCollection<OldCompanyModel> Invoices { get => _myCompany; set { _myCompany = value; OnPropertyChanged(nameof(Invoices)); } }
         public int CurrentPage { get => _currentPage; set { _currentPage = value; OnPropertyChanged(nameof(CurrentPage)); } }
         public int TotalPages { get => _totalPages; set { _totalPages = value; OnPropertyChanged(nameof(TotalPages)); } }
@@ -83,7 +83,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
 
         private void OnNextCommand()
         {
-            if (string.IsNullOrEmpty(ExcelFilePath))
+            if (string.IsNullOrEmpty(DatabaseFilePath))
                 MessageBox.Show("لطفا ادرس فایل دیتابیس را مشخص کنید");
             else
                 _ = LoadCompaniesShowPrograssBarAsync();
@@ -104,7 +104,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
                 Filter = "SQLite Database Files (*.db)|*.db|All Files (*.*)|*.*"
             };
             if (openFileDialog.ShowDialog() == true)
-                ExcelFilePath = openFileDialog.FileName;
+                DatabaseFilePath = openFileDialog.FileName;
         }
 
         #region Save to databace
@@ -180,7 +180,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
             try
             {
                 _context?.Dispose();
-                _context = new AppDbContextOld(ExcelFilePath);
+                _context = new AppDbContextOld(DatabaseFilePath);
                 ProgressBarVisibility = Visibility.Visible;
                 await Task.Run(() => LoadCompanies());
                 ProgressBarVisibility = Visibility.Collapsed;
