@@ -246,17 +246,17 @@ namespace ZENTAVIO.Forms.MyCompany
                 // they are saved; cancel copies the original values back.
                 AddEditMyCompanyViewModel viewModel = createViewModel(itemCompany);
 
-                AddEditMyCompanyWindow addWindow = new AddEditMyCompanyWindow()
+                AddEditMyCompanyWindow editWindow = new AddEditMyCompanyWindow()
                 {
                     Owner = UtilityConstant.ParentWindow,
                     WindowStartupLocation = WindowStartupLocation.CenterOwner,
                     DataContext = viewModel
                 };
 
-                viewModel.RequestClose += addWindow.CloseCommand;
+                viewModel.RequestClose += editWindow.CloseCommand;
                 if (UtilityConstant.ParentWindow is not null)
                     UtilityConstant.ParentWindow.Opacity = 0.5;
-                if (addWindow.ShowDialog() == true)
+                if (editWindow.ShowDialog() == true)
                 {
                     // The edit is written here rather than in the dialog. When this returns false,
                     // the original values are copied back as on cancel.
@@ -316,16 +316,15 @@ namespace ZENTAVIO.Forms.MyCompany
         {
             // More than one checked row shows a warning and returns null; otherwise this returns
             // the single checked row, or null when none is checked.
-            var CheckSelectedMaxOneItem = Companies.Where(item => item.IsSelected).ToList();
-            if (CheckSelectedMaxOneItem.Count > 1)
+            var selectedCompanies = Companies.Where(item => item.IsSelected).ToList();
+            if (selectedCompanies.Count > 1)
             {
                 CustomMessageBox.ShowDialog("لطفا فقط یک ایتم را انتخاب کنید", "انتخاب چندگانه", "W", UtilityConstant.ParentWindow);
                 return null;
             }
             else
             {
-                var itemCompany = Companies.FirstOrDefault(item => item.IsSelected);
-                return itemCompany;
+                return Companies.FirstOrDefault(item => item.IsSelected);
             }
         }
         private void OnExportCompanyToExcell()
