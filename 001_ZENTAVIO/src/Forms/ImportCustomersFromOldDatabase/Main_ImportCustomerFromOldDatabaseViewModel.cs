@@ -51,7 +51,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
         /// Rows per page. With 45 rows there are ceil(45/20) = 3 pages.
         /// </summary>
         private const int PageSize = 20;
-        private int _totalInvoicesCount;
+        private int _totalCustomersCount;
 
         private ICustomerRepository _customerRepository;
         private string _duplicateCompanyInfo;
@@ -106,13 +106,13 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
             get { return databaseFilePath; }
             set { databaseFilePath = value; OnPropertyChanged("DatabaseFilePath"); }
         }
-        public ObservableCollection<OldCustomerModel> Invoices
+        public ObservableCollection<OldCustomerModel> Customers
         {
             get { return _mycustomer; }
             set
             {
                 _mycustomer = value;
-                OnPropertyChanged("Invoices");
+                OnPropertyChanged("Customers");
             }
         }
         public int CurrentPage
@@ -135,13 +135,13 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
             }
         }
 
-        public int TotalInvoicesCount
+        public int TotalCustomersCount
         {
-            get { return _totalInvoicesCount; }
+            get { return _totalCustomersCount; }
             set
             {
-                _totalInvoicesCount = value;
-                OnPropertyChanged("TotalInvoicesCount");
+                _totalCustomersCount = value;
+                OnPropertyChanged("TotalCustomersCount");
             }
         }
 
@@ -301,7 +301,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
 
         #endregion
         #region Pagination Logic
-        private void UpdateInvoices()
+        private void UpdateCustomers()
         {
             // Pages are numbered from 1. Page 2 skips 20 rows and takes the next 20.
             var paginatedCustomers = TotalCustomers?.Skip((CurrentPage - 1) * PageSize)
@@ -309,11 +309,11 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
                                                         .ToList();
             if (paginatedCustomers != null)
             {
-                Invoices = new ObservableCollection<OldCustomerModel>(paginatedCustomers);
+                Customers = new ObservableCollection<OldCustomerModel>(paginatedCustomers);
             }
             else
             {
-                Invoices = new ObservableCollection<OldCustomerModel>(); // یک مجموعه خالی در صورت نبودن داده‌ها
+                Customers = new ObservableCollection<OldCustomerModel>(); // یک مجموعه خالی در صورت نبودن داده‌ها
             }
         }
 
@@ -322,7 +322,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
             if (CanGoNext())
             {
                 CurrentPage++;
-                UpdateInvoices();
+                UpdateCustomers();
             }
         }
 
@@ -331,7 +331,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
             if (CanGoPrevious())
             {
                 CurrentPage--;
-                UpdateInvoices();
+                UpdateCustomers();
             }
         }
 
@@ -394,7 +394,7 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
                 LoadCustomers();
 
                 ProgressBarVisibility = Visibility.Collapsed;
-                if (Invoices != null)
+                if (Customers != null)
                 {
                     DynamicContent = loadedDatabaseCustomerView;
                     PreviosBtnVisibility = Visibility.Visible;
@@ -425,12 +425,12 @@ namespace ZENTAVIO.Forms.ImportCustomersFromOldDatabase
                 {
 
                     TotalCustomers = _context.tbl_Customers.ToList();
-                    TotalInvoicesCount = TotalCustomers.Count;
+                    TotalCustomersCount = TotalCustomers.Count;
                     // The count is divided as a double so that a partly filled last page still
                     // counts as a page.
                     TotalPages = (int)Math.Ceiling(TotalCustomers.Count / (double)PageSize);
                     CurrentPage = 1;
-                    UpdateInvoices();
+                    UpdateCustomers();
                 }
 
                }

@@ -118,13 +118,13 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         }
 
         private ObservableCollection<OldKalaKedmatModel> _mykalaKedmat = null;
-        public ObservableCollection<OldKalaKedmatModel> Invoices
+        public ObservableCollection<OldKalaKedmatModel> KalaKedmats
         {
             get => _mykalaKedmat;
             set
             {
                 _mykalaKedmat = value;
-                OnPropertyChanged(nameof(Invoices));
+                OnPropertyChanged(nameof(KalaKedmats));
             }
         }
 
@@ -154,14 +154,14 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             }
         }
 
-        private int _totalInvoicesCount;
-        public int TotalInvoicesCount
+        private int _totalKalaKedmatsCount;
+        public int TotalKalaKedmatsCount
         {
-            get => _totalInvoicesCount;
+            get => _totalKalaKedmatsCount;
             set
             {
-                _totalInvoicesCount = value;
-                OnPropertyChanged(nameof(TotalInvoicesCount));
+                _totalKalaKedmatsCount = value;
+                OnPropertyChanged(nameof(TotalKalaKedmatsCount));
             }
         }
 
@@ -350,17 +350,17 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         /// Shows the slice for CurrentPage, which is 1-based. For example, page 3 skips 40 rows and
         /// takes the next 20.
         /// </summary>
-        private void UpdateInvoices()
+        private void UpdateKalaKedmats()
         {
             // When nothing has been loaded, the grid gets an empty collection rather than null.
             List<OldKalaKedmatModel> page = TotalkalaKedmat?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
             if (page != null)
             {
-                Invoices = new ObservableCollection<OldKalaKedmatModel>(page);
+                KalaKedmats = new ObservableCollection<OldKalaKedmatModel>(page);
             }
             else
             {
-                Invoices = new ObservableCollection<OldKalaKedmatModel>();
+                KalaKedmats = new ObservableCollection<OldKalaKedmatModel>();
             }
         }
 
@@ -371,7 +371,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             if (CanGoNext())
             {
                 CurrentPage++;
-                UpdateInvoices();
+                UpdateKalaKedmats();
             }
         }
 
@@ -380,7 +380,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             if (CanGoPrevious())
             {
                 CurrentPage--;
-                UpdateInvoices();
+                UpdateKalaKedmats();
             }
         }
 
@@ -439,7 +439,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
 
                 ProgressBarVisibility = Visibility.Collapsed;
 
-                if (Invoices != null)
+                if (KalaKedmats != null)
                 {
                     DynamicContent = loadedDatabaseKalaKedmatView;
                     PreviosBtnVisibility = Visibility.Visible;
@@ -468,13 +468,13 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
                 if (_context != null)
                 {
                     TotalkalaKedmat = _context.tbl_Products.ToList();
-                    TotalInvoicesCount = TotalkalaKedmat.Count;
+                    TotalKalaKedmatsCount = TotalkalaKedmat.Count;
                     // Rounds up so that a partial last page still counts. For example, 41 rows
                     // give 3 pages, and 0 rows give 0 pages.
                     TotalPages = (int)Math.Ceiling(TotalkalaKedmat.Count / (double)PageSize);
                     CurrentPage = 1;
 
-                    UpdateInvoices();
+                    UpdateKalaKedmats();
                 }
             }
             catch (Exception ex)

@@ -29,7 +29,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
         private int _currentPage;
         private int _totalPages;
         private const int PageSize = 20;
-        private int _totalInvoicesCount;
+        private int _totalCompaniesCount;
         private string _duplicateCompanyInfo;
         private ObservableCollection<OldCompanyModel> _myCompany;
         private readonly ICompanyRepository _companyRepository;
@@ -64,10 +64,10 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
         public Visibility SaveToDataBaceBtnVisibility { get => saveToDataBaceBtnVisibility; set { saveToDataBaceBtnVisibility = value; OnPropertyChanged(nameof(SaveToDataBaceBtnVisibility)); } }
         public Visibility ProgressBarSaveDatabaseVisibility { get => progressBarSaveDatabaseVisibility; set { progressBarSaveDatabaseVisibility = value; OnPropertyChanged(nameof(ProgressBarSaveDatabaseVisibility)); } }
         public string DatabaseFilePath { get => databaseFilePath; set { databaseFilePath = value; OnPropertyChanged(nameof(DatabaseFilePath)); } }
-        public ObservableCollection<OldCompanyModel> Invoices { get => _myCompany; set { _myCompany = value; OnPropertyChanged(nameof(Invoices)); } }
+        public ObservableCollection<OldCompanyModel> Companies { get => _myCompany; set { _myCompany = value; OnPropertyChanged(nameof(Companies)); } }
         public int CurrentPage { get => _currentPage; set { _currentPage = value; OnPropertyChanged(nameof(CurrentPage)); } }
         public int TotalPages { get => _totalPages; set { _totalPages = value; OnPropertyChanged(nameof(TotalPages)); } }
-        public int TotalInvoicesCount { get => _totalInvoicesCount; set { _totalInvoicesCount = value; OnPropertyChanged(nameof(TotalInvoicesCount)); } }
+        public int TotalCompaniesCount { get => _totalCompaniesCount; set { _totalCompaniesCount = value; OnPropertyChanged(nameof(TotalCompaniesCount)); } }
         public int Progress { get => _progress; set { _progress = value; OnPropertyChanged(nameof(Progress)); } }
         public string DuplicateInvoiceInfo { get => _duplicateCompanyInfo; set { _duplicateCompanyInfo = value; OnPropertyChanged(nameof(DuplicateInvoiceInfo)); } }
         #endregion
@@ -154,20 +154,20 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
         #endregion
 
         #region Pagination Logic
-        private void UpdateInvoices()
+        private void UpdateCompanies()
         {
             var page = TotalCompanies?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
-            Invoices = new ObservableCollection<OldCompanyModel>(page ?? new List<OldCompanyModel>());
+            Companies = new ObservableCollection<OldCompanyModel>(page ?? new List<OldCompanyModel>());
         }
 
         private void NextPage()
         {
-            if (CanGoNext()) { CurrentPage++; UpdateInvoices(); }
+            if (CanGoNext()) { CurrentPage++; UpdateCompanies(); }
         }
 
         private void PreviousPage()
         {
-            if (CanGoPrevious()) { CurrentPage--; UpdateInvoices(); }
+            if (CanGoPrevious()) { CurrentPage--; UpdateCompanies(); }
         }
 
         private bool CanGoNext() => CurrentPage < TotalPages;
@@ -211,10 +211,10 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
             try
             {
                 TotalCompanies = _context.tbl_Companies.ToList();
-                TotalInvoicesCount = TotalCompanies.Count;
+                TotalCompaniesCount = TotalCompanies.Count;
                 TotalPages = (int)Math.Ceiling(TotalCompanies.Count / (double)PageSize);
                 CurrentPage = 1;
-                UpdateInvoices();
+                UpdateCompanies();
             }
             catch (Exception ex)
             {
