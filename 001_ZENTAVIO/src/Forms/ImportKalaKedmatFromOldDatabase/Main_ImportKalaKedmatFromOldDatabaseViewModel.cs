@@ -106,25 +106,25 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             }
         }
 
-        private string excelFilePath;
-        public string ExcelFilePath
+        private string databaseFilePath;
+        public string DatabaseFilePath
         {
-            get => excelFilePath;
+            get => databaseFilePath;
             set
             {
-                excelFilePath = value;
-                OnPropertyChanged(nameof(ExcelFilePath));
+                databaseFilePath = value;
+                OnPropertyChanged(nameof(DatabaseFilePath));
             }
         }
 
         private ObservableCollection<OldKalaKedmatModel> _mykalaKedmat = null;
-        public ObservableCollection<OldKalaKedmatModel> Invoices
+        public ObservableCollection<OldKalaKedmatModel> KalaKedmats
         {
             get => _mykalaKedmat;
             set
             {
                 _mykalaKedmat = value;
-                OnPropertyChanged(nameof(Invoices));
+                OnPropertyChanged(nameof(KalaKedmats));
             }
         }
 
@@ -154,14 +154,14 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             }
         }
 
-        private int _totalInvoicesCount;
-        public int TotalInvoicesCount
+        private int _totalKalaKedmatsCount;
+        public int TotalKalaKedmatsCount
         {
-            get => _totalInvoicesCount;
+            get => _totalKalaKedmatsCount;
             set
             {
-                _totalInvoicesCount = value;
-                OnPropertyChanged(nameof(TotalInvoicesCount));
+                _totalKalaKedmatsCount = value;
+                OnPropertyChanged(nameof(TotalKalaKedmatsCount));
             }
         }
 
@@ -213,7 +213,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         /// control instances.
         /// </summary>
         ChoiceDatabasePath choiceDatabasePathView = new ChoiceDatabasePath();
-        LoadedDatabaseKalaKedmatView loadedDatabaseInvoiceView = new LoadedDatabaseKalaKedmatView();
+        LoadedDatabaseKalaKedmatView loadedDatabaseKalaKedmatView = new LoadedDatabaseKalaKedmatView();
         SaveToDataBsaeView saveToDataBsae = new SaveToDataBsaeView();
 
         #endregion
@@ -227,7 +227,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
 
         private void OnNextCommand()
         {
-            if (string.IsNullOrEmpty(ExcelFilePath))
+            if (string.IsNullOrEmpty(DatabaseFilePath))
             {
                 MessageBox.Show("لطفا ادرس فایل دیتابیس را مشخص کنید");
             }
@@ -235,7 +235,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             {
                 // This call is not awaited; any error is caught and shown inside the async method
                 // itself.
-                LoadInvoicesShowPrograssBarAsync();
+                LoadKalaKedmatShowPrograssBarAsync();
             }
         }
 
@@ -251,10 +251,10 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         {
             if (TotalkalaKedmat != null)
             {
-                foreach (OldKalaKedmatModel oldInvoice in TotalkalaKedmat)
+                foreach (OldKalaKedmatModel oldKalaKedmat in TotalkalaKedmat)
                 {
-                    KalaKedmatModel invoice = MappingUtility.MapToKalaKedmatModel(oldInvoice);
-                    _kalaKedmatRepository.Add(invoice);
+                    KalaKedmatModel kalaKedmat = MappingUtility.MapToKalaKedmatModel(oldKalaKedmat);
+                    _kalaKedmatRepository.Add(kalaKedmat);
                 }
 
                 MessageBox.Show("اطلاعات با موفقیت ذخیره شد");
@@ -310,9 +310,9 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
                     ProgressBarSaveDatabaseVisibility = Visibility.Visible;
                     for (int i = 0; i < TotalkalaKedmat.Count; i++)
                     {
-                        OldKalaKedmatModel _company = TotalkalaKedmat[i];
-                        KalaKedmatModel Company = MappingUtility.MapToKalaKedmatModel(_company);
-                        await AddKalakedmatAsync(Company);
+                        OldKalaKedmatModel oldKalaKedmat = TotalkalaKedmat[i];
+                        KalaKedmatModel kalaKedmat = MappingUtility.MapToKalaKedmatModel(oldKalaKedmat);
+                        await AddKalakedmatAsync(kalaKedmat);
 
                         // Integer percentage of rows processed so far. For example, with 3 rows
                         // the values are 33, 66 and then 100.
@@ -342,7 +342,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
 
             if (openFileDialog.ShowDialog() == true)
             {
-                ExcelFilePath = openFileDialog.FileName;
+                DatabaseFilePath = openFileDialog.FileName;
             }
         }
 
@@ -350,17 +350,17 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         /// Shows the slice for CurrentPage, which is 1-based. For example, page 3 skips 40 rows and
         /// takes the next 20.
         /// </summary>
-        private void UpdateInvoices()
+        private void UpdateKalaKedmats()
         {
             // When nothing has been loaded, the grid gets an empty collection rather than null.
-            List<OldKalaKedmatModel> Result = TotalkalaKedmat?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
-            if (Result != null)
+            List<OldKalaKedmatModel> page = TotalkalaKedmat?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
+            if (page != null)
             {
-                Invoices = new ObservableCollection<OldKalaKedmatModel>(Result);
+                KalaKedmats = new ObservableCollection<OldKalaKedmatModel>(page);
             }
             else
             {
-                Invoices = new ObservableCollection<OldKalaKedmatModel>();
+                KalaKedmats = new ObservableCollection<OldKalaKedmatModel>();
             }
         }
 
@@ -371,7 +371,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             if (CanGoNext())
             {
                 CurrentPage++;
-                UpdateInvoices();
+                UpdateKalaKedmats();
             }
         }
 
@@ -380,7 +380,7 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             if (CanGoPrevious())
             {
                 CurrentPage--;
-                UpdateInvoices();
+                UpdateKalaKedmats();
             }
         }
 
@@ -398,23 +398,23 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         /// Opens a context on the chosen file and reads all rows on a worker thread, while an
         /// indeterminate progress bar is shown.
         /// </summary>
-        private async Task LoadInvoicesShowPrograssBarAsync()
+        private async Task LoadKalaKedmatShowPrograssBarAsync()
         {
             try
             {
                 _context?.Dispose();
-                _context = new OldKalaKedmatDatabaseService.AppDbContextOld(ExcelFilePath);
+                _context = new OldKalaKedmatDatabaseService.AppDbContextOld(DatabaseFilePath);
 
                 ProgressBarVisibility = Visibility.Visible;
-                // LoadCompanies runs off the UI thread and sets bound properties from there.
-                await Task.Run(() => LoadCompanies());
+                // LoadKalaKedmat runs off the UI thread and sets bound properties from there.
+                await Task.Run(() => LoadKalaKedmat());
                 ProgressBarVisibility = Visibility.Collapsed;
 
                 // If TotalkalaKedmat is still null here, the load failed or no context existed, so
                 // the wizard stays on the file-choice step.
                 if (TotalkalaKedmat != null)
                 {
-                    DynamicContent = loadedDatabaseInvoiceView;
+                    DynamicContent = loadedDatabaseKalaKedmatView;
                     PreviosBtnVisibility = Visibility.Visible;
                     SaveToDataBaceBtnVisibility = Visibility.Visible;
                     NextBtnVisibility = Visibility.Collapsed;
@@ -430,18 +430,18 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
             }
         }
 
-        private void LoadInvoicesShowPrograssBar()
+        private void LoadKalaKedmatShowPrograssBar()
         {
             try
             {
                 ProgressBarVisibility = Visibility.Visible;
-                LoadCompanies();
+                LoadKalaKedmat();
 
                 ProgressBarVisibility = Visibility.Collapsed;
 
-                if (Invoices != null)
+                if (KalaKedmats != null)
                 {
-                    DynamicContent = loadedDatabaseInvoiceView;
+                    DynamicContent = loadedDatabaseKalaKedmatView;
                     PreviosBtnVisibility = Visibility.Visible;
                     LoadBtnVisibility = Visibility.Visible;
                     NextBtnVisibility = Visibility.Collapsed;
@@ -461,22 +461,20 @@ namespace ZENTAVIO.Forms.ImportKalaKedmatFromOldDatabase
         /// <summary>
         /// Reads the whole tbl_Products table into memory and resets paging to page 1.
         /// </summary>
-        private void LoadCompanies()
+        private void LoadKalaKedmat()
         {
             try
             {
                 if (_context != null)
                 {
-                    List<OldKalaKedmatModel> Result = _context.tbl_Products.ToList();
-
-                    TotalkalaKedmat = Result;
-                    TotalInvoicesCount = TotalkalaKedmat.Count;
+                    TotalkalaKedmat = _context.tbl_Products.ToList();
+                    TotalKalaKedmatsCount = TotalkalaKedmat.Count;
                     // Rounds up so that a partial last page still counts. For example, 41 rows
                     // give 3 pages, and 0 rows give 0 pages.
                     TotalPages = (int)Math.Ceiling(TotalkalaKedmat.Count / (double)PageSize);
                     CurrentPage = 1;
 
-                    UpdateInvoices();
+                    UpdateKalaKedmats();
                 }
             }
             catch (Exception ex)

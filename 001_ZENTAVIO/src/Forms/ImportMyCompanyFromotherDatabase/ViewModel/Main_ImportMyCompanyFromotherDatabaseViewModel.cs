@@ -23,13 +23,13 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
     public class Main_ImportMyCompanyFromotherDatabaseViewModel : ViewModelBase
     {
         private object dynamicContent;
-        private string excelFilePath;
+        private string databaseFilePath;
         private AppDbContextOld _context;
         private int _progress;
         private int _currentPage;
         private int _totalPages;
         private const int PageSize = 20;
-        private int _totalInvoicesCount;
+        private int _totalCompaniesCount;
         private string _duplicateCompanyInfo;
         private ObservableCollection<OldCompanyModel> _myCompany;
         private readonly ICompanyRepository _companyRepository;
@@ -63,11 +63,11 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
         public Visibility PreviosBtnVisibility { get => previosBtnVisibility; set { previosBtnVisibility = value; OnPropertyChanged(nameof(PreviosBtnVisibility)); } }
         public Visibility SaveToDataBaceBtnVisibility { get => saveToDataBaceBtnVisibility; set { saveToDataBaceBtnVisibility = value; OnPropertyChanged(nameof(SaveToDataBaceBtnVisibility)); } }
         public Visibility ProgressBarSaveDatabaseVisibility { get => progressBarSaveDatabaseVisibility; set { progressBarSaveDatabaseVisibility = value; OnPropertyChanged(nameof(ProgressBarSaveDatabaseVisibility)); } }
-        public string ExcelFilePath { get => excelFilePath; set { excelFilePath = value; OnPropertyChanged(nameof(ExcelFilePath)); } }
-        public ObservableCollection<OldCompanyModel> Invoices { get => _myCompany; set { _myCompany = value; OnPropertyChanged(nameof(Invoices)); } }
+        public string DatabaseFilePath { get => databaseFilePath; set { databaseFilePath = value; OnPropertyChanged(nameof(DatabaseFilePath)); } }
+        public ObservableCollection<OldCompanyModel> Companies { get => _myCompany; set { _myCompany = value; OnPropertyChanged(nameof(Companies)); } }
         public int CurrentPage { get => _currentPage; set { _currentPage = value; OnPropertyChanged(nameof(CurrentPage)); } }
         public int TotalPages { get => _totalPages; set { _totalPages = value; OnPropertyChanged(nameof(TotalPages)); } }
-        public int TotalInvoicesCount { get => _totalInvoicesCount; set { _totalInvoicesCount = value; OnPropertyChanged(nameof(TotalInvoicesCount)); } }
+        public int TotalCompaniesCount { get => _totalCompaniesCount; set { _totalCompaniesCount = value; OnPropertyChanged(nameof(TotalCompaniesCount)); } }
         public int Progress { get => _progress; set { _progress = value; OnPropertyChanged(nameof(Progress)); } }
         public string DuplicateInvoiceInfo { get => _duplicateCompanyInfo; set { _duplicateCompanyInfo = value; OnPropertyChanged(nameof(DuplicateInvoiceInfo)); } }
         #endregion
@@ -83,7 +83,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
 
         private void OnNextCommand()
         {
-            if (string.IsNullOrEmpty(ExcelFilePath))
+            if (string.IsNullOrEmpty(DatabaseFilePath))
                 MessageBox.Show("لطفا ادرس فایل دیتابیس را مشخص کنید");
             else
                 _ = LoadCompaniesShowPrograssBarAsync();
@@ -104,7 +104,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
                 Filter = "SQLite Database Files (*.db)|*.db|All Files (*.*)|*.*"
             };
             if (openFileDialog.ShowDialog() == true)
-                ExcelFilePath = openFileDialog.FileName;
+                DatabaseFilePath = openFileDialog.FileName;
         }
 
         #region Save to databace
@@ -154,20 +154,20 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
         #endregion
 
         #region Pagination Logic
-        private void UpdateInvoices()
+        private void UpdateCompanies()
         {
             var page = TotalCompanies?.Skip((CurrentPage - 1) * PageSize).Take(PageSize).ToList();
-            Invoices = new ObservableCollection<OldCompanyModel>(page ?? new List<OldCompanyModel>());
+            Companies = new ObservableCollection<OldCompanyModel>(page ?? new List<OldCompanyModel>());
         }
 
         private void NextPage()
         {
-            if (CanGoNext()) { CurrentPage++; UpdateInvoices(); }
+            if (CanGoNext()) { CurrentPage++; UpdateCompanies(); }
         }
 
         private void PreviousPage()
         {
-            if (CanGoPrevious()) { CurrentPage--; UpdateInvoices(); }
+            if (CanGoPrevious()) { CurrentPage--; UpdateCompanies(); }
         }
 
         private bool CanGoNext() => CurrentPage < TotalPages;
@@ -180,7 +180,7 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
             try
             {
                 _context?.Dispose();
-                _context = new AppDbContextOld(ExcelFilePath);
+                _context = new AppDbContextOld(DatabaseFilePath);
                 ProgressBarVisibility = Visibility.Visible;
                 await Task.Run(() => LoadCompanies());
                 ProgressBarVisibility = Visibility.Collapsed;
@@ -211,10 +211,10 @@ namespace ZENTAVIO.Forms.ImportMyCompanyFromotherDatabase.ViewModel
             try
             {
                 TotalCompanies = _context.tbl_Companies.ToList();
-                TotalInvoicesCount = TotalCompanies.Count;
+                TotalCompaniesCount = TotalCompanies.Count;
                 TotalPages = (int)Math.Ceiling(TotalCompanies.Count / (double)PageSize);
                 CurrentPage = 1;
-                UpdateInvoices();
+                UpdateCompanies();
             }
             catch (Exception ex)
             {
