@@ -101,13 +101,13 @@ namespace ZENTAVIO.CommonViewModels
 
         private bool FilterCompanies(object obj)
         {
-            if (obj is BaseModels.CompanyModel customer)
+            if (obj is BaseModels.CompanyModel company)
             {
                 // Matches on name or tax ID, case-insensitively. A null Name or Tins yields a null
                 // comparison, which counts as no match.
                 return string.IsNullOrEmpty(SearchText) ||
-                      customer.Name?.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0
-                      || customer.Tins?.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0;
+                      company.Name?.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0
+                      || company.Tins?.IndexOf(SearchText, StringComparison.OrdinalIgnoreCase) >= 0;
             }
             return false;
         }

@@ -22,8 +22,8 @@ namespace ZENTAVIO.CommonViewModels
         {
             Customer = new System.Collections.ObjectModel.ObservableCollection<BaseModels.CustomerModel>(customerRepository.GetAll());
 
-            FilteredCompanies = System.Windows.Data.CollectionViewSource.GetDefaultView(Customer);
-            FilteredCompanies.Filter = FilterCompanies;
+            FilteredCustomers = System.Windows.Data.CollectionViewSource.GetDefaultView(Customer);
+            FilteredCustomers.Filter = FilterCustomers;
 
             CancelCommand = new RelayCommand(Cancel);
             OkCommand = new RelayCommand(Ok);
@@ -31,7 +31,7 @@ namespace ZENTAVIO.CommonViewModels
         }
         #region نشانگر ها
         public System.Collections.ObjectModel.ObservableCollection<BaseModels.CustomerModel> Customer { get; set; }
-        public System.ComponentModel.ICollectionView FilteredCompanies { get; set; }
+        public System.ComponentModel.ICollectionView FilteredCustomers { get; set; }
 
         private string _searchText;
         public string SearchText
@@ -41,7 +41,7 @@ namespace ZENTAVIO.CommonViewModels
             {
                 _searchText = value;
                 OnPropertyChanged(nameof(SearchText));
-                FilteredCompanies.Refresh();
+                FilteredCustomers.Refresh();
             }
         }
 
@@ -57,7 +57,7 @@ namespace ZENTAVIO.CommonViewModels
             }
         }
 
-        private bool FilterCompanies(object obj)
+        private bool FilterCustomers(object obj)
         {
             if (obj is BaseModels.CustomerModel customer)
             {

@@ -19,8 +19,8 @@ namespace ZENTAVIO.CommonViews {
         /// Several companies can be checked at once.
         /// </summary>
         private void CheckBox_Click(object sender, RoutedEventArgs e) {
-            if (sender is CheckBox checkBox && checkBox.DataContext is CompanyModel tourItem) {
-                tourItem.IsSelected = checkBox.IsChecked ?? false;
+            if (sender is CheckBox checkBox && checkBox.DataContext is CompanyModel company) {
+                company.IsSelected = checkBox.IsChecked ?? false;
             }
         }
     }

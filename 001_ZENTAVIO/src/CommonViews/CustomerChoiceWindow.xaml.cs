@@ -30,9 +30,9 @@ namespace ZENTAVIO.CommonViews {
         /// Each click makes the clicked customer SelectedCustomer, even when the click unchecks it.
         /// </summary>
         private void CheckBox_Click(object sender, RoutedEventArgs e) {
-            if (sender is CheckBox checkBox && checkBox.DataContext is CustomerModel kalaKedmatModel) {
+            if (sender is CheckBox checkBox && checkBox.DataContext is CustomerModel customerModel) {
                 if (DataContext is CustomeChoiceViewModel itemsViewModel) {
-                    itemsViewModel.SelectedCustomer = kalaKedmatModel;
+                    itemsViewModel.SelectedCustomer = customerModel;
                 }
             }
         }
