@@ -30,9 +30,8 @@ namespace ZENTAVIO
             // Paired with the unsubscribe in OnClosed. The event is static, so leaving the handler
             // attached would keep this window reachable.
             NetworkChange.NetworkAvailabilityChanged += NetworkAvailabilityChanged;
-            // Publishes this window as the shared parent window for other code. The discard only
-            // swallows the assignment's value.
-            _ = UtilityConstant.ParentWindow = this;
+            // Publishes this window as the shared parent window for other code.
+            UtilityConstant.ParentWindow = this;
         }
         private void MenuToggleButton_OnClick(object sender, RoutedEventArgs e)
         {

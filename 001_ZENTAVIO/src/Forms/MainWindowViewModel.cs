@@ -65,7 +65,7 @@ namespace ZENTAVIO.Forms
             // refreshes this view; the keyword stays null until the user types, so nothing calls
             // Refresh before the view exists.
             _LeftDrawerItemsView = CollectionViewSource.GetDefaultView(LeftDrawerItems);
-            _LeftDrawerItemsView.Filter = DemoItemsFilter;
+            _LeftDrawerItemsView.Filter = LeftDrawerItemsFilter;
 
             #region [-   Commands   -]
 
@@ -518,7 +518,7 @@ namespace ZENTAVIO.Forms
         /// Only top-level drawer entries are matched, so a search never finds a child item by its
         /// own name, and a parent whose name does not match hides all of its children.
         /// </summary>
-        private bool DemoItemsFilter(object obj)
+        private bool LeftDrawerItemsFilter(object obj)
         {
             if (string.IsNullOrWhiteSpace(_searchKeyword))
             {
