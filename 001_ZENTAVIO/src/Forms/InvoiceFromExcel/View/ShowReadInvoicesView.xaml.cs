@@ -124,7 +124,7 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.View
         /// Reads as true or false only when every invoice on the current page agrees, and as null
         /// when they are mixed, which shows the header box as indeterminate.
         /// </summary>
-        public bool? IsAllItems1Selected
+        public bool? IsAllItemsSelected
         {
             get
             {
@@ -138,7 +138,7 @@ namespace ZENTAVIO.Forms.InvoiceFromExcel.View
                 if (value.HasValue)
                 {
                     SelectAll(value.Value, Invoices);
-                    OnPropertyChanged(nameof(IsAllItems1Selected));
+                    OnPropertyChanged(nameof(IsAllItemsSelected));
                 }
             }
         }

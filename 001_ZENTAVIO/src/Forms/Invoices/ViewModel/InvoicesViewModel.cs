@@ -86,7 +86,7 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
         /// Header checkbox state: true or false when every row agrees, null when rows differ or the
         /// list is empty, because Distinct then yields zero values.
         /// </summary>
-        public bool? IsAllItems1Selected
+        public bool? IsAllItemsSelected
         {
             get
             {
@@ -105,7 +105,7 @@ namespace ZENTAVIO.Forms.Invoices.ViewModel
                 if (value.HasValue)
                 {
                     SelectAll(value.Value, Invoices);
-                    OnPropertyChanged(nameof(IsAllItems1Selected));
+                    OnPropertyChanged(nameof(IsAllItemsSelected));
                 }
             }
         }
