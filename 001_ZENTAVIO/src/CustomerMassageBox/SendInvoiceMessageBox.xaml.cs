@@ -37,10 +37,9 @@ namespace ZENTAVIO.CustomerMassageBox {
             messageBox.Show();
         }
         /// <summary>
-        /// Blocks until the window closes. The name contains a non-ASCII mark between "Show" and
-        /// "Dialog", so callers must use it exactly as written.
+        /// Blocks until the window closes.
         /// </summary>
-        public static void ShowِDialog(string message, string title, string buttonContent = "پیگیری صورتحساب", string iconColor = "Green") {
+        public static void ShowDialog(string message, string title, string buttonContent = "پیگیری صورتحساب", string iconColor = "Green") {
             var messageBox = new SendInvoiceMessageBox(message, title, buttonContent, iconColor);
             messageBox.ShowDialog();
         }

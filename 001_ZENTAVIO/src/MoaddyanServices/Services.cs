@@ -76,7 +76,7 @@ namespace ZENTAVIO.MoaddyanServices
                 {
                     return;
                 }
-                SendInvoiceMessageBox.ShowِDialog(message, "پیام", "پیگیری صورتحساب", "Green");
+                SendInvoiceMessageBox.ShowDialog(message, "پیام", "پیگیری صورتحساب", "Green");
                 // A successful delivery only means the invoice was received, so an inquiry follows
                 // right away to get its accepted or rejected result.
                 ServicePrivateKeyFilePath.InquiryInvoiceShowInfo(invoice, _company, invoiceRepository, true);
