@@ -184,11 +184,11 @@ namespace ZENTAVIO.Forms.Home
         /// <summary>
         /// پر کردن کارت شرکت با خلاصه وضعیت صورتحساب‌ها (با اعمال فیلتر تاریخ در صورت وجود)
         /// </summary>
-        public void FillCompanyCard(CompanyModel company, IInvoiceRepository invoiceRepository, long? fromDate = null, long? toDate = null)
+        public void FillCompanyCard(CompanyModel company, IInvoiceRepository _invoiceRepository, long? fromDate = null, long? toDate = null)
         {
             // Name and Tins are copied after the counts because GetCompanySatatus leaves them
             // unset.
-            CompanyCardModel companyStatus = GetCompanySatatus(company, invoiceRepository, fromDate, toDate);
+            CompanyCardModel companyStatus = GetCompanySatatus(company, _invoiceRepository, fromDate, toDate);
 
             companyStatus.Name = company.Name;
             companyStatus.Tins = company.Tins;
@@ -199,11 +199,11 @@ namespace ZENTAVIO.Forms.Home
         /// <summary>
         /// نمایش کارت شرکت همراه با پیام دیالوگ خلاصه وضعیت (در حالت تعاملی)
         /// </summary>
-        public void FillCompanyCardAndShow(CompanyModel company, IInvoiceRepository invoiceRepository)
+        public void FillCompanyCardAndShow(CompanyModel company, IInvoiceRepository _invoiceRepository)
         {
             // Null bounds mean no date filter, so the dialog shows totals over all of the
             // company's invoices.
-            CompanyCardModel companyStatus = GetCompanySatatus(company, invoiceRepository, null, null);
+            CompanyCardModel companyStatus = GetCompanySatatus(company, _invoiceRepository, null, null);
 
             companyStatus.Name = company.Name;
             companyStatus.Tins = company.Tins;
@@ -231,13 +231,13 @@ namespace ZENTAVIO.Forms.Home
         /// <summary>
         /// محاسبه و بازگرداندن مدل خلاصه وضعیت صورتحساب‌های یک شرکت (در یک بازه تاریخ اختیاری)
         /// </summary>
-        public CompanyCardModel GetCompanySatatus(CompanyModel company, IInvoiceRepository invoiceRepository, long? fromDate = null, long? toDate = null)
+        public CompanyCardModel GetCompanySatatus(CompanyModel company, IInvoiceRepository _invoiceRepository, long? fromDate = null, long? toDate = null)
         {
             CompanyCardModel companyStatus = new CompanyCardModel();
 
             // The tuple is unpacked by position: failed, inProgress, notFound, success, notSend.
             // The assignments below map each position by name, so their order does not matter.
-            var (failed, inProgress, notFound, success, notSend) = invoiceRepository.GetInvoiceStatusCounts(company.Tins, fromDate, toDate);
+            var (failed, inProgress, notFound, success, notSend) = _invoiceRepository.GetInvoiceStatusCounts(company.Tins, fromDate, toDate);
 
             companyStatus.FailedCount = failed;
             companyStatus.NotFoundCount = notFound;
@@ -247,7 +247,7 @@ namespace ZENTAVIO.Forms.Home
 
             // Each date bound is added only when it is given, and both bounds are inclusive on
             // Indatim.
-            var query = invoiceRepository.GetAll().Where(i => i.Tins == company.Tins);
+            var query = _invoiceRepository.GetAll().Where(i => i.Tins == company.Tins);
 
             if (fromDate != null)
                 query = query.Where(i => i.Indatim >= fromDate.Value);

@@ -30,14 +30,14 @@ namespace ZENTAVIO.Forms.MyCompany.ViewModel
             companyRepository = unitOfWork.Companies;
         }
 
-        public AddEditMyCompanyViewModel(IUnitOfWork unitOfWork, CompanyModel company)
+        public AddEditMyCompanyViewModel(IUnitOfWork unitOfWork, CompanyModel _company)
         {
-            Company = company;
+            Company = _company;
             if (Company.BaseUlr is null)
                 SelectBaseUlr();
             // A snapshot taken after any base URL default; cancel copies it back over the live
             // object.
-            OrginalCompany = company.Clone();
+            OrginalCompany = _company.Clone();
             TextofOkButton = "ویرایش";
             // The add path uses this repository; edits are saved by the caller.
             companyRepository = unitOfWork.Companies;
